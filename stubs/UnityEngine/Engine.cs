@@ -173,7 +173,7 @@ namespace UnityEngine
 
 		internal static GameObject[] GameObjects()
 		{
-			return gameObjects.Where(gameObject => !gameObject.destroyed).ToArray();
+			return gameObjects.ToArray();
 		}
 
 		internal static AsyncOperation Load(string name, bool additive)
