@@ -49,7 +49,7 @@ public class BonusGameResultView : MonoBehaviour, CompleteAdViewResult {
 
         if (bonusGameResult != null) {
 
-            if (bonusGameResult.Type == BonusGameResult.TYPE.COIN_BONUS_GAME) {
+            if (bonusGameResult.Type == BonusGameResult.TYPE.BONUS_GAME) {
 
                 SetSummaryText(bonusGameResult.BetCoins, bonusGameResult.SumCoins, bonusGameResult.MultipleValue);
             }
@@ -203,11 +203,11 @@ public class BonusGameResultView : MonoBehaviour, CompleteAdViewResult {
 
         yield return null;
 
-        if (LogManager.iS_D) LogManager.D("CloseBonusWait, time : " + time);
+        if (LogManager.EnableDebugLog) LogManager.D("CloseBonusWait, time : " + time);
         yield return new WaitForSeconds(time);
-        if (LogManager.iS_D) LogManager.D("CloseBonusWait [1]");
+        if (LogManager.EnableDebugLog) LogManager.D("CloseBonusWait [1]");
         ClosePopupBonus();
-        if (LogManager.iS_D) LogManager.D("CloseBonusWait [2]");
+        if (LogManager.EnableDebugLog) LogManager.D("CloseBonusWait [2]");
     }
 
     /// <summary>
@@ -216,9 +216,9 @@ public class BonusGameResultView : MonoBehaviour, CompleteAdViewResult {
     /// </summary>
     private void ClosePopupBonus() {
 
-        if (LogManager.iS_D) LogManager.D("ClosePopupBonus, bonusGameResult.Type : " + bonusGameResult.Type);
+        if (LogManager.EnableDebugLog) LogManager.D("ClosePopupBonus, bonusGameResult.Type : " + bonusGameResult.Type);
 
-        if (bonusGameResult.Type == BonusGameResult.TYPE.COIN_BONUS_GAME) {
+        if (bonusGameResult.Type == BonusGameResult.TYPE.BONUS_GAME) {
             AbstractSpinSystemController<BonusGameSpinSystemController>.instance.CallEventOfFinishedBonusGame(bonusGameResult);
             AbstractSpinSystemController<BonusGameSpinSystemController>.instance.Clear();
         }
@@ -231,7 +231,7 @@ public class BonusGameResultView : MonoBehaviour, CompleteAdViewResult {
 
     private void OnFinishedAdvertiseViewResult(string adViewType) {
 
-        if(LogManager.iS_D) {
+        if(LogManager.EnableDebugLog) {
             LogManager.D("OnFinishedAdvertiseViewResult, adViewType : " + adViewType);
         }
 
@@ -298,7 +298,7 @@ public class BonusGameResultView : MonoBehaviour, CompleteAdViewResult {
 
     private void onStartAdViewResult() {
 
-        if (LogManager.iS_D) LogManager.D("onStartAdViewResult");
+        if (LogManager.EnableDebugLog) LogManager.D("onStartAdViewResult");
 
         if(LobbySoundController.instance != null) {
             LobbySoundController.instance.Pause();
@@ -311,7 +311,7 @@ public class BonusGameResultView : MonoBehaviour, CompleteAdViewResult {
     /// </summary>
     public void onFinishAdViewResult() {
 
-        if (LogManager.iS_D) LogManager.D("onFinishAdViewResult");
+        if (LogManager.EnableDebugLog) LogManager.D("onFinishAdViewResult");
 
         if (LobbySoundController.instance != null) {
             LobbySoundController.instance.ReStart();

@@ -143,7 +143,7 @@ public class BonusGameView : ZFSingletonMonoBehaviour<BonusGameView> {
 
         if(bonusGameResultView != null) {
 
-            if (LogManager.iS_D)  LogManager.D(this, bonusGameResult.ToString());
+            if (LogManager.EnableDebugLog)  LogManager.D(this, bonusGameResult.ToString());
 
             bonusGameResultView.BonusGameResult = bonusGameResult;
             bonusGameResultView.gameObject.SetActive(true);

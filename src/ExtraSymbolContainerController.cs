@@ -78,7 +78,7 @@ public class ExtraSymbolContainerController : MonoBehaviour, LoadingInitializer
         for (int i = 0; i < symbolCount; i++)
         {
 
-            GameObject symbolObject = SlotController.instance.SpawnSymbolObjectFromPool(symbolIndex, ignorePooling : true);
+            GameObject symbolObject = SlotController.instance.SpawnSymbolObjectFromPool(symbolIndex, setActive : true);
 
             symbolObject.transform.SetParent(transform);
             symbolObject.SetActive(false);

@@ -3,12 +3,8 @@ using System.Collections.Generic;
 
 using Parse;
 
-public class ParseHelper
+public static class ParseHelper
 {
-
-		public ParseHelper ()
-		{
-		}
 
 		/// <summary>
 		/// Each key is read in its own try, so one failing value does not stop the rest from
@@ -52,7 +48,7 @@ public class ParseHelper
 				return (bool)parse [key];
 		}
 
-		public static int GetInteger (ParseObject parse, string key)
+		public static int GetInteger (this ParseObject parse, string key)
 		{	
 				return GetInteger (parse, key, 0);
 		}
@@ -70,7 +66,7 @@ public class ParseHelper
 				return int.Parse (parse [key].ToString ());
 		}
 
-		public static long GetLong (ParseObject parse, string key)
+		public static long GetLong (this ParseObject parse, string key)
 		{
 				return GetLong (parse, key, 0);
 		}
@@ -95,7 +91,7 @@ public class ParseHelper
 				return float.Parse (parse [key].ToString ());
 		}
 
-		public static string GetString (ParseObject parse, string key, string defaultValue)
+		public static string GetString (this ParseObject parse, string key, string defaultValue)
 		{
 				if (parse == null || !parse.Keys.Contains (key) || parse [key] == null) {
 						return defaultValue;

@@ -110,7 +110,7 @@ public class ReelSymbolsContainerController : MonoBehaviour
             }
 
             int currentIndex = reelStrip[stripIndex];
-            GameObject symbolObject = SlotController.instance.SpawnSymbolObjectFromPool(currentIndex, ignorePooling : true);
+            GameObject symbolObject = SlotController.instance.SpawnSymbolObjectFromPool(currentIndex, setActive : true);
 
             symbolObject.transform.SetParent(transform, false);
             // With 25 symbols, middle is 12, so y runs from 2400 down to -2400 and the list runs

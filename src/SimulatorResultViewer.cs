@@ -140,7 +140,7 @@ public class SimulatorResultViewer : MonoBehaviour
             // 4-1. 보너스 게임 횟수 갱신.
             UpdateBonusGameCountView();
             // 4-2. 보너스 게임 금액 갱신.
-            if(ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.bonusGameType == EnumBonusGameType.BONUS)
+            if(ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.bonusGameType == EnumBonusGameType.BONUS_GAME)
             {
                 // Bonus coins are credited to the win total only after the base win, so the payout
                 // line below includes both.

@@ -922,7 +922,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 			UserController.instance.IncrementCoins(slotSpinResult.TotalWinCoins);
 			UserController.instance.IncremnetWinPoint(slotSpinResult.TotalWinCoins);
 
-			StartCoroutine(UserController.instance.SaveUserInfo());
+			UserController.instance.SaveUserInfo();
 
 			StartCoroutine(ShowWinEffect(slotSpinResult.TotalWinCoins));
 
@@ -953,7 +953,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 		}
 		else
 		{
-			StartCoroutine(UserController.instance.SaveUserInfo());
+			UserController.instance.SaveUserInfo();
 
 			if (slotSpinResult.BonusMatch != null)
 			{

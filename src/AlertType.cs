@@ -1,0 +1,6 @@
+public enum AlertType
+{
+	Exit,
+	NetworkError,
+	FriendDelete
+}

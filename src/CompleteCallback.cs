@@ -1,0 +1,38 @@
+/// <summary>
+/// The result of a service coroutine: the service calls Complete with a return code and its data,
+/// which go to the callback that the caller set.
+/// </summary>
+public class CompleteCallback
+{
+	public const int OK = 0;
+	public const int FAILED = -1;
+	public const int Duplicate = 1;
+	public const int ExceedFriend = 2;
+
+	public delegate void ParseCallback(int returnCode, object obj);
+
+	/// <summary>
+	/// Tells the service to show ProgressUtils while it works.
+	/// </summary>
+	public bool isShowProgress = true;
+
+	private ParseCallback parseCallback;
+
+	public void SetParseCallback(ParseCallback callback)
+	{
+		parseCallback = callback;
+	}
+
+	public void Complete(object obj)
+	{
+		Complete(OK, obj);
+	}
+
+	public void Complete(int returnCode, object obj)
+	{
+		if (parseCallback != null)
+		{
+			parseCallback(returnCode, obj);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+public enum EnumAnimationAttackType
+{
+	CHANCE,
+	BOSS,
+	BONUS,
+	DAILY_BONUS
+}

@@ -1,0 +1,6 @@
+public enum EnumBonusGameType
+{
+	BONUS_GAME,
+	FREE_SPIN,
+	MULTIPLY_WILD
+}

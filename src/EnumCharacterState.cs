@@ -1,0 +1,6 @@
+public enum EnumCharacterState
+{
+	IDLE,
+	ATTACK_READY,
+	ATTACK
+}

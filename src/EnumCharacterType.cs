@@ -1,0 +1,4 @@
+public enum EnumCharacterType
+{
+	Nara = 2
+}

@@ -1,0 +1,5 @@
+public enum EnumClickType
+{
+	ING,
+	END
+}

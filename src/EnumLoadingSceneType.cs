@@ -1,0 +1,9 @@
+public enum EnumLoadingSceneType
+{
+	NONE,
+	LOGIN_LOADING,
+	MAIN_LOADING,
+	STAGE_01_LOADING,
+	STAGE_02_LOADING,
+	STAGE_03_LOADING
+}

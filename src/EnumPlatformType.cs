@@ -1,0 +1,7 @@
+public enum EnumPlatformType
+{
+	Android = 1,
+	IOS = 2,
+	Amazon = 3,
+	Facebook = 4
+}

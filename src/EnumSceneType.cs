@@ -1,0 +1,9 @@
+public enum EnumSceneType
+{
+	NONE,
+	LOGIN,
+	LOBBY,
+	STAGE_01,
+	STAGE_02,
+	STAGE_03
+}

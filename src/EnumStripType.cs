@@ -1,0 +1,14 @@
+public enum EnumStripType
+{
+	NONE = 0,
+	NORMAL_ROW = 1,
+	NORMAL_HIGH = 2,
+	CHANCE_GREEN = 3,
+	CHANCE_BLUE = 4,
+	CHANCE_ORANGE = 5,
+	BOSS_TITLE = 6,
+	BOSS = 7,
+	BONUS_GAME = 8,
+	FREE_SPIN = 9,
+	MULTIPLY_WILD = 10
+}

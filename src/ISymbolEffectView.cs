@@ -1,0 +1,4 @@
+public interface ISymbolEffectView
+{
+	void EffectOff();
+}
