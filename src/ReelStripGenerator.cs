@@ -12,12 +12,7 @@ public class ReelStripGenerator : ZFSingletonMonoBehaviour<ReelStripGenerator>
 		yield break;
 	}
 
-	public SlotSpinEntity GenerateSlotSpinEntity()
-	{
-		return GenerateSlotSpinEntity(null);
-	}
-
-	public SlotSpinEntity GenerateSlotSpinEntity(SlotSpinGenerateConfiguration configuration)
+	public SlotSpinEntity GenerateSlotSpinEntity(SlotSpinGenerateConfiguration configuration = null)
 	{
 		// pending #6
 		return null;

@@ -13,7 +13,7 @@ public class SymbolInformation : ZFSingletonMonoBehaviour<SymbolInformation>
 	public int ScatterSymbolID = -1;
 	public int JackpotSymbolID = -1;
 
-	private List<int> bossSymbolIDList = new List<int>();
+	private HashSet<int> bossSymbolIDs = new HashSet<int>();
 
 	public override IEnumerator Initialize()
 	{
@@ -22,10 +22,7 @@ public class SymbolInformation : ZFSingletonMonoBehaviour<SymbolInformation>
 
 	public void AddBossSymbolID(int symbolIndex)
 	{
-		if (!bossSymbolIDList.Contains(symbolIndex))
-		{
-			bossSymbolIDList.Add(symbolIndex);
-		}
+		bossSymbolIDs.Add(symbolIndex);
 	}
 
 	public bool IsWildSymbol(int symbolIndex)
@@ -40,6 +37,6 @@ public class SymbolInformation : ZFSingletonMonoBehaviour<SymbolInformation>
 
 	public bool IsBossSymbol(int symbolIndex)
 	{
-		return bossSymbolIDList.Contains(symbolIndex);
+		return bossSymbolIDs.Contains(symbolIndex);
 	}
 }
