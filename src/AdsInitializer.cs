@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 /// <summary>
 /// Starts the video ad service and tells whether a video is ready.
@@ -6,6 +7,9 @@ using UnityEngine;
 public class AdsInitializer : MonoBehaviour
 {
 	public static AdsInitializer instance;
+
+	public string gameID = "";
+	public bool testMode = false;
 
 	void Awake()
 	{
@@ -17,12 +21,18 @@ public class AdsInitializer : MonoBehaviour
 
 	public void Initialize()
 	{
-		// pending #5
+		if (!Advertisement.isInitialized)
+		{
+			LogManager.D("AdsInitializer, Initialize : " + gameID);
+			Advertisement.Initialize(gameID, testMode);
+		}
 	}
 
-	public bool IsReadyAdvertise(bool flag)
+	/// <summary>
+	/// A skippable video plays from the "video" placement, a rewarded one from "rewardedVideo".
+	/// </summary>
+	public bool IsReadyAdvertise(bool skippable)
 	{
-		// pending #5
-		return false;
+		return Advertisement.isInitialized && Advertisement.IsReady(skippable ? "video" : "rewardedVideo");
 	}
 }

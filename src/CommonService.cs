@@ -1,6 +1,10 @@
 using UnityEngine;
 
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 
 using Parse;
 
@@ -9,51 +13,130 @@ using Parse;
 /// </summary>
 public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 {
+	public const string PARSE_TABLE_APP_VERSION = "TblAppVersion";
+	public const string PARSE_TABLE_CODE_BONUS = "TblCodeBonus";
+
+	private const string PROGRESS_NAME = "COMMON_SERVICE";
+
 	public override IEnumerator Initialize()
 	{
 		yield break;
 	}
 
+	/// <summary>
+	/// Completes with the platform's AppVersionBean when the data names a newer version than this
+	/// app's, and with null when the app is up to date or the platform has no row.
+	/// </summary>
 	public IEnumerator CheckAppVersion(CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		Task<IEnumerable<ParseObject>> t = ParseObject.GetQuery(PARSE_TABLE_APP_VERSION)
+			.WhereEqualTo("platformTypeID", (int)BuildSettings.platformTypeID).FindAsync();
+		yield return Wait(t, callback);
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			yield break;
+		}
+
+		AppVersionBean bean = null;
+		foreach (ParseObject o in t.Result)
+		{
+			string appVersion = o.Get<string>("appVersion");
+			if (new Version(appVersion) > new Version(Application.version))
+			{
+				bean = new AppVersionBean();
+				bean.appVersion = appVersion;
+				bean.appVersionInteger = o.Get<int>("appVersionInteger");
+				bean.requiredUpdate = o.Get<int>("requiredUpdate");
+			}
+		}
+		callback.Complete(CompleteCallback.OK, bean);
 	}
 
+	/// <summary>
+	/// Completes with the List&lt;BonusEntity&gt; of the bonus code table, or null when it has no
+	/// rows, for which LocalDataService puts in its defaults.
+	/// </summary>
 	public IEnumerator GetCodeBonusList(CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		Task<IEnumerable<ParseObject>> t = ParseObject.GetQuery(PARSE_TABLE_CODE_BONUS).OrderBy("ID").FindAsync();
+		yield return Wait(t, callback);
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			yield break;
+		}
+
+		List<BonusEntity> list = t.Result.Select(o => new BonusEntity {
+			bonusType = o.Get<string>("bonusType"),
+			ID = o.Get<int>("ID"),
+			BonusCoins = o.Get<int>("BonusCoins"),
+			VideoBonus = o.Get<int>("VideoBonus")
+		}).ToList();
+		callback.Complete(CompleteCallback.OK, list.Count > 0 ? list : null);
 	}
 
 	public IEnumerator GetCodeLevelList(CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		Task<IEnumerable<CodeLevelModel>> t = new ParseQuery<CodeLevelModel>().OrderBy("ID").FindAsync();
+		yield return Wait(t, callback);
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			callback.Complete(CompleteCallback.OK, t.Result.ToList());
+		}
 	}
 
+	/// <summary>
+	/// In ascending coins: the order is the ID the local cache gives each bet.
+	/// </summary>
 	public IEnumerator GetCodeBetCoinList(CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		Task<IEnumerable<CodeBetCoinModel>> t = new ParseQuery<CodeBetCoinModel>().OrderBy("coins").FindAsync();
+		yield return Wait(t, callback);
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			callback.Complete(CompleteCallback.OK, t.Result.ToList());
+		}
 	}
 
 	public IEnumerator GetCodePaymentTypeList(EnumPlatformType platformType, CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		Task<IEnumerable<CodePaymentTypeModel>> t = QueryPaymentType(platformType).FindAsync();
+		yield return Wait(t, callback);
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			callback.Complete(CompleteCallback.OK, t.Result.Select(ToEntity).ToList());
+		}
 	}
 
+	/// <summary>
+	/// Completes with the PaymentTypeEntity of that payment type and price on the platform, or
+	/// FAILED with null when there is none.
+	/// </summary>
 	public IEnumerator GetCodePaymentType(EnumPlatformType platformType, EnumPaymentType paymentType, float amount, CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		Task<IEnumerable<CodePaymentTypeModel>> t = QueryPaymentType(platformType)
+			.WhereEqualTo("paymentTypeID", (int)paymentType).OrderBy("packageTypeID").FindAsync();
+		yield return Wait(t, callback);
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			yield break;
+		}
+
+		// Prices are compared to the cent; a float never equals the stored number exactly.
+		CodePaymentTypeModel model = t.Result.FirstOrDefault(o => Math.Abs(o.USD - amount) < 0.005f);
+		if (model == null)
+		{
+			LogManager.E("GetCodePaymentType, no " + paymentType + " " + amount + " for " + platformType);
+			callback.Complete(CompleteCallback.FAILED, null);
+		}
+		else
+		{
+			callback.Complete(CompleteCallback.OK, ToEntity(model));
+		}
 	}
 
 	public IEnumerator GetCodePaymentTypeStage(EnumPlatformType platformType, EnumPaymentType paymentType, float amount, CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		yield return GetCodePaymentType(platformType, paymentType, amount, callback);
 	}
 
 	/// <summary>
@@ -61,8 +144,21 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 	/// </summary>
 	public IEnumerator GetFreeCoinsList()
 	{
-		// pending #5
-		yield break;
+		Dictionary<EnumRandomGameType, GiftFreeCoinsModel> dict = new Dictionary<EnumRandomGameType, GiftFreeCoinsModel>();
+		Task<IEnumerable<ParseObject>> t = ParseObject.GetQuery(GiftFreeCoinsModel.PARSE_TABLE_NAME).FindAsync();
+		while (!t.IsCompleted)
+		{
+			yield return null;
+		}
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			foreach (ParseObject o in t.Result)
+			{
+				GiftFreeCoinsModel model = new GiftFreeCoinsModel(o);
+				dict[model.RandomGameType] = model;
+			}
+		}
+		yield return dict;
 	}
 
 	/// <summary>
@@ -70,7 +166,68 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 	/// </summary>
 	public IEnumerator GetLevelUpBonusGameList()
 	{
-		// pending #5
-		yield break;
+		Dictionary<EnumRandomGameType, LevelUpBonusGameModel> dict = new Dictionary<EnumRandomGameType, LevelUpBonusGameModel>();
+		Task<IEnumerable<ParseObject>> t = ParseObject.GetQuery(LevelUpBonusGameModel.PARSE_TABLE_NAME).FindAsync();
+		while (!t.IsCompleted)
+		{
+			yield return null;
+		}
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			foreach (ParseObject o in t.Result)
+			{
+				LevelUpBonusGameModel model = new LevelUpBonusGameModel(o);
+				dict[model.RandomGameType] = model;
+			}
+		}
+		yield return dict;
+	}
+
+	private ParseQuery<CodePaymentTypeModel> QueryPaymentType(EnumPlatformType platformType)
+	{
+		return new ParseQuery<CodePaymentTypeModel>().WhereEqualTo("platformTypeID", (int)platformType);
+	}
+
+	private PaymentTypeEntity ToEntity(CodePaymentTypeModel model)
+	{
+		return new PaymentTypeEntity {
+			platformTypeID = model.platformTypeID,
+			paymentTypeID = model.paymentTypeID,
+			packageTypeID = model.packageTypeID,
+			coins = model.coins,
+			videoBonus = model.videoBonus,
+			USD = model.USD,
+			productID = model.productID,
+			productFacebookID = model.productFacebookID,
+			title = model.title,
+			description = model.description,
+			imageURL = model.imageURL,
+			itemURL = model.itemURL
+		};
+	}
+
+	/// <summary>
+	/// Waits for the query, with the progress shown if the callback asks for it; a failed query
+	/// is logged and completes the callback with FAILED.
+	/// </summary>
+	private IEnumerator Wait(Task t, CompleteCallback callback)
+	{
+		if (callback.isShowProgress)
+		{
+			ProgressUtils.instance.Show(PROGRESS_NAME);
+		}
+		while (!t.IsCompleted)
+		{
+			yield return null;
+		}
+		if (callback.isShowProgress)
+		{
+			ProgressUtils.instance.Hide(PROGRESS_NAME);
+		}
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			LogManager.E("CommonService, " + (t.Exception == null ? "canceled" : t.Exception.GetBaseException().Message));
+			callback.Complete(CompleteCallback.FAILED, null);
+		}
 	}
 }

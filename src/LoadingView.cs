@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 using System;
 using System.Collections;
@@ -12,6 +13,18 @@ public class LoadingView : MonoBehaviour
 
 	public static event Action<bool> OnShowingLoadingImage;
 
+	public GameObject loadingLayer;
+	public Image loadingBar;
+	/// <summary>
+	/// One image per EnumLoadingSceneType, by its value.
+	/// </summary>
+	public GameObject[] loadingImages;
+
+	/// <summary>
+	/// Seconds the bar takes to fill from empty to full.
+	/// </summary>
+	public float fillTime = 0.5f;
+
 	void Awake()
 	{
 		if (instance == null)
@@ -22,22 +35,53 @@ public class LoadingView : MonoBehaviour
 
 	public void Initialize()
 	{
-		// pending #5
+		loadingBar.fillAmount = 0f;
+		loadingLayer.SetActive(true);
 	}
 
 	public void Reset()
 	{
-		// pending #5
+		foreach (GameObject image in loadingImages)
+		{
+			if (image != null)
+			{
+				image.SetActive(false);
+			}
+		}
+		loadingLayer.SetActive(false);
+
+		if (OnShowingLoadingImage != null)
+		{
+			OnShowingLoadingImage(false);
+		}
 	}
 
+	/// <summary>
+	/// Moves the bar toward the value; the bar never goes back.
+	/// </summary>
 	public IEnumerator SetLoadingBarValue(float value)
 	{
-		// pending #5
-		yield break;
+		while (loadingBar.fillAmount < value)
+		{
+			loadingBar.fillAmount = System.Math.Min(value, loadingBar.fillAmount + Time.deltaTime / fillTime);
+			yield return null;
+		}
 	}
 
 	public void ShowStageLoadingImage(EnumLoadingSceneType loadingSceneType)
 	{
-		// pending #5
+		for (int i = 0; i < loadingImages.Length; i++)
+		{
+			if (loadingImages[i] != null)
+			{
+				loadingImages[i].SetActive(i == (int)loadingSceneType);
+			}
+		}
+		loadingLayer.SetActive(true);
+
+		if (OnShowingLoadingImage != null)
+		{
+			OnShowingLoadingImage(true);
+		}
 	}
 }

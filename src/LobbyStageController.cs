@@ -7,6 +7,8 @@ public class LobbyStageController : MonoBehaviour
 {
 	public static LobbyStageController instance;
 
+	public GameObject blackBase;
+
 	void Awake()
 	{
 		if (instance == null)
@@ -15,8 +17,16 @@ public class LobbyStageController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A stage button: the lobby gives way to the stage that the button holds.
+	/// </summary>
+	public void OnClickStage(StageEntity stage)
+	{
+		LoadingController.instance.SimpleGO(EnumSceneType.LOBBY, SceneTypeHelper.GetEnumSceneType(stage.stageNumber));
+	}
+
 	public void PopupHideBlackBase()
 	{
-		// pending #5
+		blackBase.SetActive(false);
 	}
 }

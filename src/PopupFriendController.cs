@@ -211,7 +211,9 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
      * */
     private void Hide()
     {
-        LobbyStageController.instance.PopupHideBlackBase();
+        // The popup also opens in a stage, where there is no lobby.
+        if (LobbyStageController.instance != null)
+            LobbyStageController.instance.PopupHideBlackBase();
         objPopup.SetActive(false);
     }
 

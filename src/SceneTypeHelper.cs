@@ -10,6 +10,7 @@ public class SceneTypeHelper
 		{
 			case EnumSceneType.STAGE_01:
 			case EnumSceneType.STAGE_02:
+			case EnumSceneType.STAGE_03:
 				isStage = true;
 				break;
 		}
@@ -54,6 +55,10 @@ public class SceneTypeHelper
 
 			case 2:
 			enumSceneType = EnumSceneType.STAGE_02;
+				break;
+
+			case 3:
+			enumSceneType = EnumSceneType.STAGE_03;
 				break;
 		}
 		

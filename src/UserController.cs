@@ -863,5 +863,7 @@ public class UserController : MonoBehaviour
 
 		// Runs after SetParseUser, so the level check reads from the same current Parse user.
 		InitLocalDB_Data_Level ();
+
+		InitCharacterList ();
 	}
 }

@@ -2,14 +2,21 @@ using UnityEngine;
 
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 
 using Parse;
 
 /// <summary>
-/// The Parse user: registration, login and logout, and the user's own records.
+/// The Parse user: registration, login and logout, and the user's own records. A user's name is
+/// its sign-in id (the Facebook user id), which is also its password; each login records the
+/// device it came from.
 /// </summary>
 public class UserService : ZFSingletonMonoBehaviour<UserService>
 {
+	private const string PROGRESS_NAME = "USER_SERVICE";
+
 	public override IEnumerator Initialize()
 	{
 		yield break;
@@ -17,58 +24,208 @@ public class UserService : ZFSingletonMonoBehaviour<UserService>
 
 	public bool HasCurrentParseUser()
 	{
-		// pending #5
-		return false;
+		return ParseUser.CurrentUser != null;
 	}
 
 	public string GetUserID()
 	{
-		// pending #5
-		return null;
+		return ParseUser.CurrentUser.Username;
 	}
 
 	/// <summary>
-	/// Yields the result code of the login, an int.
+	/// Yields the result code of the login, an int; a failed login throws its ParseException.
 	/// </summary>
 	public IEnumerator Login(string userID, bool debugMode)
 	{
-		// pending #5
-		yield break;
+		LogManager.D("UserService, Login : " + userID + ", debugMode : " + debugMode);
+		Task<ParseUser> t = ParseUser.LogInAsync(userID, userID);
+		while (!t.IsCompleted)
+		{
+			yield return null;
+		}
+		ThrowIfFailed(t);
+
+		yield return SaveDevice();
+		yield return CompleteCallback.OK;
 	}
 
+	/// <summary>
+	/// Completes with OK and the new UserModel, with Duplicate when the id is already registered,
+	/// and with FAILED otherwise.
+	/// </summary>
 	public IEnumerator RegistUser_Coroutine(string id, string nickName, string email, EnumUserType userType, CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		ParseUser user = new ParseUser();
+		user.Username = id;
+		user.Password = id;
+		user["nickName"] = nickName == null ? string.Empty : nickName;
+		user["Email"] = email == null ? string.Empty : email;
+		user["userTypeID"] = (int)userType;
+		user["userStatusTypeID"] = 1;
+		user["pointBalance"] = 0L;
+		user["level"] = 1;
+		user["exp"] = 0L;
+		user["betCoins"] = 0;
+		user["characterID"] = 1;
+		user["isSound"] = true;
+		user["isNotify"] = true;
+		user["isRegistBonus"] = false;
+		user["deviceToken"] = DeviceUtils.GetDeviceToken();
+		user["deviceType"] = DeviceUtils.CurrentDeviceType();
+		user["appVersion"] = Application.version;
+		user["language"] = DeviceUtils.GetSystemLanguage();
+
+		Task t = user.SignUpAsync();
+		while (!t.IsCompleted)
+		{
+			yield return null;
+		}
+
+		ParseException error = t.IsFaulted ? t.Exception.GetBaseException() as ParseException : null;
+		if (error != null && error.Code == ParseException.ErrorCode.UsernameTaken)
+		{
+			callback.Complete(CompleteCallback.Duplicate, null);
+		}
+		else if (t.IsFaulted || t.IsCanceled)
+		{
+			LogManager.E("RegistUser, " + (t.Exception == null ? "canceled" : t.Exception.GetBaseException().Message));
+			callback.Complete(CompleteCallback.FAILED, null);
+		}
+		else
+		{
+			yield return SaveDevice();
+			callback.Complete(CompleteCallback.OK, new UserModel());
+		}
 	}
 
 	public IEnumerator LogoutCoroutine(Action callback)
 	{
-		// pending #5
-		yield break;
+		Task t = ParseUser.LogOutAsync();
+		while (!t.IsCompleted)
+		{
+			yield return null;
+		}
+		UserController.instance.Logout();
+
+		if (callback != null)
+		{
+			callback();
+		}
 	}
 
+	/// <summary>
+	/// Completes with the UserDeviceModel of the user's latest login, or null when there is none.
+	/// </summary>
 	public IEnumerator GetLastestDeviceToken(bool isShowProgress, CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		Task<IEnumerable<UserDeviceModel>> t = new ParseQuery<UserDeviceModel>()
+			.WhereEqualTo("potUser", ParseUser.CurrentUser)
+			.OrderByDescending("createdAt").Limit(1).FindAsync();
+		yield return Wait(t, isShowProgress, callback);
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			callback.Complete(CompleteCallback.OK, t.Result.FirstOrDefault());
+		}
 	}
 
+	/// <summary>
+	/// Completes with the number, a boxed int, of the user's bonuses of that type collected since
+	/// midnight.
+	/// </summary>
 	public IEnumerator GetCountOfTodayBonus(bool isShowProgress, string bonusType, CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		Task<int> t = new ParseQuery<TimeBonusModel>()
+			.WhereEqualTo("potUser", ParseUser.CurrentUser)
+			.WhereEqualTo("bonusType", bonusType)
+			.WhereGreaterThanOrEqualTo("registDT", DateTime.Today).CountAsync();
+		yield return Wait(t, isShowProgress, callback);
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			callback.Complete(CompleteCallback.OK, t.Result);
+		}
 	}
 
+	/// <summary>
+	/// Completes with the List&lt;UserCharacterModel&gt; of the characters the user owns.
+	/// </summary>
 	public IEnumerator GetCharacterList(CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		Task<IEnumerable<UserCharacterModel>> t = new ParseQuery<UserCharacterModel>()
+			.WhereEqualTo("potUser", ParseUser.CurrentUser).FindAsync();
+		yield return Wait(t, callback.isShowProgress, callback);
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			callback.Complete(CompleteCallback.OK, t.Result.ToList());
+		}
 	}
 
+	/// <summary>
+	/// Gives the user the character and completes with its UserCharacterModel.
+	/// </summary>
 	public IEnumerator TakeNewCharacter(EnumCharacterType characterType, CompleteCallback callback)
 	{
-		// pending #5
-		yield break;
+		UserCharacterModel model = new UserCharacterModel();
+		model.potUser = ParseUser.CurrentUser;
+		model.characterID = (int)characterType;
+		Task t = model.SaveAsync();
+		yield return Wait(t, callback.isShowProgress, callback);
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			callback.Complete(CompleteCallback.OK, model);
+		}
+	}
+
+	/// <summary>
+	/// Records the device of this login; the duplicate-login check compares the latest one with
+	/// this device.
+	/// </summary>
+	private IEnumerator SaveDevice()
+	{
+		UserDeviceModel device = new UserDeviceModel();
+		device.potUser = ParseUser.CurrentUser;
+		device.deviceType = DeviceUtils.CurrentDeviceType();
+		device.deviceToken = DeviceUtils.GetDeviceToken();
+		Task t = device.SaveAsync();
+		while (!t.IsCompleted)
+		{
+			yield return null;
+		}
+		ThrowIfFailed(t);
+	}
+
+	private void ThrowIfFailed(Task t)
+	{
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			foreach (Exception error in t.Exception.InnerExceptions)
+			{
+				throw (ParseException)error;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Waits for the request, with the progress shown if asked; a failed request is logged and
+	/// completes the callback with FAILED.
+	/// </summary>
+	private IEnumerator Wait(Task t, bool isShowProgress, CompleteCallback callback)
+	{
+		if (isShowProgress)
+		{
+			ProgressUtils.instance.Show(PROGRESS_NAME);
+		}
+		while (!t.IsCompleted)
+		{
+			yield return null;
+		}
+		if (isShowProgress)
+		{
+			ProgressUtils.instance.Hide(PROGRESS_NAME);
+		}
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			LogManager.E("UserService, " + (t.Exception == null ? "canceled" : t.Exception.GetBaseException().Message));
+			callback.Complete(CompleteCallback.FAILED, null);
+		}
 	}
 }

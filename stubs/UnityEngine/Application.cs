@@ -121,7 +121,7 @@ namespace UnityEngine
 			Console.WriteLine("Error: " + message);
 		}
 
-		internal static void LogException(Exception exception)
+		public static void LogException(Exception exception)
 		{
 			LogError(exception);
 		}

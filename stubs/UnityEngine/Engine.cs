@@ -76,6 +76,20 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
+		/// <summary>Ends the world: every object is destroyed at once and every routine, load and event
+		/// is dropped, as when the application quits; the scene table stays.</summary>
+		public static void Reset()
+		{
+			foreach(GameObject root in GameObjects().Where(gameObject => gameObject.transform.parent == null)) DestroyNow(root);
+			loads.Clear();
+			destroyQueue.Clear();
+			pendingWake.Clear();
+			animationEvents.Clear();
+			Coroutine.Clear();
+			loadedLevelName = null;
+			Advertisements.Advertisement.initialized = false;
+		}
+
 		/// <summary>Runs the frames that the given simulated seconds take.</summary>
 		public static void Run(float seconds)
 		{

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.WWW (Unity 5.0): fetches a URL over real HTTP (the machine's proxy settings
-// apply). A URL that is not http(s), such as an APK's jar: path, fails at once with an error and no bytes.
+// Stand-in for UnityEngine.WWW (Unity 5.0): fetches a URL over real HTTP (the machine's proxy settings apply,
+// as they are when the request is made). A URL that is not http(s), such as an APK's jar: path, fails at once
+// with an error and no bytes.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -8,8 +9,6 @@ namespace UnityEngine
 {
 	public class WWW : IDisposable
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-
 		readonly Task<byte[]> request;
 		byte[] content;
 		string failure;
@@ -17,7 +16,7 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			request = url.StartsWith("http://") || url.StartsWith("https://")
-				? client.GetByteArrayAsync(url)
+				? new HttpClient { Timeout = TimeSpan.FromSeconds(10) }.GetByteArrayAsync(url)
 				: Task.FromException<byte[]>(new NotSupportedException("unsupported URL " + url));
 		}
 

@@ -1,0 +1,505 @@
+// The stage scenes Stage_01..03 and the Simulator scene of the scene table: the slot machine with its reels,
+// symbol prefabs and inspector configuration, the stage's data controllers, views, popups and sounds.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static Player.SceneTable;
+
+namespace Player
+{
+	public static class StageScenes
+	{
+		static readonly int[] normalSymbolIDs = { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 };
+		static readonly int[] bossSymbolIDs = { 71, 72, 73, 74, 75, 76, 77, 78, 79 };
+		const int wildSymbolID = 40;
+		const int bonusSymbolID = 10;
+
+		public static void Stage(int stageNumber)
+		{
+			SlotController slot = Slot(stageNumber, true);
+			SlotData(new GameObject("SlotData")).AddComponent<RandomGameController>();
+
+			GameObject ui = new GameObject("StageUI");
+			GameObject blackBase = Child(ui, "BlackBase", false);
+			GameObject popups = new GameObject("StageDialogs");
+			Balance(ui, popups, blackBase);
+			Button bet = StageButtons(ui);
+			Friends(ui, popups, blackBase, bet);
+			Characters(ui);
+			Views(ui, popups, blackBase, stageNumber);
+			slot.characterTakeController = Popups(popups, blackBase);
+
+			GameObject sound = new GameObject("StageSound");
+			StageSoundController stageSound = sound.AddComponent<StageSoundController>();
+			stageSound.stageSoundEntity = new StageSoundEntity();
+			stageSound.reelEffectSoundEntity = new ReelEffectSoundEntity();
+			stageSound.winEffectSoundEntity = new WinEffectSoundEntity();
+			stageSound.coinCountingEffectSoundEntity = new CoinCountingEffectSoundEntity();
+			stageSound.matchLineEffectSoundEntity = new MatchLineEffectSoundEntity();
+			sound.AddComponent<EventSoundController>();
+			sound.AddComponent<BonusGameSystemSoundController>();
+
+			GameObject payment = new GameObject("PaymentUtils");
+			payment.AddComponent<PaymentUtils>().paymentService = payment.AddComponent<PaymentService>();
+			new GameObject("AdsManager").AddComponent<AdsManager>();
+
+			foreach(GameObject root in new[] { slot.gameObject, ui, popups, sound })
+			{
+				Engine.FillPlaceholders(root);
+			}
+		}
+
+		/// <summary>The Simulator is opened on its own, without the Loading scene: it brings the build settings, the
+		/// user controller its SlotController waits for, and the common service and progress of the payment lookups.</summary>
+		public static void Simulator()
+		{
+			new GameObject("BuildSettings").AddComponent<BuildSettings>();
+			new GameObject("UserController").AddComponent<UserController>();
+			new GameObject("CommonService").AddComponent<CommonService>();
+			ProgressUtils progress = Child(new GameObject("ProgressUtils"), "Progress").AddComponent<ProgressUtils>();
+			progress.background = Child(progress.gameObject, "ProgressBackground", false);
+			progress.progress = Child(progress.gameObject, "ProgressIndicator", false);
+			Slot(1, false);
+			SlotData(new GameObject("SlotData"));
+
+			GameObject root = new GameObject("Simulator");
+			root.AddComponent<SlotSpinCalculator>();
+			SimulatorController simulator = root.AddComponent<SimulatorController>();
+			simulator.slotCommonConfiguration = Common(1);
+			simulator.wildSymbolIDObj = Field(root, "WildSymbolID", wildSymbolID.ToString()).gameObject;
+			simulator.bonusSymbolIDObj = Field(root, "BonusSymbolID", bonusSymbolID.ToString()).gameObject;
+			simulator.simulationCountObj = Field(root, "SimulationCount", "1000").gameObject;
+			simulator.limitLineNumberObj = Field(root, "LimitLineNumber", "30").gameObject;
+			simulator.resultTextObj = Text(root, "ResultText").gameObject;
+			Button(root, "RunButton", simulator.Run);
+			Button(root, "SaveButton", simulator.Save);
+
+			SimulatorResultViewer viewer = root.AddComponent<SimulatorResultViewer>();
+			viewer.textTotalSpinCount = Text(root, "TotalSpinCountText");
+			viewer.textWinCount = Text(root, "WinCountText");
+			viewer.textBalance = Text(root, "BalanceText");
+			viewer.textWinProbability = Text(root, "WinProbabilityText");
+			viewer.textTotalWinCoins = Text(root, "TotalWinCoinsText");
+			viewer.textBonusGameCount = Text(root, "BonusGameCountText");
+			viewer.textFreeSpinTotalCount = Text(root, "FreeSpinTotalCountText");
+			viewer.textBonusGameWinCoins = Text(root, "BonusGameWinCoinsText");
+			viewer.textTotalBetCoins = Text(root, "TotalBetCoinsText");
+			viewer.textPayout = Text(root, "PayoutText");
+			viewer.containerCountInRow = Child(root, "CountInRowContainer");
+			viewer.countInRowPrefab = Engine.Prefab("CountInRow");
+			foreach(string name in new[] { "SymbolID", "3InRow", "4InRow", "5InRow" })
+			{
+				Text(viewer.countInRowPrefab, name);
+			}
+
+			Child(root, "SimulatorReelStrips").AddComponent<SimulatorReelStripsController>();
+			GameObject rates = Child(root, "SimulatorRates");
+			rates.AddComponent<SimulatorRateController>();
+			GameObject results = Child(root, "SimulatorStripResults");
+			results.AddComponent<SimulatorReelStripResultController>();
+			EnumStripType[] rateTypes = { EnumStripType.NORMAL_ROW, EnumStripType.NORMAL_HIGH, EnumStripType.BOSS, EnumStripType.CHANCE_BLUE, EnumStripType.CHANCE_GREEN, EnumStripType.CHANCE_ORANGE };
+			foreach(EnumStripType stripType in rateTypes)
+			{
+				SimulatorRateView rate = Child(rates, stripType + "Rate").AddComponent<SimulatorRateView>();
+				rate.enumStripType = stripType;
+				rate.basicRate = Field(rate.gameObject, stripType + "BasicRate");
+				rate.incrementRate = Field(rate.gameObject, stripType + "IncrementRate");
+				rate.maxRate = Field(rate.gameObject, stripType + "MaxRate");
+				rate.minKeepCount = Field(rate.gameObject, stripType + "MinKeepCount");
+				rate.maxKeepCount = Field(rate.gameObject, stripType + "MaxKeepCount");
+			}
+			foreach(EnumStripType stripType in new List<EnumStripType>(rateTypes) { EnumStripType.FREE_SPIN, EnumStripType.MULTIPLY_WILD })
+			{
+				SimulatorStripResultView result = Child(results, stripType + "Result").AddComponent<SimulatorStripResultView>();
+				result.enumStripType = stripType;
+				result.totalWinCoinsText = Text(result.gameObject, stripType + "TotalWinCoins");
+				result.stripUseCountText = Text(result.gameObject, stripType + "UseCount");
+			}
+		}
+
+		/// <summary>The root "SlotController": the slot with its configuration, its generator and calculator,
+		/// and the five reels (reelIndex 1..5) with their chase and stop views.</summary>
+		static SlotController Slot(int stageNumber, bool withReels)
+		{
+			GameObject root = new GameObject("SlotController");
+			SlotController slot = root.AddComponent<SlotController>();
+			slot.commonConfiguration = Common(stageNumber);
+			slot.spinningConfigurationList = new List<ReelSpinningConfiguration>();
+			foreach(EnumStripType stripType in new[] { EnumStripType.NORMAL_ROW, EnumStripType.NORMAL_HIGH, EnumStripType.CHANCE_GREEN, EnumStripType.CHANCE_BLUE, EnumStripType.CHANCE_ORANGE, EnumStripType.BOSS_TITLE, EnumStripType.BOSS, BonusStripType(stageNumber) })
+			{
+				slot.spinningConfigurationList.Add(new ReelSpinningConfiguration { stripType = stripType });
+			}
+			slot.bonusableConfiguration = new BonusableEffectConfiguration { reelIndices = new[] { 4 }, launchMinSymbolCount = 2, matchSymbolCount = 3, speed = 0.12f, spinTime = 2f };
+			slot.symbolConfiguration = Symbols();
+			root.AddComponent<ReelStripGenerator>();
+			if(!withReels) return slot;
+
+			root.AddComponent<SlotSpinCalculator>();
+			for(int reelIndex = 1; reelIndex <= slot.commonConfiguration.numberOfReels; reelIndex++)
+			{
+				ReelController reel = Child(root, "Reel" + reelIndex).AddComponent<ReelController>();
+				reel.reelIndex = reelIndex;
+				reel.bonusableReelChasingView = Child(reel.gameObject, "BonusableReelChasing").AddComponent<BonusableReelChasingView>();
+				reel.highReelChasingView = Child(reel.gameObject, "HighReelChasing").AddComponent<BonusableReelChasingView>();
+				reel.reelStopView = Child(reel.gameObject, "ReelStop").AddComponent<ReelStopView>();
+			}
+			return slot;
+		}
+
+		static SlotCommonConfiguration Common(int stageNumber)
+		{
+			return new SlotCommonConfiguration
+			{
+				stageNumber = stageNumber,
+				bonusGameType = (EnumBonusGameType)(stageNumber - 1),
+				limitMatchLineNumber = 30,
+				defaultBetCoins = 10,
+				numberOfReels = 5,
+				numberOfActiveSymbolsPerReel = 3,
+				reelSymbolsContainerSymbolCount = 5,
+				numberOfShowReelStripSymbolCount = 10,
+				multipleBigWinEffect = 10,
+				multipleUltraWinEffect = 15
+			};
+		}
+
+		static EnumStripType BonusStripType(int stageNumber)
+		{
+			return new[] { EnumStripType.BONUS_GAME, EnumStripType.FREE_SPIN, EnumStripType.MULTIPLY_WILD }[stageNumber - 1];
+		}
+
+		/// <summary>The symbol ids and the prefabs the pool copies: each carries its SymbolEntity flags and the
+		/// effect views the spin systems look up on symbols of its kind.</summary>
+		static SymbolConfiguration Symbols()
+		{
+			GameObject bonus = SymbolPrefab("BonusSymbol");
+			bonus.GetComponent<SymbolEntity>().isBonus = true;
+			bonus.AddComponent<BonusGameSymbolEffectView>();
+			bonus.AddComponent<FreeSpinSymbolEffectView>();
+			BonusResultEffect(bonus);
+			GameObject wild = SymbolPrefab("WildSymbol");
+			wild.GetComponent<SymbolEntity>().isWild = true;
+			wild.AddComponent<BossSymbolEffectView>().bonusGameTargetMultiply = Multiply(wild);
+			GameObject boss = SymbolPrefab("BossSymbol");
+			boss.GetComponent<SymbolEntity>().isBossSymbols = true;
+			boss.AddComponent<BossSymbolEffectView>();
+			GameObject randomBox = SymbolPrefab("RandomBoxSymbol");
+			randomBox.AddComponent<RandomBoxSymbolEffectView>();
+			BonusResultEffect(randomBox);
+
+			return new SymbolConfiguration
+			{
+				normalSymbolPrefab = SymbolPrefab("NormalSymbol"),
+				wildSymbolPrefab = wild,
+				bonusSymbolPrefab = bonus,
+				bossSymbolPrefab = boss,
+				randomBoxSymbolPrefab = randomBox,
+				normalSymbolsID = normalSymbolIDs,
+				symbolsTextureName = System.Array.ConvertAll(normalSymbolIDs, TextureName),
+				wildSymbolID = wildSymbolID,
+				wildSymbolTextureName = "Icon_40.png",
+				bonusSymbolID = bonusSymbolID,
+				bonusSymbolTextureName = TextureName(bonusSymbolID),
+				bossSymbolsID = bossSymbolIDs,
+				bossSymbolsTextureName = System.Array.ConvertAll(bossSymbolIDs, TextureName),
+				randomBoxTextureName = TextureName(62),
+				questionBoxSymbolsID = 61,
+				randomBoxSymbolsID = 62
+			};
+		}
+
+		static string TextureName(int symbolID)
+		{
+			return "Icon_" + symbolID.ToString("00") + ".png";
+		}
+
+		static GameObject SymbolPrefab(string name)
+		{
+			GameObject prefab = Engine.Prefab(name);
+			prefab.AddComponent<SymbolEntity>();
+			prefab.AddComponent<SymbolController>();
+			prefab.AddComponent<SymbolEffectView>();
+			return prefab;
+		}
+
+		/// <summary>The bonus-result overlay of a symbol: a number of digit frames and a multiplier.</summary>
+		static void BonusResultEffect(GameObject symbol)
+		{
+			BonusGameResultSymbolEffectView effect = symbol.AddComponent<BonusGameResultSymbolEffectView>();
+			effect.bonusGameTargetNumber = Child(symbol, "Number", false);
+			for(int digit = 0; digit < 4; digit++)
+			{
+				Child(effect.bonusGameTargetNumber, "Digit" + digit, false).AddComponent<TPHelper>();
+			}
+			effect.bonusGameTargetMultiply = Multiply(symbol);
+		}
+
+		static GameObject Multiply(GameObject symbol)
+		{
+			GameObject multiply = Child(symbol, "Multiply", false);
+			Child(multiply, "Number02").AddComponent<TPHelper>();
+			return multiply;
+		}
+
+		/// <summary>The data controllers of the stage (and the services they add) on one object.</summary>
+		static GameObject SlotData(GameObject root)
+		{
+			root.AddComponent<ReelStripRateController>();
+			root.AddComponent<ReelStripDataController>();
+			root.AddComponent<BossWildRateController>();
+			root.AddComponent<BettingRateConditionController>();
+			root.AddComponent<PayoutDataController>();
+			root.AddComponent<BonusGameRateController>();
+			root.AddComponent<BonusGameScoreController>();
+			root.AddComponent<GiftFreeCoinsDataController>();
+			root.AddComponent<LevelUpBonusGameDataController>();
+			return root;
+		}
+
+		static void Balance(GameObject ui, GameObject popups, GameObject blackBase)
+		{
+			BalanceController balance = Child(ui, "Balance").AddComponent<BalanceController>();
+			balance.balanceText = Text(balance.gameObject, "BalanceText");
+			balance.betText = Text(balance.gameObject, "BetText");
+			balance.totalBetText = Text(balance.gameObject, "TotalBetText");
+			balance.effactBalance = Effect(balance.balanceText.gameObject, "BalanceEffect");
+			balance.effactBetBalance = Effect(balance.betText.gameObject, "BetEffect");
+			balance.effactTotalBetBalance = Effect(balance.totalBetText.gameObject, "TotalBetEffect");
+			balance.btnHome = Clickable(balance.gameObject, "HomeButton");
+			balance.btnShop = Clickable(balance.gameObject, "ShopButton");
+			balance.btnOption = Clickable(balance.gameObject, "OptionButton");
+			balance.btnPopupWatchFreeBonus = Clickable(balance.gameObject, "WatchFreeBonusButton");
+			balance.effactLevelUpBet = Effect(balance.gameObject, "LevelUpBetEffect").gameObject;
+			balance.blackBase = blackBase;
+			balance.popupShopController = Popup<PopupShopController>(popups, "PopupShop");
+			balance.popupOptionController = Popup<PopupOptionController>(popups, "PopupOption");
+			balance.popupRouletteController = Popup<PopupRouletteController>(popups, "PopupRoulette");
+		}
+
+		/// <summary>An effect animation that plays only while the code turns its animator on.</summary>
+		static Animator Effect(GameObject parent, string name)
+		{
+			Animator animator = Child(parent, name).AddComponent<Animator>();
+			animator.enabled = false;
+			return animator;
+		}
+
+		/// <summary>The spin, stop, push, auto-spin, bet and pay-table controls; StageButtonView wires them
+		/// itself when enabled. Returns the bet button.</summary>
+		static Button StageButtons(GameObject ui)
+		{
+			StageButtonView view = Child(ui, "StageButtons").AddComponent<StageButtonView>();
+			view.spinButtonGameObject = Clickable(view.gameObject, "SpinButton").gameObject;
+			view.stopButtonGameObject = Clickable(view.gameObject, "StopButton", false).gameObject;
+			view.pushButtonGameObject = Clickable(view.gameObject, "PushButton", false).gameObject;
+			view.autoSpinGameObject = Child(view.gameObject, "AutoSpinToggle");
+			view.autoSpinGameObject.AddComponent<Toggle>();
+			Button bet = Clickable(view.gameObject, "BetButton");
+			view.betButtonGameObject = bet.gameObject;
+			view.betButtonEffectGameObject = Clickable(view.gameObject, "BetButtonEffect").gameObject;
+			view.betButtonEffectGameObject.AddComponent<Animator>();
+			view.betSettingPopupGameObject = Child(view.gameObject, "BetSettingPopup", false);
+			view.betSettingPopupGameObject.AddComponent<BettingController>();
+			view.freeSpinCountGameObject = Child(view.gameObject, "FreeSpinCount", false);
+			view.freeSpinCountNumbersSprite = new Sprite[10];
+			view.payTableButton = Clickable(view.gameObject, "PayTableButton");
+			view.payTableGameObject = Child(view.gameObject, "PayTable", false);
+			return bet;
+		}
+
+		/// <summary>The bottom friend panel: three friend slots, the friend characters and the invite popup.</summary>
+		static void Friends(GameObject ui, GameObject popups, GameObject blackBase, Button bet)
+		{
+			FriendController friends = Child(ui, "Friends").AddComponent<FriendController>();
+			friends.bgBlack = blackBase;
+			friends.btnBet = bet;
+			friends.bottomFrame = Child(friends.gameObject, "BottomFrame");
+			friends.StageFriends = new GameObject[3];
+			for(int i = 0; i < friends.StageFriends.Length; i++)
+			{
+				friends.StageFriends[i] = FriendSlot(friends.bottomFrame, i + 1);
+			}
+			friends.btnInviteFriend = Clickable(friends.bottomFrame, "InviteFriendButton");
+			friends.friendCharacter = Child(friends.gameObject, "FriendCharacter", false);
+			friends.friendCharacterList = new GameObject[2];
+			for(int i = 0; i < friends.friendCharacterList.Length; i++)
+			{
+				friends.friendCharacterList[i] = Child(Child(friends.friendCharacter, "FriendCharacterSlot" + (i + 1), false), "FriendCharacter" + (i + 1), false);
+			}
+			friends.popupFriendController = Popup<PopupFriendController>(popups, "PopupFriend");
+			friends.popupFriendController.objPopup = friends.popupFriendController.gameObject;
+		}
+
+		/// <summary>A friend slot of the panel: its picture, level, name, chance timer and invite button.</summary>
+		static GameObject FriendSlot(GameObject panel, int slot)
+		{
+			ChanceFriendView view = Child(panel, "StageFriend" + slot).AddComponent<ChanceFriendView>();
+			Child(view.gameObject, "FriendInfo").AddComponent<Animator>().enabled = false;
+			view.BtnStageFriendBase = Clickable(view.gameObject, "StageFriendButton" + slot);
+			view.StageFriendBase = view.BtnStageFriendBase.gameObject.AddComponent<Image>();
+			view.txtLevel = Text(view.gameObject, "FriendLevelText" + slot);
+			view.txtUserName = Text(view.gameObject, "FriendNameText" + slot);
+			view.txtTimer = Text(view.gameObject, "FriendTimerText" + slot);
+			view.btnInviteFriend = Clickable(view.gameObject, "InviteFriendButton" + slot);
+			return view.gameObject;
+		}
+
+		/// <summary>The player's own characters (ids 1 and 2) and the friends' chance attackers, with the animation
+		/// events that end their attacks.</summary>
+		static void Characters(GameObject ui)
+		{
+			OwnCharacterView own = Child(ui, "OwnCharacter").AddComponent<OwnCharacterView>();
+			own.characterArr = new GameObject[2];
+			for(int i = 0; i < own.characterArr.Length; i++)
+			{
+				GameObject character = own.characterArr[i] = Child(own.gameObject, "Character" + (i + 1), false);
+				Child(character, "Idle");
+				Attack(character, "AttackBoss", "Idle_AttackNormal", EnumAnimationAttackType.BOSS, true);
+				Attack(character, "AttackBonus", "Idle_AttackNormal", EnumAnimationAttackType.BONUS, true);
+				Attack(character, "AttackChance", "Idle_AttackNormal", EnumAnimationAttackType.CHANCE, true);
+			}
+
+			FriendCharacterView friend = Child(ui, "FriendCharacterAttack").AddComponent<FriendCharacterView>();
+			friend.chanceAttackAnimator = new Animator[2];
+			for(int i = 0; i < friend.chanceAttackAnimator.Length; i++)
+			{
+				friend.chanceAttackAnimator[i] = Attack(Child(friend.gameObject, "FriendAttacker" + (i + 1), false), "Attack", "FriendAttack", EnumAnimationAttackType.CHANCE, false);
+			}
+		}
+
+		static Animator Attack(GameObject character, string name, string parameter, EnumAnimationAttackType attackType, bool own)
+		{
+			Animator animator = Child(character, name, false).AddComponent<Animator>();
+			AttackAnimationEvent animationEvent = animator.gameObject.AddComponent<AttackAnimationEvent>();
+			animationEvent.attackType = attackType;
+			animationEvent.isOwnCharacter = own;
+			animator.AddClipEvent(parameter, "AttackFire", 0.5f);
+			animator.AddClipEvent(parameter, "AttackEnd", 1f);
+			return animator;
+		}
+
+		/// <summary>The effect and system views over the reels; the bonus views follow the stage's bonus type.</summary>
+		static void Views(GameObject ui, GameObject popups, GameObject blackBase, int stageNumber)
+		{
+			GameObject views = Child(ui, "Views");
+			views.AddComponent<SymbolsEffectController>();
+			views.AddComponent<SlotWinEffectController>();
+			views.AddComponent<SlotCountingCountroller>();
+			Child(views, "TotalWin").AddComponent<TotalWinView>();
+			Child(views, "ReelBG").AddComponent<ReelBGView>();
+			Child(views, "BossSystem").AddComponent<BossSystemView>();
+			ChanceSystemView chance = Child(views, "ChanceSystem").AddComponent<ChanceSystemView>();
+			chance.lightBulbTPHelpers = new TPHelper[4];
+			chance.lightBulbShaderTPHelpers = new TPHelper[4];
+			Child(views, "LevelUp").AddComponent<LevelUpController>().objLevelUpLayer = Child(views, "LevelUpLayer", false);
+
+			BonusGameView bonusGame = Child(views, "BonusGame").AddComponent<BonusGameView>();
+			bonusGame.blackBase = blackBase;
+			bonusGame.bonusGameResultView = Popup<BonusGameResultView>(popups, "BonusGameResultPopup");
+			bonusGame.bonusGameResultView.blackBaseGameObject = blackBase;
+			Popup<BossSystemResultView>(popups, "BossSystemResultPopup").blackBaseGameObject = blackBase;
+
+			if(stageNumber == 2)
+			{
+				FreeSpinReelEffectView freeSpin = Child(views, "FreeSpinReelEffect").AddComponent<FreeSpinReelEffectView>();
+				freeSpin.reel02EffectGameObject = BoomEffect(freeSpin.gameObject, 2);
+				freeSpin.reel03EffectGameObject = BoomEffect(freeSpin.gameObject, 3);
+				freeSpin.reel04EffectGameObject = BoomEffect(freeSpin.gameObject, 4);
+				Child(views, "FreeSpinSystem", false).AddComponent<FreeSpinSystemView>();
+				FreeSpinSystemResultView result = Popup<FreeSpinSystemResultView>(popups, "FreeSpinSystemResultPopup");
+				result.blackBaseGameObject = blackBase;
+				result.numberSpriteForWinCount = new Sprite[11];
+			}
+			else if(stageNumber == 3)
+			{
+				MultiplyWildView multiplyWild = Child(views, "MultiplyWild").AddComponent<MultiplyWildView>();
+				multiplyWild.blackBase = blackBase;
+				multiplyWild.bubbleParentGameObject = Child(multiplyWild.gameObject, "Bubbles", false);
+				multiplyWild.Symbol11 = SelectSymbol(multiplyWild, 11);
+				multiplyWild.Symbol12 = SelectSymbol(multiplyWild, 12);
+				multiplyWild.Symbol13 = SelectSymbol(multiplyWild, 13);
+				multiplyWild.Symbol14 = SelectSymbol(multiplyWild, 14);
+			}
+		}
+
+		static GameObject BoomEffect(GameObject parent, int reelIndex)
+		{
+			GameObject effect = Child(parent, "Reel0" + reelIndex + "Effect", false);
+			effect.AddComponent<FreeSpinReelBoomEffectView>().reelIndex = reelIndex;
+			return effect;
+		}
+
+		/// <summary>One of the four symbols (11..14) the multiply-wild bonus offers, with its bubble.</summary>
+		static GameObject SelectSymbol(MultiplyWildView multiplyWild, int symbolIndex)
+		{
+			Child(multiplyWild.bubbleParentGameObject, "Bubble" + symbolIndex).AddComponent<MultiplyWildBubbleEvent>();
+			GameObject symbol = Child(multiplyWild.gameObject, "Symbol" + symbolIndex, false);
+			symbol.AddComponent<MultiplyWildSymbolSelectView>().symbolIndex = symbolIndex;
+			BonusResultEffect(symbol);
+			Child(symbol, "Symbol").AddComponent<TPHelper>().OnTextureChange(TextureName(symbolIndex));
+			return symbol;
+		}
+
+		/// <summary>The stage's popups, hidden until the game shows them; StageProductPopupController picks the
+		/// stage's product popup. Returns the character-take popup.</summary>
+		static CharacterTakeController Popups(GameObject popups, GameObject blackBase)
+		{
+			Popup<PopupAdViewResultController>(popups, "PopupAdViewResult").imgWinNumberArr = new Sprite[11];
+			PopupAllinController allIn = Popup<PopupAllinController>(popups, "PopupAllin");
+			allIn.imgNumArr = new Sprite[11];
+			allIn.gameObject.AddComponent<TimeBonusService>();
+			PopupWatchFreeBonusController watchFreeBonus = Popup<PopupWatchFreeBonusController>(popups, "PopupWatchFreeBonus");
+			watchFreeBonus.imgMulti = new Sprite[4];
+			Popup<PopupShopBonusController>(popups, "PopupShopBonus").gameObject.AddComponent<TimeBonusService>();
+			Popup<FBWatchingVideoView>(popups, "FBWatchingVideo");
+
+			NotEnoughCoinsPopupView notEnoughCoins = Popup<NotEnoughCoinsPopupView>(popups, "NotEnoughCoinsPopup");
+			notEnoughCoins.blackBase = blackBase;
+			notEnoughCoins.priceSpriteArr = new Sprite[11];
+			Price(notEnoughCoins.gameObject, out notEnoughCoins.buyPriceImage, out notEnoughCoins.buyPriceNumberImage);
+			OnceAgainPopupView onceAgain = Popup<OnceAgainPopupView>(popups, "OnceAgainPopup");
+			onceAgain.blackBase = blackBase;
+			onceAgain.priceSpriteArr = new Sprite[11];
+			Price(onceAgain.gameObject, out onceAgain.buyPriceImage, out onceAgain.buyPriceNumberImage);
+			Popup<RandomGameView>(popups, "RandomGamePopup").blackBase = blackBase;
+
+			StageProductPopupController stageProduct = Child(popups, "StageProducts").AddComponent<StageProductPopupController>();
+			stageProduct.arrStageProduct = new StageProductPopupView[3];
+			for(int i = 0; i < stageProduct.arrStageProduct.Length; i++)
+			{
+				stageProduct.arrStageProduct[i] = Popup<StageProductPopupView>(stageProduct.gameObject, "StageProductPopup" + (i + 1));
+				stageProduct.arrStageProduct[i].blackBase = blackBase;
+				Price(stageProduct.arrStageProduct[i].gameObject, out stageProduct.arrStageProduct[i].buyPriceImage, out stageProduct.arrStageProduct[i].buyPriceNumberImage);
+			}
+
+			CharacterTakeController characterTake = Popup<CharacterTakeController>(popups, "CharacterTakePopup");
+			characterTake.blackBaseGameObject = blackBase;
+			return characterTake;
+		}
+
+		/// <summary>A price drawn digit by digit: copies of the hidden digit image, its first child.</summary>
+		static void Price(GameObject popup, out Image price, out Image digit)
+		{
+			price = Child(popup, "Price").AddComponent<Image>();
+			digit = Child(price.gameObject, "PriceDigit", false).AddComponent<Image>();
+		}
+
+		static T Popup<T>(GameObject parent, string name) where T : Component
+		{
+			return Child(parent, name, false).AddComponent<T>();
+		}
+
+		/// <summary>A button that the code wires itself when its view wakes.</summary>
+		static Button Clickable(GameObject parent, string name, bool active = true)
+		{
+			return Child(parent, name, active).AddComponent<Button>();
+		}
+
+		static InputField Field(GameObject parent, string name, string text = "")
+		{
+			InputField field = Child(parent, name).AddComponent<InputField>();
+			field.text = text;
+			return field;
+		}
+	}
+}
