@@ -37,9 +37,7 @@ namespace Player
 			push.AddComponent<ParsePushService>();
 			push.AddComponent<ZFParseInitializeBehaviour>();
 
-			ProgressUtils progress = Child(new GameObject("ProgressUtils"), "Progress").AddComponent<ProgressUtils>();
-			progress.background = Child(progress.gameObject, "ProgressBackground", false);
-			progress.progress = Child(progress.gameObject, "ProgressIndicator", false);
+			Progress();
 
 			ScreenFader fader = Child(new GameObject("ScreenFader"), "Fader").AddComponent<ScreenFader>();
 			fader.blackImage = fader.gameObject.AddComponent<Image>();
@@ -85,6 +83,14 @@ namespace Player
 				stage.stageNumber = stageNumber;
 				Button(stage.gameObject, null, () => lobby.OnClickStage(stage));
 			}
+		}
+
+		/// <summary>The root "ProgressUtils" with the progress layer of the services' requests.</summary>
+		internal static void Progress()
+		{
+			ProgressUtils progress = Child(new GameObject("ProgressUtils"), "Progress").AddComponent<ProgressUtils>();
+			progress.background = Child(progress.gameObject, "ProgressBackground", false);
+			progress.progress = Child(progress.gameObject, "ProgressIndicator", false);
 		}
 
 		/// <summary>A child object of the parent, active or not.</summary>

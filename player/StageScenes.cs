@@ -56,9 +56,7 @@ namespace Player
 			new GameObject("BuildSettings").AddComponent<BuildSettings>();
 			new GameObject("UserController").AddComponent<UserController>();
 			new GameObject("CommonService").AddComponent<CommonService>();
-			ProgressUtils progress = Child(new GameObject("ProgressUtils"), "Progress").AddComponent<ProgressUtils>();
-			progress.background = Child(progress.gameObject, "ProgressBackground", false);
-			progress.progress = Child(progress.gameObject, "ProgressIndicator", false);
+			Progress();
 			Slot(1, false);
 			SlotData(new GameObject("SlotData"));
 

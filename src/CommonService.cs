@@ -31,7 +31,7 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 	{
 		Task<IEnumerable<ParseObject>> t = ParseObject.GetQuery(PARSE_TABLE_APP_VERSION)
 			.WhereEqualTo("platformTypeID", (int)BuildSettings.platformTypeID).FindAsync();
-		yield return Wait(t, callback);
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
 		if (t.IsFaulted || t.IsCanceled)
 		{
 			yield break;
@@ -59,7 +59,7 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 	public IEnumerator GetCodeBonusList(CompleteCallback callback)
 	{
 		Task<IEnumerable<ParseObject>> t = ParseObject.GetQuery(PARSE_TABLE_CODE_BONUS).OrderBy("ID").FindAsync();
-		yield return Wait(t, callback);
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
 		if (t.IsFaulted || t.IsCanceled)
 		{
 			yield break;
@@ -77,7 +77,7 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 	public IEnumerator GetCodeLevelList(CompleteCallback callback)
 	{
 		Task<IEnumerable<CodeLevelModel>> t = new ParseQuery<CodeLevelModel>().OrderBy("ID").FindAsync();
-		yield return Wait(t, callback);
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
 		if (!t.IsFaulted && !t.IsCanceled)
 		{
 			callback.Complete(CompleteCallback.OK, t.Result.ToList());
@@ -90,7 +90,7 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 	public IEnumerator GetCodeBetCoinList(CompleteCallback callback)
 	{
 		Task<IEnumerable<CodeBetCoinModel>> t = new ParseQuery<CodeBetCoinModel>().OrderBy("coins").FindAsync();
-		yield return Wait(t, callback);
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
 		if (!t.IsFaulted && !t.IsCanceled)
 		{
 			callback.Complete(CompleteCallback.OK, t.Result.ToList());
@@ -100,7 +100,7 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 	public IEnumerator GetCodePaymentTypeList(EnumPlatformType platformType, CompleteCallback callback)
 	{
 		Task<IEnumerable<CodePaymentTypeModel>> t = QueryPaymentType(platformType).FindAsync();
-		yield return Wait(t, callback);
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
 		if (!t.IsFaulted && !t.IsCanceled)
 		{
 			callback.Complete(CompleteCallback.OK, t.Result.Select(ToEntity).ToList());
@@ -115,7 +115,7 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 	{
 		Task<IEnumerable<CodePaymentTypeModel>> t = QueryPaymentType(platformType)
 			.WhereEqualTo("paymentTypeID", (int)paymentType).OrderBy("packageTypeID").FindAsync();
-		yield return Wait(t, callback);
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
 		if (t.IsFaulted || t.IsCanceled)
 		{
 			yield break;
@@ -144,21 +144,7 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 	/// </summary>
 	public IEnumerator GetFreeCoinsList()
 	{
-		Dictionary<EnumRandomGameType, GiftFreeCoinsModel> dict = new Dictionary<EnumRandomGameType, GiftFreeCoinsModel>();
-		Task<IEnumerable<ParseObject>> t = ParseObject.GetQuery(GiftFreeCoinsModel.PARSE_TABLE_NAME).FindAsync();
-		while (!t.IsCompleted)
-		{
-			yield return null;
-		}
-		if (!t.IsFaulted && !t.IsCanceled)
-		{
-			foreach (ParseObject o in t.Result)
-			{
-				GiftFreeCoinsModel model = new GiftFreeCoinsModel(o);
-				dict[model.RandomGameType] = model;
-			}
-		}
-		yield return dict;
+		return GetByRandomGameType(GiftFreeCoinsModel.PARSE_TABLE_NAME, o => new GiftFreeCoinsModel(o), model => model.RandomGameType);
 	}
 
 	/// <summary>
@@ -166,8 +152,17 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 	/// </summary>
 	public IEnumerator GetLevelUpBonusGameList()
 	{
-		Dictionary<EnumRandomGameType, LevelUpBonusGameModel> dict = new Dictionary<EnumRandomGameType, LevelUpBonusGameModel>();
-		Task<IEnumerable<ParseObject>> t = ParseObject.GetQuery(LevelUpBonusGameModel.PARSE_TABLE_NAME).FindAsync();
+		return GetByRandomGameType(LevelUpBonusGameModel.PARSE_TABLE_NAME, o => new LevelUpBonusGameModel(o), model => model.RandomGameType);
+	}
+
+	/// <summary>
+	/// Yields the table's rows by their random game type, a Dictionary&lt;EnumRandomGameType, T&gt;;
+	/// empty when the query fails.
+	/// </summary>
+	private IEnumerator GetByRandomGameType<T>(string tableName, Func<ParseObject, T> create, Func<T, EnumRandomGameType> randomGameType)
+	{
+		Dictionary<EnumRandomGameType, T> dict = new Dictionary<EnumRandomGameType, T>();
+		Task<IEnumerable<ParseObject>> t = ParseObject.GetQuery(tableName).FindAsync();
 		while (!t.IsCompleted)
 		{
 			yield return null;
@@ -176,8 +171,8 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 		{
 			foreach (ParseObject o in t.Result)
 			{
-				LevelUpBonusGameModel model = new LevelUpBonusGameModel(o);
-				dict[model.RandomGameType] = model;
+				T model = create(o);
+				dict[randomGameType(model)] = model;
 			}
 		}
 		yield return dict;
@@ -204,30 +199,5 @@ public class CommonService : ZFSingletonMonoBehaviour<CommonService>
 			imageURL = model.imageURL,
 			itemURL = model.itemURL
 		};
-	}
-
-	/// <summary>
-	/// Waits for the query, with the progress shown if the callback asks for it; a failed query
-	/// is logged and completes the callback with FAILED.
-	/// </summary>
-	private IEnumerator Wait(Task t, CompleteCallback callback)
-	{
-		if (callback.isShowProgress)
-		{
-			ProgressUtils.instance.Show(PROGRESS_NAME);
-		}
-		while (!t.IsCompleted)
-		{
-			yield return null;
-		}
-		if (callback.isShowProgress)
-		{
-			ProgressUtils.instance.Hide(PROGRESS_NAME);
-		}
-		if (t.IsFaulted || t.IsCanceled)
-		{
-			LogManager.E("CommonService, " + (t.Exception == null ? "canceled" : t.Exception.GetBaseException().Message));
-			callback.Complete(CompleteCallback.FAILED, null);
-		}
 	}
 }

@@ -1,3 +1,6 @@
+using System.Collections;
+using System.Threading.Tasks;
+
 /// <summary>
 /// The result of a service coroutine: the service calls Complete with a return code and its data,
 /// which go to the callback that the caller set.
@@ -33,6 +36,31 @@ public class CompleteCallback
 		if (parseCallback != null)
 		{
 			parseCallback(returnCode, obj);
+		}
+	}
+
+	/// <summary>
+	/// Waits for a service's request, with the progress shown if asked; a failed request is
+	/// logged and completes this callback with FAILED.
+	/// </summary>
+	public IEnumerator Wait(Task t, bool isShowProgress, string progressName)
+	{
+		if (isShowProgress)
+		{
+			ProgressUtils.instance.Show(progressName);
+		}
+		while (!t.IsCompleted)
+		{
+			yield return null;
+		}
+		if (isShowProgress)
+		{
+			ProgressUtils.instance.Hide(progressName);
+		}
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			LogManager.E(progressName + ", " + (t.Exception == null ? "canceled" : t.Exception.GetBaseException().Message));
+			Complete(FAILED, null);
 		}
 	}
 }

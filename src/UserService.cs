@@ -121,7 +121,7 @@ public class UserService : ZFSingletonMonoBehaviour<UserService>
 		Task<IEnumerable<UserDeviceModel>> t = new ParseQuery<UserDeviceModel>()
 			.WhereEqualTo("potUser", ParseUser.CurrentUser)
 			.OrderByDescending("createdAt").Limit(1).FindAsync();
-		yield return Wait(t, isShowProgress, callback);
+		yield return callback.Wait(t, isShowProgress, PROGRESS_NAME);
 		if (!t.IsFaulted && !t.IsCanceled)
 		{
 			callback.Complete(CompleteCallback.OK, t.Result.FirstOrDefault());
@@ -138,7 +138,7 @@ public class UserService : ZFSingletonMonoBehaviour<UserService>
 			.WhereEqualTo("potUser", ParseUser.CurrentUser)
 			.WhereEqualTo("bonusType", bonusType)
 			.WhereGreaterThanOrEqualTo("registDT", DateTime.Today).CountAsync();
-		yield return Wait(t, isShowProgress, callback);
+		yield return callback.Wait(t, isShowProgress, PROGRESS_NAME);
 		if (!t.IsFaulted && !t.IsCanceled)
 		{
 			callback.Complete(CompleteCallback.OK, t.Result);
@@ -152,7 +152,7 @@ public class UserService : ZFSingletonMonoBehaviour<UserService>
 	{
 		Task<IEnumerable<UserCharacterModel>> t = new ParseQuery<UserCharacterModel>()
 			.WhereEqualTo("potUser", ParseUser.CurrentUser).FindAsync();
-		yield return Wait(t, callback.isShowProgress, callback);
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
 		if (!t.IsFaulted && !t.IsCanceled)
 		{
 			callback.Complete(CompleteCallback.OK, t.Result.ToList());
@@ -168,7 +168,7 @@ public class UserService : ZFSingletonMonoBehaviour<UserService>
 		model.potUser = ParseUser.CurrentUser;
 		model.characterID = (int)characterType;
 		Task t = model.SaveAsync();
-		yield return Wait(t, callback.isShowProgress, callback);
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
 		if (!t.IsFaulted && !t.IsCanceled)
 		{
 			callback.Complete(CompleteCallback.OK, model);
@@ -201,31 +201,6 @@ public class UserService : ZFSingletonMonoBehaviour<UserService>
 			{
 				throw (ParseException)error;
 			}
-		}
-	}
-
-	/// <summary>
-	/// Waits for the request, with the progress shown if asked; a failed request is logged and
-	/// completes the callback with FAILED.
-	/// </summary>
-	private IEnumerator Wait(Task t, bool isShowProgress, CompleteCallback callback)
-	{
-		if (isShowProgress)
-		{
-			ProgressUtils.instance.Show(PROGRESS_NAME);
-		}
-		while (!t.IsCompleted)
-		{
-			yield return null;
-		}
-		if (isShowProgress)
-		{
-			ProgressUtils.instance.Hide(PROGRESS_NAME);
-		}
-		if (t.IsFaulted || t.IsCanceled)
-		{
-			LogManager.E("UserService, " + (t.Exception == null ? "canceled" : t.Exception.GetBaseException().Message));
-			callback.Complete(CompleteCallback.FAILED, null);
 		}
 	}
 }
