@@ -83,6 +83,11 @@ namespace Player
 				stage.stageNumber = stageNumber;
 				Button(stage.gameObject, null, () => lobby.OnClickStage(stage));
 			}
+
+			LobbySoundController lobbySound = new GameObject("LobbySound").AddComponent<LobbySoundController>();
+			lobbySound.audioSource = lobbySound.gameObject.AddComponent<AudioSource>();
+			lobbySound.backgroundAudioClipList = new AudioClip[1];
+			Engine.FillPlaceholders(lobbySound.gameObject);
 		}
 
 		/// <summary>The root "ProgressUtils" with the progress layer of the services' requests.</summary>

@@ -31,11 +31,25 @@ namespace Player
 
 			GameObject sound = new GameObject("StageSound");
 			StageSoundController stageSound = sound.AddComponent<StageSoundController>();
-			stageSound.stageSoundEntity = new StageSoundEntity();
-			stageSound.reelEffectSoundEntity = new ReelEffectSoundEntity();
-			stageSound.winEffectSoundEntity = new WinEffectSoundEntity();
-			stageSound.coinCountingEffectSoundEntity = new CoinCountingEffectSoundEntity();
-			stageSound.matchLineEffectSoundEntity = new MatchLineEffectSoundEntity();
+			// The sound entities' blank clips, named after what they sound.
+			AudioClip Clip(string name) => new AudioClip { name = name };
+			stageSound.stageSoundEntity = new StageSoundEntity { normalSoundAudioClip = Clip("normalSound"), loopSoundAudioClip = Clip("loopSound"), patternSoundAudioClip = new[] { Clip("patternSound") } };
+			stageSound.reelEffectSoundEntity = new ReelEffectSoundEntity
+			{
+				reelStartAudioClip = new[] { Clip("reelStart") }, reelEffectAudioClip = new[] { Clip("reelEffect") }, reelEffectStopAudioClip = new[] { Clip("reelEffectStop") },
+				reelEffectFailStopAudioClip = Clip("reelEffectFailStop"), reelStopAudioClip = new[] { Clip("reelStop") }
+			};
+			stageSound.winEffectSoundEntity = new WinEffectSoundEntity { winEffectAudioClip = Clip("winEffect"), bigWinEffectAudioClip = Clip("bigWinEffect"), ultraWinEffectAudioClip = Clip("ultraWinEffect") };
+			stageSound.coinCountingEffectSoundEntity = new CoinCountingEffectSoundEntity { coinCountingAudioClip = Clip("coinCounting"), stopCoinCountingAudioClip = Clip("stopCoinCounting") };
+			stageSound.matchLineEffectSoundEntity = new MatchLineEffectSoundEntity
+			{
+				bonusIconAudioClip = Clip("bonusIcon"), scatterIconAudioClip = Clip("scatterIcon"), wildIconAudioClip = Clip("wildIcon"),
+				normalMatchLineSoundList = new List<NormalLineEffectSoundEntity>()
+			};
+			foreach(int symbolID in normalSymbolIDs)
+			{
+				stageSound.matchLineEffectSoundEntity.normalMatchLineSoundList.Add(new NormalLineEffectSoundEntity { symbolID = symbolID, audioClip = Clip("normalLine" + symbolID) });
+			}
 			sound.AddComponent<EventSoundController>();
 			sound.AddComponent<BonusGameSystemSoundController>();
 
@@ -297,7 +311,14 @@ namespace Player
 			view.betButtonEffectGameObject = Clickable(view.gameObject, "BetButtonEffect").gameObject;
 			view.betButtonEffectGameObject.AddComponent<Animator>();
 			view.betSettingPopupGameObject = Child(view.gameObject, "BetSettingPopup", false);
-			view.betSettingPopupGameObject.AddComponent<BettingController>();
+			BettingController betting = view.betSettingPopupGameObject.AddComponent<BettingController>();
+			betting.betToggleViews = new BetToggleView[11];
+			for(int i = 0; i < betting.betToggleViews.Length; i++)
+			{
+				BetToggleView betToggle = betting.betToggleViews[i] = Child(betting.gameObject, "BetToggle" + (i + 1)).AddComponent<BetToggleView>();
+				betToggle.toggle = betToggle.gameObject.AddComponent<Toggle>();
+				betToggle.txtLockLevel = Text(betToggle.gameObject, "BetLockLevelText" + (i + 1));
+			}
 			view.freeSpinCountGameObject = Child(view.gameObject, "FreeSpinCount", false);
 			view.freeSpinCountNumbersSprite = new Sprite[10];
 			view.payTableButton = Clickable(view.gameObject, "PayTableButton");
@@ -381,15 +402,23 @@ namespace Player
 		{
 			GameObject views = Child(ui, "Views");
 			views.AddComponent<SymbolsEffectController>();
-			views.AddComponent<SlotWinEffectController>();
+			SlotWinEffectController winEffect = views.AddComponent<SlotWinEffectController>();
+			winEffect.winEffectGameObject = Child(views, "WinEffect", false);
+			winEffect.bigWinEffectGameObject = Child(views, "BigWinEffect", false);
+			winEffect.ultraWinEffectGameObject = Child(views, "UltraWinEffect", false);
+			winEffect.winCoinsText = Text(views, "WinCoinsText");
 			views.AddComponent<SlotCountingCountroller>();
-			Child(views, "TotalWin").AddComponent<TotalWinView>();
+			TotalWinView totalWin = Child(views, "TotalWin").AddComponent<TotalWinView>();
+			totalWin.totalWinGameObject = Child(totalWin.gameObject, "TotalWinPanel", false);
+			totalWin.totalWinCoinsText = Text(totalWin.totalWinGameObject, "TotalWinText");
 			Child(views, "ReelBG").AddComponent<ReelBGView>();
 			Child(views, "BossSystem").AddComponent<BossSystemView>();
 			ChanceSystemView chance = Child(views, "ChanceSystem").AddComponent<ChanceSystemView>();
 			chance.lightBulbTPHelpers = new TPHelper[4];
 			chance.lightBulbShaderTPHelpers = new TPHelper[4];
-			Child(views, "LevelUp").AddComponent<LevelUpController>().objLevelUpLayer = Child(views, "LevelUpLayer", false);
+			LevelUpController levelUp = Child(views, "LevelUp").AddComponent<LevelUpController>();
+			levelUp.objLevelUpLayer = Child(views, "LevelUpLayer", false);
+			levelUp.txtLevel = Text(levelUp.gameObject, "LevelText");
 
 			BonusGameView bonusGame = Child(views, "BonusGame").AddComponent<BonusGameView>();
 			bonusGame.blackBase = blackBase;
@@ -445,10 +474,10 @@ namespace Player
 			Popup<PopupAdViewResultController>(popups, "PopupAdViewResult").imgWinNumberArr = new Sprite[11];
 			PopupAllinController allIn = Popup<PopupAllinController>(popups, "PopupAllin");
 			allIn.imgNumArr = new Sprite[11];
-			allIn.gameObject.AddComponent<TimeBonusService>();
 			PopupWatchFreeBonusController watchFreeBonus = Popup<PopupWatchFreeBonusController>(popups, "PopupWatchFreeBonus");
 			watchFreeBonus.imgMulti = new Sprite[4];
-			Popup<PopupShopBonusController>(popups, "PopupShopBonus").gameObject.AddComponent<TimeBonusService>();
+			Popup<PopupShopBonusController>(popups, "PopupShopBonus");
+			popups.AddComponent<TimeBonusService>();
 			Popup<FBWatchingVideoView>(popups, "FBWatchingVideo");
 
 			NotEnoughCoinsPopupView notEnoughCoins = Popup<NotEnoughCoinsPopupView>(popups, "NotEnoughCoinsPopup");

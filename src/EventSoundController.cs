@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The sounds of the buttons.
 /// </summary>
@@ -10,6 +12,10 @@ public class EventSoundController : BaseSoundController
 
 	public static EventSoundController instance;
 
+	public readonly string clickAudioSourceName = "CLICK";
+	public float clickAudioVolume = 0.7f;
+	public AudioClip clickAudioClip;
+
 	void Awake()
 	{
 		if (instance == null)
@@ -18,8 +24,27 @@ public class EventSoundController : BaseSoundController
 		}
 	}
 
+	public override void Initialize()
+	{
+		initialized = false;
+
+		base.Initialize();
+
+		if (clickAudioClip != null)
+		{
+			_InitializeAudioSource(clickAudioSourceName, clickAudioClip, clickAudioVolume);
+		}
+
+		initialized = true;
+	}
+
 	public void Play(AUDIO_TYPE audioType)
 	{
-		// pending #6
+		switch (audioType)
+		{
+		case AUDIO_TYPE.CLICK:
+			PlaySound(clickAudioSourceName, clickAudioVolume, false);
+			break;
+		}
 	}
 }

@@ -1,22 +1,7 @@
-using UnityEngine;
-
 /// <summary>
-/// The mark over a reel that has stopped.
+/// The mark over a reel that has stopped: the chasing view's effects, in the colour of the chance
+/// strip that stopped it.
 /// </summary>
-public class ReelStopView : MonoBehaviour
+public class ReelStopView : BonusableReelChasingView
 {
-	public void Initialize()
-	{
-		// pending #6
-	}
-
-	public void Show(int reelIndex, EnumStripType stripType)
-	{
-		// pending #6
-	}
-
-	public void Hide()
-	{
-		// pending #6
-	}
 }

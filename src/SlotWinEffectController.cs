@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 using System;
 using System.Collections;
@@ -27,8 +28,14 @@ public class SlotWinEffectController : MonoBehaviour
 	public float ultraWinEffectPlayTime = 6f;
 	public float ultraWinEffectPlayTimeAtAutoSpin = 3f;
 
+	public GameObject winEffectGameObject;
+	public GameObject bigWinEffectGameObject;
+	public GameObject ultraWinEffectGameObject;
+	public Text winCoinsText;
+
 	private EFFECT_TYPE currentEffectType;
 	private bool playingAnimation;
+	private int effectCount;
 
 	void Awake()
 	{
@@ -50,24 +57,62 @@ public class SlotWinEffectController : MonoBehaviour
 
 	public IEnumerator OnWinEffect(bool isAutoSpin, long totalWinCoins)
 	{
-		// pending #6
-		yield break;
+		return PlayWinEffect(EFFECT_TYPE.WIN, winEffectGameObject, isAutoSpin ? winEffectPlayTimeAtAutoSpin : winEffectPlayTime, totalWinCoins);
 	}
 
 	public IEnumerator OnBigWinEffect(bool isAutoSpin, long totalWinCoins)
 	{
-		// pending #6
-		yield break;
+		return PlayWinEffect(EFFECT_TYPE.BIG_WIN, bigWinEffectGameObject, isAutoSpin ? bigWinEffectPlayTimeAtAutoSpin : bigWinEffectPlayTime, totalWinCoins);
 	}
 
 	public IEnumerator OnUltraWinEffect(bool isAutoSpin, long totalWinCoins)
 	{
-		// pending #6
-		yield break;
+		return PlayWinEffect(EFFECT_TYPE.ULTRA_WIN, ultraWinEffectGameObject, isAutoSpin ? ultraWinEffectPlayTimeAtAutoSpin : ultraWinEffectPlayTime, totalWinCoins);
+	}
+
+	/// <summary>
+	/// Shows the win and rolls the balance up to the credited coins for the play time, unless the
+	/// effect is turned off or a newer one starts first.
+	/// </summary>
+	private IEnumerator PlayWinEffect(EFFECT_TYPE effectType, GameObject effectGameObject, float playTime, long totalWinCoins)
+	{
+		EffectOff();
+		int effectNumber = ++effectCount;
+		currentEffectType = effectType;
+		playingAnimation = true;
+		effectGameObject.SetActive(true);
+		winCoinsText.text = "$ " + FormatUtils.GetNumberMK(totalWinCoins);
+		if (OnStartWinEffect != null)
+		{
+			OnStartWinEffect(effectType);
+		}
+		BalanceController.instance.SetBindingPointBalance();
+
+		float time = 0f;
+		while (effectNumber == effectCount && playingAnimation && time < playTime)
+		{
+			time += Time.deltaTime;
+			yield return null;
+		}
+
+		if (effectNumber == effectCount)
+		{
+			EffectOff();
+		}
 	}
 
 	public void EffectOff()
 	{
-		// pending #6
+		winEffectGameObject.SetActive(false);
+		bigWinEffectGameObject.SetActive(false);
+		ultraWinEffectGameObject.SetActive(false);
+		if (playingAnimation)
+		{
+			playingAnimation = false;
+			if (OnStopWinEffect != null)
+			{
+				OnStopWinEffect(currentEffectType);
+			}
+		}
 	}
 }

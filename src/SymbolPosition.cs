@@ -1,5 +1,6 @@
 /// <summary>
-/// A place on the reels: X is the reel index and Y the row.
+/// A place on the reels: X is the reel index and Y the row. Two positions with the same X and Y
+/// are equal, so a place is listed once however many lines share it.
 /// </summary>
 public class SymbolPosition
 {
@@ -10,5 +11,16 @@ public class SymbolPosition
 	{
 		X = x;
 		Y = y;
+	}
+
+	public override bool Equals(object obj)
+	{
+		SymbolPosition position = obj as SymbolPosition;
+		return position != null && position.X == X && position.Y == Y;
+	}
+
+	public override int GetHashCode()
+	{
+		return X * 31 + Y;
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The panel that counts the coins won over a round of special spins.
@@ -6,6 +7,9 @@ using UnityEngine;
 public class TotalWinView : MonoBehaviour
 {
 	public static TotalWinView instance;
+
+	public GameObject totalWinGameObject;
+	public Text totalWinCoinsText;
 
 	void Awake()
 	{
@@ -15,18 +19,22 @@ public class TotalWinView : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// A round starts counting from nothing.
+	/// </summary>
 	public void Show()
 	{
-		// pending #6
+		SetCoins(0);
+		totalWinGameObject.SetActive(true);
 	}
 
 	public void Hide()
 	{
-		// pending #6
+		totalWinGameObject.SetActive(false);
 	}
 
 	public void SetCoins(long coins)
 	{
-		// pending #6
+		totalWinCoinsText.text = "$ " + FormatUtils.GetNumberMK(coins);
 	}
 }

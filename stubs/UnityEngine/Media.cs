@@ -29,6 +29,9 @@ namespace UnityEngine
 		[SerializeField]
 		float m_SpatialBlend;
 
+		[SerializeField]
+		bool m_Loop;
+
 		bool paused;
 
 		public AudioClip clip
@@ -47,6 +50,12 @@ namespace UnityEngine
 		{
 			get { return m_SpatialBlend; }
 			set { m_SpatialBlend = value; }
+		}
+
+		public bool loop
+		{
+			get { return m_Loop; }
+			set { m_Loop = value; }
 		}
 
 		// A placeholder clip has no length, so it plays until stopped.
