@@ -191,6 +191,22 @@ public class SpinTests
 		Assert.False(LevelUpController.instance.objLevelUpLayer.activeSelf);
 	}
 
+	/// <summary>Level 2 begins past 3,000 experience.</summary>
+	[Fact]
+	public void ALevelIsReachedOnlyPastItsExperienceAndCheckedOnce()
+	{
+		Stage(user => user.exp = 2700);
+
+		UserController.instance.AddExp(300);
+		Assert.Equal(1, UserController.instance.UserModel.level);
+		Assert.False(LevelUpController.instance.CheckUserLevelUp());
+
+		UserController.instance.AddExp(1);
+		Assert.Equal(2, UserController.instance.UserModel.level);
+		Assert.True(LevelUpController.instance.CheckUserLevelUp());
+		Assert.False(LevelUpController.instance.CheckUserLevelUp());
+	}
+
 	[Fact]
 	public void ALaterLoginOnAnotherDeviceStopsTheSpinsAndLogsOut()
 	{
