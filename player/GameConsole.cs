@@ -62,7 +62,8 @@ namespace Player
 				break;
 			case "toggle":
 				Toggle toggle = Find<Toggle>(target);
-				if(toggle != null) toggle.isOn = !toggle.isOn;
+				if(toggle != null && toggle.interactable) toggle.isOn = !toggle.isOn;
+				else if(toggle != null) output.WriteLine(target + " is locked");
 				break;
 			case "type":
 				InputField field = Find<InputField>(target);

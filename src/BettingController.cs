@@ -51,11 +51,6 @@ public class BettingController : MonoBehaviour
 	private void ChooseBet(BetCoinsEntity betCoinsEntity)
 	{
 		UserModel userModel = UserController.instance.UserModel;
-		if (betCoinsEntity.Level > userModel.level)
-		{
-			return;
-		}
-
 		userModel.betCoins = betCoinsEntity.Coins;
 		userModel.isMaxBet = betCoinsEntity.Coins == GetMaxBetCoins(userModel.level);
 		if (OnChangeBettingCoins != null)

@@ -103,7 +103,7 @@ public class SpinTests
 		Assert.Contains("TotalBetText: $ 600", chosen);
 		Assert.Equal(20, UserController.instance.UserModel.betCoins);
 
-		play.Do("click BetButton", "toggle BetToggle4");
+		Assert.Contains("BetToggle4 is locked", play.Do("click BetButton", "toggle BetToggle4"));
 		Assert.Equal(20, SlotController.instance.CurrentBetCoins);
 	}
 
