@@ -13,12 +13,10 @@ public class SoundTests
 	[Fact]
 	public void ASpinPlaysTheReelStartAndStopSoundsOfEveryReel()
 	{
-		var play = new Play(EnumPlatformType.Facebook);
-		play.Do("click Stage01Button");
+		Play play = SpinTests.Stage();
 		GameObject sound = StageSoundController.instance.gameObject;
 		Assert.Equal("StageSound", sound.name);
 		Assert.Empty(Playing(sound, "reelStart", "reelStop", "reelEffectStop", "reelEffectFailStop"));
-		UserController.instance.IncrementCoins(100000);
 
 		play.Do("click SpinButton");
 		for (int i = 0; i < 40 && SlotController.instance.CurrentSlotState == SlotState.SPINNING; i++)

@@ -14,7 +14,7 @@ public class SpinTests
 
 	/// <summary>A signed-in player with coins, in stage 1, whose spins draw from a fixed seed (its first spin
 	/// pays 1,260) without the random box, whose game waits for the player.</summary>
-	static Play Stage(Action<UserModel> before = null, EnumPlatformType platform = EnumPlatformType.Facebook)
+	internal static Play Stage(Action<UserModel> before = null, EnumPlatformType platform = EnumPlatformType.Facebook)
 	{
 		var play = new Play(platform);
 		if (platform == EnumPlatformType.Android)
