@@ -12,6 +12,8 @@ public class StageDataTests
 	{
 		Engine.persistentDataPath = Path.Combine(Path.GetTempPath(), "stage-data-" + Guid.NewGuid().ToString("N"));
 		ParseServer.seedDirectory = Path.Combine(AppContext.BaseDirectory, "TestData", "parse");
+		Engine.Reset();
+		ParseServer.Restart();
 	}
 
 	[Fact]
