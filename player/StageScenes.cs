@@ -471,14 +471,18 @@ namespace Player
 		/// stage's product popup. Returns the character-take popup.</summary>
 		static CharacterTakeController Popups(GameObject popups, GameObject blackBase)
 		{
-			Popup<PopupAdViewResultController>(popups, "PopupAdViewResult").imgWinNumberArr = new Sprite[11];
+			PopupAdViewResultController adViewResult = Popup<PopupAdViewResultController>(popups, "PopupAdViewResult");
+			adViewResult.imgWinNumberArr = new Sprite[11];
+			// The coins drawn digit by digit: copies of the hidden digit image, the point layer's first child.
+			adViewResult.objLayerPoint = Child(adViewResult.gameObject, "PointLayer");
+			Child(adViewResult.objLayerPoint, "PointDigit", false).AddComponent<Image>();
 			PopupAllinController allIn = Popup<PopupAllinController>(popups, "PopupAllin");
 			allIn.imgNumArr = new Sprite[11];
 			PopupWatchFreeBonusController watchFreeBonus = Popup<PopupWatchFreeBonusController>(popups, "PopupWatchFreeBonus");
 			watchFreeBonus.imgMulti = new Sprite[4];
 			Popup<PopupShopBonusController>(popups, "PopupShopBonus");
 			popups.AddComponent<TimeBonusService>();
-			Popup<FBWatchingVideoView>(popups, "FBWatchingVideo");
+			Popup<FBWatchingVideoView>(popups, "FBWatchingVideoPopup");
 
 			NotEnoughCoinsPopupView notEnoughCoins = Popup<NotEnoughCoinsPopupView>(popups, "NotEnoughCoinsPopup");
 			notEnoughCoins.blackBase = blackBase;
@@ -488,7 +492,10 @@ namespace Player
 			onceAgain.blackBase = blackBase;
 			onceAgain.priceSpriteArr = new Sprite[11];
 			Price(onceAgain.gameObject, out onceAgain.buyPriceImage, out onceAgain.buyPriceNumberImage);
-			Popup<RandomGameView>(popups, "RandomGamePopup").blackBase = blackBase;
+			RandomGameView randomGame = Popup<RandomGameView>(popups, "RandomGamePopup");
+			randomGame.blackBase = blackBase;
+			randomGame.watchVideoButton = Clickable(randomGame.gameObject, "RandomGameVideoButton");
+			randomGame.closeButton = Clickable(randomGame.gameObject, "RandomGameCloseButton");
 
 			StageProductPopupController stageProduct = Child(popups, "StageProducts").AddComponent<StageProductPopupController>();
 			stageProduct.arrStageProduct = new StageProductPopupView[3];

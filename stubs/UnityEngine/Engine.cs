@@ -348,7 +348,14 @@ namespace UnityEngine
 		internal static T Instantiate<T>(T original) where T : Object
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if(source == null) throw new ArgumentException("Instantiate copies GameObjects and components only");
+			if(source == null)
+			{
+				// An asset such as an AudioClip: a new one of its type with its serialized fields.
+				var asset = (T)Activator.CreateInstance(original.GetType());
+				foreach(FieldInfo field in SerializedFields(original.GetType())) field.SetValue(asset, field.GetValue(original));
+				asset.name = original.name + "(Clone)";
+				return asset;
+			}
 
 			var copies = new Dictionary<Object, Object>();
 			Deferred(() => {
