@@ -19,6 +19,8 @@ namespace Player
 			SlotController slot = Slot(stageNumber, true);
 			SlotData(new GameObject("SlotData")).AddComponent<RandomGameController>();
 
+			// The camera the symbol taps are cast from.
+			new GameObject("Main Camera").AddComponent<Camera>();
 			GameObject ui = new GameObject("StageUI");
 			GameObject blackBase = Child(ui, "BlackBase", false);
 			GameObject popups = new GameObject("StageDialogs");
@@ -51,7 +53,10 @@ namespace Player
 				stageSound.matchLineEffectSoundEntity.normalMatchLineSoundList.Add(new NormalLineEffectSoundEntity { symbolID = symbolID, audioClip = Clip("normalLine" + symbolID) });
 			}
 			sound.AddComponent<EventSoundController>();
-			sound.AddComponent<BonusGameSystemSoundController>();
+			BonusGameSystemSoundController bonusGameSound = sound.AddComponent<BonusGameSystemSoundController>();
+			bonusGameSound.bonusGameAudioClip = Clip("bonusGame");
+			bonusGameSound.scoreAudioClip = Clip("bonusGameScore");
+			bonusGameSound.missAudioClip = Clip("bonusGameMiss");
 
 			GameObject payment = new GameObject("PaymentUtils");
 			payment.AddComponent<PaymentUtils>().paymentService = payment.AddComponent<PaymentService>();
@@ -432,7 +437,11 @@ namespace Player
 				freeSpin.reel02EffectGameObject = BoomEffect(freeSpin.gameObject, 2);
 				freeSpin.reel03EffectGameObject = BoomEffect(freeSpin.gameObject, 3);
 				freeSpin.reel04EffectGameObject = BoomEffect(freeSpin.gameObject, 4);
-				Child(views, "FreeSpinSystem", false).AddComponent<FreeSpinSystemView>();
+				freeSpin.freeSpinWildShipGameObject = Child(freeSpin.gameObject, "FreeSpinWildShip", false);
+				freeSpin.freeSpinWildShipGameObject.transform.localPosition = new Vector3(freeSpin.whilShipDefaultPositionX, 0f, 0f);
+				freeSpin.freeSpinWildShipGameObject.AddComponent<ShipFlight>();
+				FreeSpinSystemView freeSpinSystem = Child(views, "FreeSpinSystem", false).AddComponent<FreeSpinSystemView>();
+				freeSpinSystem.freeSpinTitleGameObject = Child(freeSpinSystem.gameObject, "FreeSpinTitle", false);
 				FreeSpinSystemResultView result = Popup<FreeSpinSystemResultView>(popups, "FreeSpinSystemResultPopup");
 				result.blackBaseGameObject = blackBase;
 				result.numberSpriteForWinCount = new Sprite[11];
@@ -449,6 +458,39 @@ namespace Player
 			}
 		}
 
+		/// <summary>The wild ship's flight clip: while shown, the ship crosses the reels from right to left.</summary>
+		class ShipFlight : MonoBehaviour
+		{
+			public float speed = 800f;
+
+			void Update()
+			{
+				Vector3 position = transform.localPosition;
+				position.x -= speed * Time.deltaTime;
+				transform.localPosition = position;
+			}
+		}
+
+		/// <summary>A bubble's clip: it plays when the bubbles are shown, one after another, and its events start the
+		/// bubble and, as it bursts, show the symbol inside.</summary>
+		class BubbleClip : MonoBehaviour
+		{
+			public int symbolIndex;
+
+			void OnEnable()
+			{
+				StartCoroutine(Play());
+			}
+
+			System.Collections.IEnumerator Play()
+			{
+				MultiplyWildBubbleEvent bubbleEvent = GetComponent<MultiplyWildBubbleEvent>();
+				bubbleEvent.StartBubble(symbolIndex);
+				yield return new WaitForSeconds(0.5f * (symbolIndex - 10));
+				bubbleEvent.EndBubble(symbolIndex);
+			}
+		}
+
 		static GameObject BoomEffect(GameObject parent, int reelIndex)
 		{
 			GameObject effect = Child(parent, "Reel0" + reelIndex + "Effect", false);
@@ -459,7 +501,9 @@ namespace Player
 		/// <summary>One of the four symbols (11..14) the multiply-wild bonus offers, with its bubble.</summary>
 		static GameObject SelectSymbol(MultiplyWildView multiplyWild, int symbolIndex)
 		{
-			Child(multiplyWild.bubbleParentGameObject, "Bubble" + symbolIndex).AddComponent<MultiplyWildBubbleEvent>();
+			GameObject bubble = Child(multiplyWild.bubbleParentGameObject, "Bubble" + symbolIndex);
+			bubble.AddComponent<MultiplyWildBubbleEvent>();
+			bubble.AddComponent<BubbleClip>().symbolIndex = symbolIndex;
 			GameObject symbol = Child(multiplyWild.gameObject, "Symbol" + symbolIndex, false);
 			symbol.AddComponent<MultiplyWildSymbolSelectView>().symbolIndex = symbolIndex;
 			BonusResultEffect(symbol);

@@ -12,9 +12,9 @@ public class SpinTests
 {
 	const long Coins = 100000;
 
-	/// <summary>A signed-in player with coins, in stage 1, whose spins draw from a fixed seed (its first spin
-	/// pays 1,260) without the random box, whose game waits for the player.</summary>
-	internal static Play Stage(Action<UserModel> before = null, EnumPlatformType platform = EnumPlatformType.Facebook)
+	/// <summary>A signed-in player with coins, in stage 1 (or another), whose spins draw from a fixed seed (the
+	/// first spin of stage 1 pays 1,260) without the random box, whose game waits for the player.</summary>
+	internal static Play Stage(Action<UserModel> before = null, EnumPlatformType platform = EnumPlatformType.Facebook, int stageNumber = 1, uint seed = 1)
 	{
 		var play = new Play(platform);
 		if (platform == EnumPlatformType.Android)
@@ -23,8 +23,8 @@ public class SpinTests
 		if (before != null)
 			before(UserController.instance.UserModel);
 		BuildSettings.instance.EnableRandomBoxForAndroid = false;
-		play.Do("click Stage01Button");
-		RNGController.rng = new NPack.MersenneTwister(1);
+		play.Do("click Stage0" + stageNumber + "Button");
+		RNGController.rng = new NPack.MersenneTwister(seed);
 		return play;
 	}
 
