@@ -26,9 +26,9 @@ public class CompleteCallback
 		parseCallback = callback;
 	}
 
-	public void Complete(object obj)
+	public void Complete(int returnCode)
 	{
-		Complete(OK, obj);
+		Complete(returnCode, null);
 	}
 
 	public void Complete(int returnCode, object obj)

@@ -1,6 +1,10 @@
 using UnityEngine;
 
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 
 using Parse;
 
@@ -9,6 +13,8 @@ using Parse;
 /// </summary>
 public class FriendService : ZFSingletonMonoBehaviour<FriendService>
 {
+	private const string PROGRESS_NAME = "FRIEND_SERVICE";
+
 	public override IEnumerator Initialize()
 	{
 		yield break;
@@ -20,10 +26,30 @@ public class FriendService : ZFSingletonMonoBehaviour<FriendService>
 		yield break;
 	}
 
+	/// <summary>
+	/// Completes with the List&lt;ParseUser&gt; of the user's friends whose chance the user has not
+	/// used since midnight.
+	/// </summary>
 	public IEnumerator GetFriendUserList_Chance(bool isShowProgress, CompleteCallback callback)
 	{
-		// pending #8
-		yield break;
+		Task<IEnumerable<FriendModel>> friends = new ParseQuery<FriendModel>()
+			.WhereEqualTo("potUser", ParseUser.CurrentUser).FindAsync();
+		yield return callback.Wait(friends, isShowProgress, PROGRESS_NAME);
+		if (friends.IsFaulted || friends.IsCanceled)
+		{
+			yield break;
+		}
+
+		Task<IEnumerable<ChanceModel>> chances = new ParseQuery<ChanceModel>()
+			.WhereEqualTo("potUser", ParseUser.CurrentUser)
+			.WhereGreaterThanOrEqualTo("registDT", DateTime.Today).FindAsync();
+		yield return callback.Wait(chances, isShowProgress, PROGRESS_NAME);
+		if (!chances.IsFaulted && !chances.IsCanceled)
+		{
+			List<string> used = chances.Result.Select(chance => ((ParseUser)chance.potFriendUser).ObjectId).ToList();
+			callback.Complete(CompleteCallback.OK, friends.Result.Select(friend => (ParseUser)friend.potFriendUser)
+				.Where(user => !used.Contains(user.ObjectId)).ToList());
+		}
 	}
 
 	public IEnumerator GetFriendUserList_Find_Can(string userName, CompleteCallback callback)
@@ -62,9 +88,20 @@ public class FriendService : ZFSingletonMonoBehaviour<FriendService>
 		yield break;
 	}
 
+	/// <summary>
+	/// Records that the user used the friend's chance now, and completes with the ChanceModel.
+	/// </summary>
 	public IEnumerator InsertChance(ParseUser user, CompleteCallback callback)
 	{
-		// pending #8
-		yield break;
+		ChanceModel model = new ChanceModel();
+		model.potUser = ParseUser.CurrentUser;
+		model.potFriendUser = user;
+		model.registDT = DateTime.Now;
+		Task t = model.SaveAsync();
+		yield return callback.Wait(t, false, PROGRESS_NAME);
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			callback.Complete(CompleteCallback.OK, model);
+		}
 	}
 }
