@@ -429,7 +429,9 @@ namespace Player
 			bonusGame.blackBase = blackBase;
 			bonusGame.bonusGameResultView = Popup<BonusGameResultView>(popups, "BonusGameResultPopup");
 			bonusGame.bonusGameResultView.blackBaseGameObject = blackBase;
-			Popup<BossSystemResultView>(popups, "BossSystemResultPopup").blackBaseGameObject = blackBase;
+			BossSystemResultView bossResult = Popup<BossSystemResultView>(popups, "BossSystemResultPopup");
+			bossResult.blackBaseGameObject = blackBase;
+			bossResult.numberSpriteForWinCount = new Sprite[11];
 
 			if(stageNumber == 2)
 			{

@@ -2,6 +2,7 @@ using UnityEngine;
 
 using System;
 using System.Collections;
+using System.Threading.Tasks;
 
 using Parse;
 
@@ -10,6 +11,8 @@ using Parse;
 /// </summary>
 public class PaymentService : ZFSingletonMonoBehaviour<PaymentService>
 {
+	private const string PROGRESS_NAME = "PAYMENT_SERVICE";
+
 	public override IEnumerator Initialize()
 	{
 		yield break;
@@ -17,19 +20,52 @@ public class PaymentService : ZFSingletonMonoBehaviour<PaymentService>
 
 	public IEnumerator Payment_Android(PaymentModel paymentModel, PaymentAndroidModel androidModel, CompleteCallback callback)
 	{
-		// pending #9
-		yield break;
+		return SavePayment(paymentModel, androidModel, callback);
 	}
 
 	public IEnumerator Payment_IOS(PaymentModel paymentModel, PaymentIOSModel iOSModel, CompleteCallback callback)
 	{
-		// pending #9
-		yield break;
+		return SavePayment(paymentModel, iOSModel, callback);
 	}
 
 	public IEnumerator PaymentFacebook(PaymentModel paymentModel, PaymentFacebookModel facebookModel, Action<bool> callback)
 	{
-		// pending #9
-		yield break;
+		CompleteCallback complete = new CompleteCallback();
+		complete.SetParseCallback((returnCode, obj) => callback(returnCode == CompleteCallback.OK));
+		return SavePayment(paymentModel, facebookModel, complete);
+	}
+
+	/// <summary>
+	/// Saves the payment and the store's row that points at it, then credits the payment's coins
+	/// (0 for a one-shot) and counts the payment on the saved user. Completes OK with the payment,
+	/// or FAILED when a save fails.
+	/// </summary>
+	private IEnumerator SavePayment(PaymentModel paymentModel, ParseObject storeModel, CompleteCallback callback)
+	{
+		Task t = paymentModel.SaveAsync();
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			yield break;
+		}
+
+		storeModel["potPayment"] = paymentModel;
+		t = storeModel.SaveAsync();
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			yield break;
+		}
+
+		UserController.instance.IncrementCoins(paymentModel.coins);
+		UserController.instance.UserModel.paymentCount++;
+		t = UserController.instance.UserModel.ParseUser.SaveAsync();
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
+		if (t.IsFaulted || t.IsCanceled)
+		{
+			yield break;
+		}
+
+		callback.Complete(CompleteCallback.OK, paymentModel);
 	}
 }
