@@ -403,6 +403,7 @@ public class FriendController : MonoBehaviour, LoadingInitializer
 		{
 			chanceFriendView = StageFriends[0].GetComponent<ChanceFriendView>();
 
+			StageFriendBase = chanceFriendView.StageFriendBase;
 			txtLevel = chanceFriendView.txtLevel;
 			txtUserName = chanceFriendView.txtUserName;
 
