@@ -85,14 +85,13 @@ public class BonusGameTests
 		Assert.True(row.Get<bool>("isViewAd"));
 	}
 
-	[Fact]
-	public void TheBombedBonusSymbolsStartFreeSpinsThatSpinByThemselvesDropWildsAndPayTheirTotal()
+	/// <summary>Stage 2 after a first spin (seed 66) with three bonus symbols: the bomb is tapped and the free spins
+	/// run to their result popup. Returns the calculated free spins.</summary>
+	static List<SlotSpinResultEntity> FreeSpins(Play play, List<int> bombedReels = null)
 	{
-		Play play = SpinTests.Stage(stageNumber: 2, seed: 66);
 		var freeSpins = new List<SlotSpinResultEntity>();
 		System.Action<SlotSpinResultEntity> completed = result => { if (result.ReelStripRateModel.StripType == EnumStripType.FREE_SPIN) freeSpins.Add(result); };
-		var bombedReels = new List<int>();
-		System.Action<int> boom = reel => bombedReels.Add(reel);
+		System.Action<int> boom = reel => bombedReels?.Add(reel);
 		SlotSpinCalculator.CompletedCalculate += completed;
 		FreeSpinReelEffectView.OnStartLongBoomEffect += boom;
 		try
@@ -108,6 +107,15 @@ public class BonusGameTests
 			SlotSpinCalculator.CompletedCalculate -= completed;
 			FreeSpinReelEffectView.OnStartLongBoomEffect -= boom;
 		}
+		return freeSpins;
+	}
+
+	[Fact]
+	public void TheBombedBonusSymbolsStartFreeSpinsThatSpinByThemselvesDropWildsAndPayTheirTotal()
+	{
+		Play play = SpinTests.Stage(stageNumber: 2, seed: 66);
+		var bombedReels = new List<int>();
+		List<SlotSpinResultEntity> freeSpins = FreeSpins(play, bombedReels);
 
 		// Three bonus symbols on a normal strip give the free spins of three picks.
 		Assert.Equal(5, freeSpins.Count);
@@ -121,6 +129,37 @@ public class BonusGameTests
 		UntilReady(play);
 		Assert.False(SlotController.instance.CurrentOnAutoSpin);
 		Assert.Equal(5, freeSpins.Count);
+	}
+
+	[Fact]
+	public void APaidRetryStartsTheFreeSpinsAgainWithTheOrangeChanceCount()
+	{
+		Play play = SpinTests.Stage(platform: EnumPlatformType.Android, stageNumber: 2, seed: 66);
+		play.Do("click closeButton");
+		FreeSpins(play);
+		play.Do("click okButton");
+		RandomGameTests.Until(play, "[shown] OnceAgainPopup");
+		EnumStripType before = EnumStripType.NONE;
+		System.Action title = () => before = SlotController.instance.SlotSpinEntity.ReelStripRateModel.StripType;
+		StoreBilling.answersPaid = true;
+		FreeSpinSystemView.OnShowFreeSpinTitle += title;
+		try
+		{
+			play.Do("click buyButton", "wait 12");
+		}
+		finally
+		{
+			StoreBilling.answersPaid = false;
+			FreeSpinSystemView.OnShowFreeSpinTitle -= title;
+		}
+
+		Assert.Equal(EnumStripType.CHANCE_ORANGE, before);
+		FreeSpinEntity again = UserController.instance.GetFreeSpinEntity(2);
+		Assert.Contains(again.TotalFreeSpinCount, new[] { 10, 15, 25 });
+		Assert.Equal(0, FreeSpinSystemController.instance.TotalWinCoins);
+		play.Do("wait 5");
+		Assert.True(SlotController.instance.CurrentOnAutoSpin);
+		Assert.Equal(1, again.CurrentFreeSpinCount);
 	}
 
 	[Fact]
