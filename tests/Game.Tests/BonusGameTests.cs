@@ -99,8 +99,7 @@ public class BonusGameTests
 			play.Do("click SpinButton", "wait 8");
 			for (int i = 0; i < 20 && UserController.instance.GetFreeSpinEntity(2) == null; i++)
 				play.Do("tap BonusSymbol(Clone)", "wait 1");
-			for (int i = 0; i < 90 && !play.Screen.Contains("[shown] FreeSpinSystemResultPopup"); i++)
-				play.Do("wait 1");
+			RandomGameTests.Until(play, "[shown] FreeSpinSystemResultPopup", 90);
 		}
 		finally
 		{

@@ -20,9 +20,9 @@ public class RandomGameTests
 		return play;
 	}
 
-	internal static void Until(Play play, string shown)
+	internal static void Until(Play play, string shown, int seconds = 40)
 	{
-		for (int i = 0; i < 80 && !play.Screen.Contains(shown); i++)
+		for (int i = 0; i < seconds * 2 && !play.Screen.Contains(shown); i++)
 			play.Do("wait 0.5");
 	}
 
