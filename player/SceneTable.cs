@@ -18,7 +18,7 @@ namespace Player
 			ParseServer.Restart();
 			Engine.RegisterScene("Loading", Loading);
 			Engine.RegisterScene("Login", Login);
-			Engine.RegisterScene("Lobby", Lobby);
+			Engine.RegisterScene("Lobby", LobbyScene.Lobby);
 			Engine.RegisterScene("Stage_01", () => StageScenes.Stage(1));
 			Engine.RegisterScene("Stage_02", () => StageScenes.Stage(2));
 			Engine.RegisterScene("Stage_03", () => StageScenes.Stage(3));
@@ -71,23 +71,6 @@ namespace Player
 		{
 			LoginController login = new GameObject("Login").AddComponent<LoginController>();
 			Button(login.gameObject, "LoginFacebookButton", login.OnClickLogin);
-		}
-
-		static void Lobby()
-		{
-			LobbyStageController lobby = new GameObject("Lobby").AddComponent<LobbyStageController>();
-			lobby.blackBase = Child(lobby.gameObject, "BlackBase", false);
-			for(int stageNumber = 1; stageNumber <= 3; stageNumber++)
-			{
-				StageEntity stage = Child(lobby.gameObject, "Stage0" + stageNumber + "Button").AddComponent<StageEntity>();
-				stage.stageNumber = stageNumber;
-				Button(stage.gameObject, null, () => lobby.OnClickStage(stage));
-			}
-
-			LobbySoundController lobbySound = new GameObject("LobbySound").AddComponent<LobbySoundController>();
-			lobbySound.audioSource = lobbySound.gameObject.AddComponent<AudioSource>();
-			lobbySound.backgroundAudioClipList = new AudioClip[1];
-			Engine.FillPlaceholders(lobbySound.gameObject);
 		}
 
 		/// <summary>The root "ProgressUtils" with the progress layer of the services' requests.</summary>

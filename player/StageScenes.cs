@@ -58,9 +58,7 @@ namespace Player
 			bonusGameSound.scoreAudioClip = Clip("bonusGameScore");
 			bonusGameSound.missAudioClip = Clip("bonusGameMiss");
 
-			GameObject payment = new GameObject("PaymentUtils");
-			payment.AddComponent<PaymentUtils>().paymentService = payment.AddComponent<PaymentService>();
-			new GameObject("AdsManager").AddComponent<AdsManager>();
+			Stores();
 
 			foreach(GameObject root in new[] { slot.gameObject, ui, popups, sound })
 			{
@@ -273,7 +271,7 @@ namespace Player
 			return root;
 		}
 
-		static void Balance(GameObject ui, GameObject popups, GameObject blackBase)
+		internal static BalanceController Balance(GameObject ui, GameObject popups, GameObject blackBase)
 		{
 			BalanceController balance = Child(ui, "Balance").AddComponent<BalanceController>();
 			balance.balanceText = Text(balance.gameObject, "BalanceText");
@@ -291,6 +289,7 @@ namespace Player
 			balance.popupShopController = Popup<PopupShopController>(popups, "PopupShop");
 			balance.popupOptionController = Popup<PopupOptionController>(popups, "PopupOption");
 			balance.popupRouletteController = Popup<PopupRouletteController>(popups, "PopupRoulette");
+			return balance;
 		}
 
 		/// <summary>An effect animation that plays only while the code turns its animator on.</summary>
@@ -350,8 +349,15 @@ namespace Player
 			{
 				friends.friendCharacterList[i] = Child(Child(friends.friendCharacter, "FriendCharacterSlot" + (i + 1), false), "FriendCharacter" + (i + 1), false);
 			}
-			friends.popupFriendController = Popup<PopupFriendController>(popups, "PopupFriend");
-			friends.popupFriendController.objPopup = friends.popupFriendController.gameObject;
+			friends.popupFriendController = FriendPopup(popups);
+		}
+
+		/// <summary>The friend popup: its list, search and request tabs.</summary>
+		internal static PopupFriendController FriendPopup(GameObject popups)
+		{
+			PopupFriendController popup = Popup<PopupFriendController>(popups, "PopupFriend");
+			popup.objPopup = popup.gameObject;
+			return popup;
 		}
 
 		/// <summary>A friend slot of the panel: its picture, level, name, chance timer and invite button.</summary>
@@ -517,18 +523,9 @@ namespace Player
 		/// stage's product popup. Returns the character-take popup.</summary>
 		static CharacterTakeController Popups(GameObject popups, GameObject blackBase)
 		{
-			PopupAdViewResultController adViewResult = Popup<PopupAdViewResultController>(popups, "PopupAdViewResult");
-			adViewResult.imgWinNumberArr = new Sprite[11];
-			// The coins drawn digit by digit: copies of the hidden digit image, the point layer's first child.
-			adViewResult.objLayerPoint = Child(adViewResult.gameObject, "PointLayer");
-			Child(adViewResult.objLayerPoint, "PointDigit", false).AddComponent<Image>();
+			AdPopups(popups);
 			PopupAllinController allIn = Popup<PopupAllinController>(popups, "PopupAllin");
 			allIn.imgNumArr = new Sprite[11];
-			PopupWatchFreeBonusController watchFreeBonus = Popup<PopupWatchFreeBonusController>(popups, "PopupWatchFreeBonus");
-			watchFreeBonus.imgMulti = new Sprite[4];
-			Popup<PopupShopBonusController>(popups, "PopupShopBonus");
-			popups.AddComponent<TimeBonusService>();
-			Popup<FBWatchingVideoView>(popups, "FBWatchingVideoPopup");
 
 			NotEnoughCoinsPopupView notEnoughCoins = Popup<NotEnoughCoinsPopupView>(popups, "NotEnoughCoinsPopup");
 			notEnoughCoins.blackBase = blackBase;
@@ -557,25 +554,49 @@ namespace Player
 			return characterTake;
 		}
 
+		/// <summary>The purchases and the videos.</summary>
+		internal static void Stores()
+		{
+			GameObject payment = new GameObject("PaymentUtils");
+			payment.AddComponent<PaymentUtils>().paymentService = payment.AddComponent<PaymentService>();
+			new GameObject("AdsManager").AddComponent<AdsManager>();
+		}
+
+		/// <summary>The popups of the video bonuses and of the bonus after a purchase, shared by the lobby and the
+		/// stages, with the time-bonus service that collects their coins.</summary>
+		internal static void AdPopups(GameObject popups)
+		{
+			PopupAdViewResultController adViewResult = Popup<PopupAdViewResultController>(popups, "PopupAdViewResult");
+			adViewResult.imgWinNumberArr = new Sprite[11];
+			// The coins drawn digit by digit: copies of the hidden digit image, the point layer's first child.
+			adViewResult.objLayerPoint = Child(adViewResult.gameObject, "PointLayer");
+			Child(adViewResult.objLayerPoint, "PointDigit", false).AddComponent<Image>();
+			PopupWatchFreeBonusController watchFreeBonus = Popup<PopupWatchFreeBonusController>(popups, "PopupWatchFreeBonus");
+			watchFreeBonus.imgMulti = new Sprite[4];
+			Popup<PopupShopBonusController>(popups, "PopupShopBonus");
+			popups.AddComponent<TimeBonusService>();
+			Popup<FBWatchingVideoView>(popups, "FBWatchingVideoPopup");
+		}
+
 		/// <summary>A price drawn digit by digit: copies of the hidden digit image, its first child.</summary>
-		static void Price(GameObject popup, out Image price, out Image digit)
+		internal static void Price(GameObject popup, out Image price, out Image digit)
 		{
 			price = Child(popup, "Price").AddComponent<Image>();
 			digit = Child(price.gameObject, "PriceDigit", false).AddComponent<Image>();
 		}
 
-		static T Popup<T>(GameObject parent, string name) where T : Component
+		internal static T Popup<T>(GameObject parent, string name) where T : Component
 		{
 			return Child(parent, name, false).AddComponent<T>();
 		}
 
 		/// <summary>A button that the code wires itself when its view wakes.</summary>
-		static Button Clickable(GameObject parent, string name, bool active = true)
+		internal static Button Clickable(GameObject parent, string name, bool active = true)
 		{
 			return Child(parent, name, active).AddComponent<Button>();
 		}
 
-		static InputField Field(GameObject parent, string name, string text = "")
+		internal static InputField Field(GameObject parent, string name, string text = "")
 		{
 			InputField field = Child(parent, name).AddComponent<InputField>();
 			field.text = text;
