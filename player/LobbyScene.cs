@@ -25,7 +25,7 @@ namespace Player
 			BalanceController balance = Balance(lobby.gameObject, popups, lobby.blackBase);
 			// The balance counts up to the coins a bonus brings.
 			balance.gameObject.AddComponent<SlotCountingCountroller>();
-			AdPopups(popups);
+			PopupShopBonusController shopBonus = AdPopups(popups);
 			Stores();
 
 			PopupTimeBonusController timeBonus = Child(lobby.gameObject, "TimeBonus").AddComponent<PopupTimeBonusController>();
@@ -74,12 +74,17 @@ namespace Player
 			PopupFreePackageController freePackage = system.popupFreePackageController = Popup<PopupFreePackageController>(popups, "PopupFreePackage");
 			freePackage.btnBuyCoins = Clickable(freePackage.gameObject, "FreePackageBuyButton");
 			freePackage.btnClose = Clickable(freePackage.gameObject, "FreePackageCloseButton");
+			freePackage.popupShopBonusController = shopBonus;
 			PopupLobbyShopController lobbyShop = system.popupLobbyShopController = Popup<PopupLobbyShopController>(popups, "PopupLobbyShop");
 			lobbyShop.blackBase = lobby.blackBase;
 			lobbyShop.btnBuyCoins = Clickable(lobbyShop.gameObject, "LobbyShopBuyButton");
 			lobbyShop.btnClose = Clickable(lobbyShop.gameObject, "LobbyShopCloseButton");
+			lobbyShop.popupShopBonusController = shopBonus;
 			Price(lobbyShop.gameObject, out lobbyShop.buyPriceImage, out lobbyShop.buyPriceNumberImage);
-			system.popupPushGiftController = Popup<PopupPushGiftController>(popups, "PopupPushGift");
+			PopupPushGiftController pushGift = system.popupPushGiftController = Popup<PopupPushGiftController>(popups, "PopupPushGift");
+			pushGift.characterArr = new[] { Child(pushGift.gameObject, "GiftCharacter1"), Child(pushGift.gameObject, "GiftCharacter2") };
+			pushGift.txtPoint = Text(pushGift.gameObject, "GiftPointText");
+			pushGift.btnReceive = Clickable(pushGift.gameObject, "GiftReceiveButton");
 			system.popupRouletteController = balance.popupRouletteController;
 
 			GameObject sound = new GameObject("LobbySound");

@@ -287,7 +287,20 @@ namespace Player
 			balance.effactLevelUpBet = Effect(balance.gameObject, "LevelUpBetEffect").gameObject;
 			balance.blackBase = blackBase;
 			balance.popupShopController = Popup<PopupShopController>(popups, "PopupShop");
+			// The platform's six coin packages, each row with its coins and price texts.
+			balance.popupShopController.btnBuyCoins = new Button[6];
+			for(int i = 0; i < balance.popupShopController.btnBuyCoins.Length; i++)
+			{
+				Button row = balance.popupShopController.btnBuyCoins[i] = Clickable(balance.popupShopController.gameObject, "ShopBuyButton" + (i + 1));
+				Text(row.gameObject, "ShopCoinsText" + (i + 1));
+				Text(row.gameObject, "ShopPriceText" + (i + 1));
+			}
+			balance.popupShopController.btnFreeCoins = Clickable(balance.popupShopController.gameObject, "ShopFreeCoinsButton");
+			balance.popupShopController.btnClose = Clickable(balance.popupShopController.gameObject, "ShopCloseButton");
 			balance.popupOptionController = Popup<PopupOptionController>(popups, "PopupOption");
+			balance.popupOptionController.tgSound = Child(balance.popupOptionController.gameObject, "SoundToggle").AddComponent<Toggle>();
+			balance.popupOptionController.tgNotify = Child(balance.popupOptionController.gameObject, "NotifyToggle").AddComponent<Toggle>();
+			balance.popupOptionController.btnClose = Clickable(balance.popupOptionController.gameObject, "OptionCloseButton");
 			balance.popupRouletteController = Popup<PopupRouletteController>(popups, "PopupRoulette");
 			return balance;
 		}
@@ -564,7 +577,7 @@ namespace Player
 
 		/// <summary>The popups of the video bonuses and of the bonus after a purchase, shared by the lobby and the
 		/// stages, with the time-bonus service that collects their coins.</summary>
-		internal static void AdPopups(GameObject popups)
+		internal static PopupShopBonusController AdPopups(GameObject popups)
 		{
 			PopupAdViewResultController adViewResult = Popup<PopupAdViewResultController>(popups, "PopupAdViewResult");
 			adViewResult.imgWinNumberArr = new Sprite[11];
@@ -573,9 +586,9 @@ namespace Player
 			Child(adViewResult.objLayerPoint, "PointDigit", false).AddComponent<Image>();
 			PopupWatchFreeBonusController watchFreeBonus = Popup<PopupWatchFreeBonusController>(popups, "PopupWatchFreeBonus");
 			watchFreeBonus.imgMulti = new Sprite[4];
-			Popup<PopupShopBonusController>(popups, "PopupShopBonus");
 			popups.AddComponent<TimeBonusService>();
 			Popup<FBWatchingVideoView>(popups, "FBWatchingVideoPopup");
+			return Popup<PopupShopBonusController>(popups, "PopupShopBonus");
 		}
 
 		/// <summary>A price drawn digit by digit: copies of the hidden digit image, its first child.</summary>

@@ -104,4 +104,35 @@ public class FriendService : ZFSingletonMonoBehaviour<FriendService>
 			callback.Complete(CompleteCallback.OK, model);
 		}
 	}
+
+	/// <summary>
+	/// Completes with the List&lt;GiftModel&gt; of the gifts sent to the user and not yet taken, the
+	/// oldest first.
+	/// </summary>
+	public IEnumerator GetReceiveGiftList(CompleteCallback callback)
+	{
+		Task<IEnumerable<GiftModel>> t = new ParseQuery<GiftModel>()
+			.WhereEqualTo("potReceiveUser", ParseUser.CurrentUser)
+			.WhereEqualTo("isReceive", 0).OrderBy("sendDT").FindAsync();
+		yield return callback.Wait(t, false, PROGRESS_NAME);
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			callback.Complete(CompleteCallback.OK, t.Result.ToList());
+		}
+	}
+
+	/// <summary>
+	/// The user takes the gift: its coins are credited, and the gift and the user are saved.
+	/// </summary>
+	public IEnumerator ReceiveGift(GiftModel gift, CompleteCallback callback)
+	{
+		gift.isReceive = 1;
+		UserController.instance.IncrementCoins(gift.point);
+		Task t = Task.WhenAll(gift.SaveAsync(), ParseUser.CurrentUser.SaveAsync());
+		yield return callback.Wait(t, true, PROGRESS_NAME);
+		if (!t.IsFaulted && !t.IsCanceled)
+		{
+			callback.Complete(CompleteCallback.OK, gift);
+		}
+	}
 }

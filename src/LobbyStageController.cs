@@ -52,7 +52,20 @@ public class LobbyStageController : MonoBehaviour
 		});
 		yield return StartCoroutine(friendService.GetRequestFriendUserList_ToMe(callback));
 
-		BalanceController.instance.SetBindingPointBalance();
+		CompleteCallback giftCallback = new CompleteCallback();
+		giftCallback.SetParseCallback(delegate (int returnCode, object obj)
+		{
+			if (returnCode == CompleteCallback.OK)
+			{
+				List<GiftModel> giftList = (List<GiftModel>)obj;
+				bean.countOfCollect = giftList.Count;
+				bean.giftModel = giftList.Find(gift => gift.characterID >= 1);
+				bean.characterID = bean.giftModel == null ? 0 : bean.giftModel.characterID;
+			}
+		});
+		yield return StartCoroutine(friendService.GetReceiveGiftList(giftCallback));
+
+		BalanceController.instance.SetBalanceText(UserController.instance.GetCoins());
 		LogManager.D("LobbyStageController, " + bean);
 		PopupSystemController.instance.StartCheckPopup(bean);
 		BuildSettings.instance.IS_INIT_LOBBY = false;
