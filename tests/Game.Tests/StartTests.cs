@@ -166,12 +166,13 @@ public class StartTests
 	{
 		var play = new Play(EnumPlatformType.Facebook);
 		play.Do("click Stage01Button");
-		PopupFriendController popup = FriendController.instance.popupFriendController;
-		popup.gameObject.SetActive(true);
+		play.Do("click ShopButton");
+		GameObject popup = BalanceController.instance.popupShopController.gameObject;
+		Assert.True(popup.activeSelf);
 
 		string closing = play.Do("key escape");
 
-		Assert.False(popup.gameObject.activeSelf);
+		Assert.False(popup.activeSelf);
 		Assert.DoesNotContain(Messages.MSG_OUT_STAGE, closing);
 		Assert.Contains(Messages.MSG_OUT_STAGE, play.Do("key escape"));
 	}
