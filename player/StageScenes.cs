@@ -365,12 +365,96 @@ namespace Player
 			friends.popupFriendController = FriendPopup(popups);
 		}
 
-		/// <summary>The friend popup: its list, search and request tabs.</summary>
+		/// <summary>The friend popup: its list, search and request tabs, the mark of the requests' count on the request
+		/// tab, and the row of a user.</summary>
 		internal static PopupFriendController FriendPopup(GameObject popups)
 		{
-			PopupFriendController popup = Popup<PopupFriendController>(popups, "PopupFriend");
-			popup.objPopup = popup.gameObject;
+			GameObject gameObject = Child(popups, "PopupFriend", false);
+			TabGroup group = gameObject.AddComponent<TabGroup>();
+			PopupFriendController popup = gameObject.AddComponent<PopupFriendController>();
+			popup.objPopup = gameObject;
+			popup.tabFriendList = Child(gameObject, "FriendListTab").AddComponent<Toggle>();
+			popup.tabFriendFind = Child(gameObject, "FriendFindTab").AddComponent<Toggle>();
+			popup.tabFriendRequst = Child(gameObject, "FriendRequestTab").AddComponent<Toggle>();
+			group.tabs = new[] { popup.tabFriendList, popup.tabFriendFind, popup.tabFriendRequst };
+			popup.newMark = Child(popup.tabFriendRequst.gameObject, "FriendNewMark", false);
+			Text(popup.newMark, "Info");
+			Text(popup.newMark, "+");
+			popup.layerList = Child(gameObject, "FriendListLayer");
+			popup.viewList = Child(popup.layerList, "FriendListView");
+			popup.layerFindList = Child(gameObject, "FriendFindLayer", false);
+			popup.viewFindList = Child(popup.layerFindList, "FriendFindView");
+			popup.txtSearch = Text(Field(popup.layerFindList, "FriendSearchField").gameObject, "FriendSearchText").gameObject;
+			popup.txtSearch.AddComponent<FieldText>();
+			popup.btnSearch = Clickable(popup.layerFindList, "FriendSearchButton");
+			popup.btnClosePopup = Clickable(gameObject, "FriendCloseButton");
+
+			// The row: the user's character (1 or 2), name, level and coins, and under Btns the buttons of each tab
+			// by its index (friends, search, requests), each after its frame; the requests' reject button is
+			// child 3.
+			popup.userPrefab = Engine.Prefab("FriendRow");
+			popup.userPrefab.AddComponent<RowOnCanvas>();
+			GameObject characters = Child(Child(popup.userPrefab, "Character"), "UserCharacter");
+			Child(characters, "UserCharacter1");
+			Child(characters, "UserCharacter2", false);
+			GameObject info = Child(popup.userPrefab, "UserInfo");
+			foreach(string name in new[] { "UserName", "LVNum", "Cash" })
+			{
+				Text(info, name);
+			}
+			GameObject btns = Child(popup.userPrefab, "Btns");
+			string[][] tabs = { new[] { "DeleteFriendButton" }, new[] { "RequestFriendButton" }, new[] { "AcceptFriendButton", "RejectFriendButton" } };
+			foreach(string[] buttons in tabs)
+			{
+				GameObject tab = Child(btns, buttons[0].Replace("Button", "Buttons"), false);
+				foreach(string name in buttons)
+				{
+					Child(tab, name.Replace("Button", "Frame"));
+					Clickable(tab, name);
+				}
+			}
 			return popup;
+		}
+
+		/// <summary>The friend popup's tabs as a Unity ToggleGroup holds them: a tab that turns on first turns the
+		/// others off. The popup drops every listener of its tabs when it closes, so the group adds its own each
+		/// time the popup opens, ahead of the popup's.</summary>
+		class TabGroup : MonoBehaviour
+		{
+			public Toggle[] tabs;
+
+			void OnEnable()
+			{
+				foreach(Toggle tab in tabs)
+				{
+					tab.onValueChanged.AddListener(isOn => {
+						foreach(Toggle other in tabs)
+						{
+							if(isOn && other != tab) other.isOn = false;
+						}
+					});
+				}
+			}
+		}
+
+		/// <summary>The text of an input field: it shows what is typed into the field, as Unity's InputField has its
+		/// text component do.</summary>
+		class FieldText : MonoBehaviour
+		{
+			void LateUpdate()
+			{
+				GetComponent<Text>().text = transform.parent.GetComponent<InputField>().text;
+			}
+		}
+
+		/// <summary>A row of the friend popup: a row that the popup detaches from its view leaves the canvas, and
+		/// Unity draws no more of it.</summary>
+		class RowOnCanvas : MonoBehaviour
+		{
+			void LateUpdate()
+			{
+				if(transform.parent == null) gameObject.SetActive(false);
+			}
 		}
 
 		/// <summary>A friend slot of the panel: its picture, level, name, chance timer and invite button.</summary>
