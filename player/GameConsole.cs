@@ -56,7 +56,8 @@ namespace Player
 				else output.WriteLine("no such key: " + target);
 				break;
 			case "click":
-				Button button = Find<Button>(target);
+				// Of buttons that share a name, the first one that takes a click.
+				Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == target && b.interactable) ?? Find<Button>(target);
 				if(button != null && button.interactable) button.onClick.Invoke();
 				else if(button != null) output.WriteLine(target + " is locked");
 				break;

@@ -29,7 +29,9 @@ namespace Player
 			Stores();
 
 			PopupTimeBonusController timeBonus = Child(lobby.gameObject, "TimeBonus").AddComponent<PopupTimeBonusController>();
-			timeBonus.btnTimeBonus = Button(lobby.gameObject, "TimeBonusButton", lobby.OnClickTimeBonus);
+			// Wired as in the inspector, so the popup's RemoveAllListeners on this button keeps the lobby's handler.
+			timeBonus.btnTimeBonus = Clickable(lobby.gameObject, "TimeBonusButton");
+			UnityEditor.Events.UnityEventTools.AddPersistentListener(timeBonus.btnTimeBonus.onClick, lobby.OnClickTimeBonus);
 			timeBonus.txtTimerText = Text(timeBonus.btnTimeBonus.gameObject, "TimeBonusTimerText");
 			timeBonus.objPopup = Child(timeBonus.gameObject, "PopupTimeBonus", false);
 			timeBonus.btnClose = Clickable(timeBonus.objPopup, "TimeBonusCloseButton");

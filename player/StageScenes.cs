@@ -301,8 +301,23 @@ namespace Player
 			balance.popupOptionController.tgSound = Child(balance.popupOptionController.gameObject, "SoundToggle").AddComponent<Toggle>();
 			balance.popupOptionController.tgNotify = Child(balance.popupOptionController.gameObject, "NotifyToggle").AddComponent<Toggle>();
 			balance.popupOptionController.btnClose = Clickable(balance.popupOptionController.gameObject, "OptionCloseButton");
-			balance.popupRouletteController = Popup<PopupRouletteController>(popups, "PopupRoulette");
+			balance.popupRouletteController = Roulette(popups);
 			return balance;
+		}
+
+		/// <summary>The daily bonus roulette: the coins of the streak's five days, the drawn multiplier, spin and ok.</summary>
+		static PopupRouletteController Roulette(GameObject popups)
+		{
+			PopupRouletteController roulette = Popup<PopupRouletteController>(popups, "PopupRoulette");
+			roulette.txtDayCoinsArr = new Text[5];
+			for(int i = 0; i < roulette.txtDayCoinsArr.Length; i++)
+			{
+				roulette.txtDayCoinsArr[i] = Text(roulette.gameObject, "DailyBonusDay" + (i + 1));
+			}
+			roulette.txtMultiBonus = Text(roulette.gameObject, "DailyMultiText");
+			roulette.btnSpin = Clickable(roulette.gameObject, "RouletteSpinButton");
+			roulette.btnClose = Clickable(roulette.gameObject, "RouletteOkButton", false);
+			return roulette;
 		}
 
 		/// <summary>An effect animation that plays only while the code turns its animator on.</summary>

@@ -220,7 +220,9 @@ public class PopupTimeBonusController : MonoBehaviour, CompleteAdViewResult, Pop
       yield break;
     }
 
-    if (bean == null)
+    // Until a bonus is open the server is asked again: it knows the last step collected, and opens the
+    // next one once PerTimeBonusMinute have passed.
+    if (bean == null || !bean.isCanBonus)
     {
 
       CompleteCallback callback = new CompleteCallback();
@@ -254,7 +256,7 @@ public class PopupTimeBonusController : MonoBehaviour, CompleteAdViewResult, Pop
       LogManager.D("minute : " + minute);
       LogManager.D("bean : " + bean.ToString());
 
-      // Once PerTimeBonusMinute have passed the step advances and wraps after 3: 1, 2, 3, 1.
+      // Reached with a bonus open only; bean.openStepID moves on here, but only the log reads it.
       if (BuildSettings.instance.PerTimeBonusMinute <= minute)
       {
         bean.isCanBonus = true;
@@ -268,7 +270,7 @@ public class PopupTimeBonusController : MonoBehaviour, CompleteAdViewResult, Pop
 
       if (bean != null && bean.isCanBonus)
       {
-        // Uses the stepID field, not the just-advanced bean.openStepID.
+        // The open step stays the one the server gave.
         SetActiveLayer(stepID - 1, true);
       }
 

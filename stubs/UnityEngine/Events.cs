@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Events and UnityEngine.EventSystems.UIBehaviour (Unity 5.0): events that keep
-// their listeners and call them in order on Invoke.
+// their listeners and call them in order on Invoke; and UnityEditor.Events.UnityEventTools, through which the
+// host wires a listener as the inspector does: a persistent one, called first and kept by RemoveAllListeners.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -16,6 +18,7 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
+		internal readonly List<UnityAction> persistentListeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call)
 		{
@@ -29,7 +32,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
-			foreach(UnityAction listener in listeners.ToArray()) listener();
+			foreach(UnityAction listener in persistentListeners.Concat(listeners).ToArray()) listener();
 		}
 	}
 
@@ -61,6 +64,17 @@ namespace UnityEngine.EventSystems
 		public virtual bool IsActive()
 		{
 			return enabled && gameObject.activeInHierarchy;
+		}
+	}
+}
+
+namespace UnityEditor.Events
+{
+	public static class UnityEventTools
+	{
+		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
+		{
+			unityEvent.persistentListeners.Add(call);
 		}
 	}
 }
