@@ -6,7 +6,7 @@ using Xunit;
 // Friends: the friend popup's list, search and requests, and the rules of the friend service.
 public class FriendTests : IDisposable
 {
-	static readonly string facebookId = Facebook.FacebookPlayer.id, facebookName = Facebook.FacebookPlayer.name;
+	readonly string facebookId = Facebook.FacebookPlayer.id, facebookName = Facebook.FacebookPlayer.name;
 
 	public void Dispose()
 	{
