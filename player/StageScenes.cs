@@ -385,13 +385,16 @@ namespace Player
 		internal static PopupFriendController FriendPopup(GameObject popups)
 		{
 			GameObject gameObject = Child(popups, "PopupFriend", false);
-			TabGroup group = gameObject.AddComponent<TabGroup>();
+			ToggleGroup group = gameObject.AddComponent<ToggleGroup>();
 			PopupFriendController popup = gameObject.AddComponent<PopupFriendController>();
 			popup.objPopup = gameObject;
 			popup.tabFriendList = Child(gameObject, "FriendListTab").AddComponent<Toggle>();
 			popup.tabFriendFind = Child(gameObject, "FriendFindTab").AddComponent<Toggle>();
 			popup.tabFriendRequst = Child(gameObject, "FriendRequestTab").AddComponent<Toggle>();
-			group.tabs = new[] { popup.tabFriendList, popup.tabFriendFind, popup.tabFriendRequst };
+			foreach(Toggle tab in new[] { popup.tabFriendList, popup.tabFriendFind, popup.tabFriendRequst })
+			{
+				tab.group = group;
+			}
 			popup.newMark = Child(popup.tabFriendRequst.gameObject, "FriendNewMark", false);
 			Text(popup.newMark, "Info");
 			Text(popup.newMark, "+");
@@ -399,8 +402,9 @@ namespace Player
 			popup.viewList = Child(popup.layerList, "FriendListView");
 			popup.layerFindList = Child(gameObject, "FriendFindLayer", false);
 			popup.viewFindList = Child(popup.layerFindList, "FriendFindView");
-			popup.txtSearch = Text(Field(popup.layerFindList, "FriendSearchField").gameObject, "FriendSearchText").gameObject;
-			popup.txtSearch.AddComponent<FieldText>();
+			InputField search = Field(popup.layerFindList, "FriendSearchField");
+			search.textComponent = Text(search.gameObject, "FriendSearchText");
+			popup.txtSearch = search.textComponent.gameObject;
 			popup.btnSearch = Clickable(popup.layerFindList, "FriendSearchButton");
 			popup.btnClosePopup = Clickable(gameObject, "FriendCloseButton");
 
@@ -429,37 +433,6 @@ namespace Player
 				}
 			}
 			return popup;
-		}
-
-		/// <summary>The friend popup's tabs as a Unity ToggleGroup holds them: a tab that turns on first turns the
-		/// others off. The popup drops every listener of its tabs when it closes, so the group adds its own each
-		/// time the popup opens, ahead of the popup's.</summary>
-		class TabGroup : MonoBehaviour
-		{
-			public Toggle[] tabs;
-
-			void OnEnable()
-			{
-				foreach(Toggle tab in tabs)
-				{
-					tab.onValueChanged.AddListener(isOn => {
-						foreach(Toggle other in tabs)
-						{
-							if(isOn && other != tab) other.isOn = false;
-						}
-					});
-				}
-			}
-		}
-
-		/// <summary>The text of an input field: it shows what is typed into the field, as Unity's InputField has its
-		/// text component do.</summary>
-		class FieldText : MonoBehaviour
-		{
-			void LateUpdate()
-			{
-				GetComponent<Text>().text = transform.parent.GetComponent<InputField>().text;
-			}
 		}
 
 		/// <summary>A row of the friend popup: a row that the popup detaches from its view leaves the canvas, and

@@ -1,5 +1,5 @@
-// Stand-in for Unity's UI widgets (UnityEngine.UI of Unity 5.0): Text, Image, Button, Toggle and InputField
-// hold their state; nothing is drawn. A host clicks a button by invoking its onClick.
+// Stand-in for Unity's UI widgets (UnityEngine.UI of Unity 5.0): Text, Image, Button, Toggle (in a ToggleGroup)
+// and InputField (shown in its text component) hold their state; nothing is drawn. A host clicks a button by invoking its onClick.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
@@ -96,7 +96,19 @@ namespace UnityEngine.UI
 
 		public ToggleEvent onValueChanged { get; } = new ToggleEvent();
 
-		/// <summary>A change of value is reported to onValueChanged.</summary>
+		ToggleGroup m_Group;
+
+		public ToggleGroup group
+		{
+			get { return m_Group; }
+			set
+			{
+				m_Group = value;
+				if(value != null) value.toggles.Add(this);
+			}
+		}
+
+		/// <summary>A change of value is reported to onValueChanged; turning on first turns the group's others off.</summary>
 		public bool isOn
 		{
 			get { return m_IsOn; }
@@ -104,9 +116,21 @@ namespace UnityEngine.UI
 			{
 				if(m_IsOn == value) return;
 				m_IsOn = value;
+				if(value && m_Group != null)
+				{
+					foreach(Toggle other in m_Group.toggles)
+					{
+						if(other != this) other.isOn = false;
+					}
+				}
 				onValueChanged.Invoke(value);
 			}
 		}
+	}
+
+	public class ToggleGroup : UIBehaviour
+	{
+		internal readonly List<Toggle> toggles = new List<Toggle>();
 	}
 
 	public class InputField : Selectable
@@ -114,10 +138,16 @@ namespace UnityEngine.UI
 		[SerializeField]
 		string m_Text = "";
 
+		public Text textComponent;
+
 		public string text
 		{
 			get { return m_Text; }
-			set { m_Text = value ?? ""; }
+			set
+			{
+				m_Text = value ?? "";
+				if(textComponent != null) textComponent.text = m_Text;
+			}
 		}
 	}
 
