@@ -206,7 +206,7 @@ public class FriendService : ZFSingletonMonoBehaviour<FriendService>
 		Task<IEnumerable<GiftModel>> t = new ParseQuery<GiftModel>()
 			.WhereEqualTo("potReceiveUser", ParseUser.CurrentUser)
 			.WhereEqualTo("isReceive", 0).OrderBy("sendDT").FindAsync();
-		yield return callback.Wait(t, false, PROGRESS_NAME);
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
 		if (!t.IsFaulted && !t.IsCanceled)
 		{
 			callback.Complete(CompleteCallback.OK, t.Result.ToList());
@@ -221,7 +221,7 @@ public class FriendService : ZFSingletonMonoBehaviour<FriendService>
 		gift.isReceive = 1;
 		UserController.instance.IncrementCoins(gift.point);
 		Task t = Task.WhenAll(gift.SaveAsync(), ParseUser.CurrentUser.SaveAsync());
-		yield return callback.Wait(t, true, PROGRESS_NAME);
+		yield return callback.Wait(t, callback.isShowProgress, PROGRESS_NAME);
 		if (!t.IsFaulted && !t.IsCanceled)
 		{
 			callback.Complete(CompleteCallback.OK, gift);

@@ -53,6 +53,7 @@ public class LobbyStageController : MonoBehaviour
 		yield return StartCoroutine(friendService.GetRequestFriendUserList_ToMe(callback));
 
 		CompleteCallback giftCallback = new CompleteCallback();
+		giftCallback.isShowProgress = false;
 		giftCallback.SetParseCallback(delegate (int returnCode, object obj)
 		{
 			if (returnCode == CompleteCallback.OK)
