@@ -28,6 +28,11 @@ public class PaymentService : ZFSingletonMonoBehaviour<PaymentService>
 		return SavePayment(paymentModel, iOSModel, callback);
 	}
 
+	public IEnumerator Payment_Amazon(PaymentModel paymentModel, PaymentAmazonModel amazonModel, CompleteCallback callback)
+	{
+		return SavePayment(paymentModel, amazonModel, callback);
+	}
+
 	public IEnumerator PaymentFacebook(PaymentModel paymentModel, PaymentFacebookModel facebookModel, Action<bool> callback)
 	{
 		CompleteCallback complete = new CompleteCallback();

@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK for Unity (6.x): sign-in and the Graph call src makes, answered for a local
 // player whose id, name and e-mail are the settings in FacebookPlayer. Canvas payments answer unpaid: the
-// order is cancelled. MiniJSON reads JSON into dictionaries, lists, longs, doubles, strings and bools.
+// order is cancelled, unless a test has set StoreBilling.answersPaid. MiniJSON reads JSON into dictionaries, lists, longs, doubles, strings and bools.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -82,10 +83,18 @@ public class FB
 
 	public class Canvas
 	{
-		/// <summary>A payment dialog that the player always cancels.</summary>
+		/// <summary>A payment dialog that the player cancels, or that completes the order when a test has set
+		/// StoreBilling.answersPaid.</summary>
 		public static void Pay(string product, string action = "purchaseitem", int quantity = 1, int? quantityMin = null, int? quantityMax = null, string requestId = null, string pricepointId = null, string testCurrency = null, FacebookDelegate callback = null)
 		{
-			if(callback != null) callback(new FBResult("{\"error_code\":1383010,\"error_message\":\"User canceled the order.\"}"));
+			if(callback == null) return;
+			if(!StoreBilling.answersPaid)
+			{
+				callback(new FBResult("{\"error_code\":1383010,\"error_message\":\"User canceled the order.\"}"));
+				return;
+			}
+			var answer = new Dictionary<string, string> { { "payment_id", Guid.NewGuid().ToString("N") }, { "quantity", quantity.ToString() }, { "status", "completed" }, { "signed_request", Guid.NewGuid().ToString("N") } };
+			callback(new FBResult(JsonSerializer.Serialize(answer)));
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Stan's Assets' store billing (Android Native's Google Play billing, iOS Native's StoreKit) with
 // their singletons. No store is here: set-up succeeds, the store lists no products, nothing is owned, and every
-// purchase answers unpaid (cancelled by the player). Answers arrive on the next frame, as the store's do.
+// purchase answers unpaid (declined on Android, cancelled by the player on iOS). Answers arrive on the next frame, as the store's do.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -125,7 +125,7 @@ public class AndroidInventory
 
 public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseManager>
 {
-	const int UserCancelled = -1005;
+	const int Error = 6;
 	const int ItemNotOwned = 8;
 
 	public static event Action<BillingResult> ActionBillingSetupFinished = delegate { };
@@ -151,7 +151,7 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
 			var purchase = new GooglePurchaseTemplate { SKU = SKU, state = GooglePurchaseState.CANCELED };
 			if(!StoreBilling.answersPaid)
 			{
-				ActionProductPurchased(new BillingResult(UserCancelled, "User cancelled.", purchase));
+				ActionProductPurchased(new BillingResult(Error, "Payment declined.", purchase));
 				return;
 			}
 			purchase.state = GooglePurchaseState.PURCHASED;
