@@ -608,7 +608,7 @@ namespace Player
 		/// stage's product popup. Returns the character-take popup.</summary>
 		static CharacterTakeController Popups(GameObject popups, GameObject blackBase)
 		{
-			AdPopups(popups);
+			FBWatchingVideoView video = AdPopups(popups).fBWatchingVideoView;
 			PopupAllinController allIn = Popup<PopupAllinController>(popups, "PopupAllin");
 			allIn.imgNumArr = new Sprite[11];
 
@@ -636,6 +636,14 @@ namespace Player
 
 			CharacterTakeController characterTake = Popup<CharacterTakeController>(popups, "CharacterTakePopup");
 			characterTake.blackBaseGameObject = blackBase;
+			characterTake.fBWatchingVideoView = video;
+			// The video's offer, then, once the character is taken, the choice to play it now or later.
+			characterTake.objPopupWatchingVideo = Child(characterTake.gameObject, "CharacterVideoOffer");
+			characterTake.btnWatchingVideo = Clickable(characterTake.objPopupWatchingVideo, "CharacterVideoButton");
+			characterTake.btnClose = Clickable(characterTake.objPopupWatchingVideo, "CharacterCloseButton");
+			characterTake.objPopupChange = Child(characterTake.gameObject, "CharacterChange", false);
+			characterTake.btnChangeNow = Clickable(characterTake.objPopupChange, "ChangeNowButton");
+			characterTake.btnChangeLater = Clickable(characterTake.objPopupChange, "ChangeLaterButton");
 			return characterTake;
 		}
 
@@ -659,8 +667,10 @@ namespace Player
 			PopupWatchFreeBonusController watchFreeBonus = Popup<PopupWatchFreeBonusController>(popups, "PopupWatchFreeBonus");
 			watchFreeBonus.imgMulti = new Sprite[4];
 			popups.AddComponent<TimeBonusService>();
-			Popup<FBWatchingVideoView>(popups, "FBWatchingVideoPopup");
-			return Popup<PopupShopBonusController>(popups, "PopupShopBonus");
+			FBWatchingVideoView video = Popup<FBWatchingVideoView>(popups, "FBWatchingVideoPopup");
+			PopupShopBonusController shopBonus = Popup<PopupShopBonusController>(popups, "PopupShopBonus");
+			shopBonus.fBWatchingVideoView = video;
+			return shopBonus;
 		}
 
 		/// <summary>A price drawn digit by digit: copies of the hidden digit image, its first child.</summary>

@@ -108,6 +108,7 @@ public class CharacterTakeController : MonoBehaviour
 		var callback1 = new CompleteCallback();
 		// The change popup replaces the video popup only when the take request calls back.
 		callback1.SetParseCallback ((returnCode, obj) => {
+			UserController.instance.InitCharacterList();
 			this.objPopupWatchingVideo.SetActive(false);
 			objPopupChange.SetActive(true);
 		});

@@ -225,8 +225,8 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 			// server confirms this view, so it reflects views already collected.
 			int multi = ((UserController.instance.UserModel.watchFreeBonusCount <= 0 || UserController.instance.UserModel.watchFreeBonusCount % 10 != 0) ? 1 : BuildSettings.instance.WatchFreeBonusMegaX);
 			int watchVideoStep = 1;
-			// bonusCoins is the server base amount; it is multiplied before being sent, while
-			// basicBonusCoins keeps the base for the "base X multi = total" text.
+			// bonusCoins is the server base amount times multi, the amount shown; the service is
+			// sent the base, basicBonusCoins, and multiplies it by multi itself for a viewed ad.
 			bonusCoins *= multi;
 			CompleteCallback callback = new CompleteCallback();
 			callback.SetParseCallback(delegate(int returnCode, object obj)
@@ -264,7 +264,7 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 					}
 				}
 			});
-			StartCoroutine(timeBonusService.CollectBonus_Type(true, BonusType.WatchFreeBonus, bonusCoins, multi, isViewAd, adViewType, watchVideoStep, callback));
+			StartCoroutine(timeBonusService.CollectBonus_Type(true, BonusType.WatchFreeBonus, basicBonusCoins, multi, isViewAd, adViewType, watchVideoStep, callback));
 		}
 		catch (System.Exception e)
 		{
