@@ -1,6 +1,7 @@
 // Stand-in for Stan's Assets' store billing (Android Native's Google Play billing, iOS Native's StoreKit) with
 // their singletons. No store is here: set-up succeeds, the store lists no products, nothing is owned, and every
-// purchase answers unpaid (declined on Android, cancelled by the player on iOS). Answers arrive on the next frame, as the store's do.
+// purchase answers unpaid (declined on Android, cancelled by the player on iOS). Answers arrive on the next frame,
+// as the store's do.
 using System;
 using System.Collections;
 using System.Collections.Generic;
