@@ -11,11 +11,11 @@ public class BossTests
 {
 	const long Coins = 100000;
 
-	/// <summary>A player in stage 1, the stage offer closed, whose next spin is forced into a boss round drawn from
-	/// the seed; returns when the title has shown and the push button waits.</summary>
-	static Play Boss(uint seed, EnumPlatformType platform = EnumPlatformType.Facebook)
+	/// <summary>A player in stage 1 (or another), the stage offer closed, whose next spin is forced into a boss round
+	/// drawn from the seed; returns when the title has shown and the push button waits.</summary>
+	internal static Play Boss(uint seed, EnumPlatformType platform = EnumPlatformType.Facebook, int stageNumber = 1)
 	{
-		Play play = SpinTests.Stage(platform: platform);
+		Play play = SpinTests.Stage(platform: platform, stageNumber: stageNumber);
 		play.Do("click closeButton");
 		RNGController.rng = new NPack.MersenneTwister(seed);
 		var configuration = new SlotSpinGenerateConfiguration();
@@ -26,7 +26,7 @@ public class BossTests
 	}
 
 	/// <summary>Pushes through the boss rounds until the result shows, then closes it.</summary>
-	static void PlayRounds(Play play)
+	internal static void PlayRounds(Play play)
 	{
 		for (int i = 0; i < 5 && !play.Screen.Contains("[shown] BossSystemResultPopup"); i++)
 			play.Do("click PushButton", "wait 10");

@@ -69,17 +69,9 @@ public class VideoBonusTests
 	[Fact]
 	public void AnUltraWinInStageTwoOffersTheCharacterForAVideoAndChangesToIt()
 	{
-		Play play = SpinTests.Stage(stageNumber: 2);
-		play.Do("click closeButton");
+		Play play = BossTests.Boss(4, stageNumber: 2);
 		SlotController.instance.commonConfiguration.multipleUltraWinEffect = 3;
-		RNGController.rng = new NPack.MersenneTwister(4);
-		var configuration = new SlotSpinGenerateConfiguration();
-		configuration.SetChangeReelStrip(EnumStripType.BOSS);
-		SlotController.instance.Spin(configuration);
-		play.Do("wait 12");
-		for (int i = 0; i < 6 && !play.Screen.Contains("[shown] BossSystemResultPopup"); i++)
-			play.Do("click PushButton", "wait 10");
-		play.Do("click okButton");
+		BossTests.PlayRounds(play);
 		RandomGameTests.Until(play, "[shown] CharacterTakePopup");
 
 		play.Do("click CharacterVideoButton", "wait 20");
