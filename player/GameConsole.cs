@@ -143,6 +143,10 @@ namespace Player
 			{
 				output.WriteLine("  toggle " + toggle.name + (toggle.isOn ? " on" : " off"));
 			}
+			foreach(InputField field in UnityEngine.Object.FindObjectsOfType<InputField>())
+			{
+				output.WriteLine("  input " + field.name + ": " + field.text);
+			}
 		}
 
 		GameObject FindObject(string name)

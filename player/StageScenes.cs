@@ -67,11 +67,12 @@ namespace Player
 		}
 
 		/// <summary>The Simulator is opened on its own, without the Loading scene: it brings the build settings, the
-		/// user controller its SlotController waits for, and the common service and progress of the payment lookups.</summary>
+		/// user controller its SlotController waits for, with the model of no signed-in user that the stage offer's
+		/// lookup reads, and the common service and progress of the payment lookups.</summary>
 		public static void Simulator()
 		{
 			new GameObject("BuildSettings").AddComponent<BuildSettings>();
-			new GameObject("UserController").AddComponent<UserController>();
+			new GameObject("UserController").AddComponent<UserController>().UserModel = new UserModel();
 			new GameObject("CommonService").AddComponent<CommonService>();
 			Progress();
 			Slot(1, false);
@@ -81,10 +82,10 @@ namespace Player
 			root.AddComponent<SlotSpinCalculator>();
 			SimulatorController simulator = root.AddComponent<SimulatorController>();
 			simulator.slotCommonConfiguration = Common(1);
-			simulator.wildSymbolIDObj = Field(root, "WildSymbolID", wildSymbolID.ToString()).gameObject;
-			simulator.bonusSymbolIDObj = Field(root, "BonusSymbolID", bonusSymbolID.ToString()).gameObject;
-			simulator.simulationCountObj = Field(root, "SimulationCount", "1000").gameObject;
-			simulator.limitLineNumberObj = Field(root, "LimitLineNumber", "30").gameObject;
+			simulator.wildSymbolIDObj = Field(root, "WildSymbolID").gameObject;
+			simulator.bonusSymbolIDObj = Field(root, "BonusSymbolID").gameObject;
+			simulator.simulationCountObj = Field(root, "SimulationCount").gameObject;
+			simulator.limitLineNumberObj = Field(root, "LimitLineNumber").gameObject;
 			simulator.resultTextObj = Text(root, "ResultText").gameObject;
 			Button(root, "RunButton", simulator.Run);
 			Button(root, "SaveButton", simulator.Save);

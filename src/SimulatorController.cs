@@ -108,6 +108,7 @@ public class SimulatorController : MonoBehaviour
         hasError = false;
 
         InitializeReelStrip();
+        InitializeReelStripRate();
         InitializeConfiguration();
         InitializeSpecialSymbol();
 

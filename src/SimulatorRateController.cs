@@ -1,13 +1,18 @@
 using UnityEngine;
 
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
-/// The strip rates that the simulator runs with.
+/// The strip rates that the simulator runs with: the stage's rates, loaded on their own into the
+/// rate views, where they can be edited before a run.
 /// </summary>
 public class SimulatorRateController : MonoBehaviour
 {
 	public static SimulatorRateController instance;
+
+	private Dictionary<EnumStripType, List<ReelStripRateModel>> rates;
+	private SimulatorRateView[] rateViews;
 
 	void Awake()
 	{
@@ -19,13 +24,36 @@ public class SimulatorRateController : MonoBehaviour
 
 	public IEnumerator Initialize()
 	{
-		// pending #10
-		yield break;
+		Coroutine<Dictionary<EnumStripType, List<ReelStripRateModel>>> routine = this.SCoroutine<Dictionary<EnumStripType, List<ReelStripRateModel>>>(
+			ReelStripService.instance.GetAllReelStripRate(StageSlotDataController.instance.stageNumber));
+		yield return routine.coroutine;
+		rates = routine.Value;
+
+		rateViews = gameObject.GetComponentsInChildren<SimulatorRateView>();
+		for (int i = 0; i < rateViews.Length; i++)
+		{
+			if (rates.ContainsKey(rateViews[i].enumStripType))
+			{
+				rateViews[i].SetRateModel(rates[rateViews[i].enumStripType][0]);
+			}
+		}
 	}
 
+	/// <summary>
+	/// The rate of a strip type as its view holds it, starting from its basic rate as a new
+	/// roulette does; null when no view shows the type.
+	/// </summary>
 	public ReelStripRateModel GetRateModel(EnumStripType stripType)
 	{
-		// pending #10
+		for (int i = 0; i < rateViews.Length; i++)
+		{
+			if (rateViews[i].enumStripType == stripType)
+			{
+				ReelStripRateModel model = rateViews[i].GetRateModel();
+				model.TotalRate = model.BasicRate;
+				return model;
+			}
+		}
 		return null;
 	}
 }

@@ -150,7 +150,7 @@ public class SimulatorResultViewer : MonoBehaviour
                 UpdateMultiplyWildBonusWinCoinsView(result);
             }else
             {
-                // Any bonus type other than BONUS and MULTIPLY_WILD is handled as free spins.
+                // Any bonus type other than BONUS_GAME and MULTIPLY_WILD is handled as free spins.
                 UpdateFreeSpinWinCoinsView(result);
             }   
         }

@@ -21,7 +21,7 @@ public class Play
 
 	public readonly string dataDir;
 
-	public Play(EnumPlatformType platform = EnumPlatformType.Android, string dataDir = null, bool online = true)
+	public Play(EnumPlatformType platform = EnumPlatformType.Android, string dataDir = null, bool online = true, string scene = "Loading")
 	{
 		this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N"));
 		Engine.persistentDataPath = this.dataDir;
@@ -29,7 +29,7 @@ public class Play
 		BuildSettings.platformTypeID = platform;
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + (online ? answeringPort : RefusingPort()));
 		console = new GameConsole(screen);
-		SceneTable.Start("Loading");
+		SceneTable.Start(scene);
 		console.Settle();
 	}
 
