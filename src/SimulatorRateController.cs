@@ -11,7 +11,6 @@ public class SimulatorRateController : MonoBehaviour
 {
 	public static SimulatorRateController instance;
 
-	private Dictionary<EnumStripType, List<ReelStripRateModel>> rates;
 	private SimulatorRateView[] rateViews;
 
 	void Awake()
@@ -27,7 +26,7 @@ public class SimulatorRateController : MonoBehaviour
 		Coroutine<Dictionary<EnumStripType, List<ReelStripRateModel>>> routine = this.SCoroutine<Dictionary<EnumStripType, List<ReelStripRateModel>>>(
 			ReelStripService.instance.GetAllReelStripRate(StageSlotDataController.instance.stageNumber));
 		yield return routine.coroutine;
-		rates = routine.Value;
+		Dictionary<EnumStripType, List<ReelStripRateModel>> rates = routine.Value;
 
 		rateViews = gameObject.GetComponentsInChildren<SimulatorRateView>();
 		for (int i = 0; i < rateViews.Length; i++)
