@@ -55,9 +55,11 @@ namespace Player
 			profile.imgCharacterEnable = new Image[2];
 			profile.imgCharacterDisable = new Image[2];
 			profile.itemList = new GameObject[2];
+			ToggleGroup characters = profile.gameObject.AddComponent<ToggleGroup>();
 			for(int i = 0; i < profile.tgCharacters.Length; i++)
 			{
 				profile.tgCharacters[i] = Child(profile.gameObject, "CharacterToggle" + (i + 1)).AddComponent<Toggle>();
+				profile.tgCharacters[i].group = characters;
 				profile.imgCharacterEnable[i] = Child(profile.tgCharacters[i].gameObject, "CharacterEnable" + (i + 1), false).AddComponent<Image>();
 				profile.imgCharacterDisable[i] = Child(profile.tgCharacters[i].gameObject, "CharacterDisable" + (i + 1)).AddComponent<Image>();
 				profile.itemList[i] = Child(profile.gameObject, "CharacterItem" + (i + 1), false);

@@ -283,6 +283,7 @@ namespace Player
 			balance.effactTotalBetBalance = Effect(balance.totalBetText.gameObject, "TotalBetEffect");
 			balance.btnHome = Clickable(balance.gameObject, "HomeButton");
 			balance.btnShop = Clickable(balance.gameObject, "ShopButton");
+			balance.newMarkShop = Child(balance.btnShop.gameObject, "ShopNewMark", false);
 			balance.btnOption = Clickable(balance.gameObject, "OptionButton");
 			balance.btnPopupWatchFreeBonus = Clickable(balance.gameObject, "WatchFreeBonusButton");
 			balance.effactLevelUpBet = Effect(balance.gameObject, "LevelUpBetEffect").gameObject;

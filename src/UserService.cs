@@ -46,6 +46,17 @@ public class UserService : ZFSingletonMonoBehaviour<UserService>
 		ThrowIfFailed(t);
 
 		yield return SaveDevice();
+
+		// The user's free bonuses taken today, counted as at midnight, so the day's limit holds
+		// across logins.
+		CompleteCallback callback = new CompleteCallback();
+		callback.SetParseCallback((int returnCode, object count) => {
+			if (returnCode == CompleteCallback.OK)
+			{
+				ParseUser.CurrentUser["countOfFreeBonus"] = count;
+			}
+		});
+		yield return GetCountOfTodayBonus(false, BonusType.FreeBonus, callback);
 		yield return CompleteCallback.OK;
 	}
 
@@ -94,6 +105,8 @@ public class UserService : ZFSingletonMonoBehaviour<UserService>
 		else
 		{
 			yield return SaveDevice();
+			// The new player owns its first character.
+			yield return TakeNewCharacter((EnumCharacterType)1, new CompleteCallback { isShowProgress = false });
 			callback.Complete(CompleteCallback.OK, new UserModel());
 		}
 	}

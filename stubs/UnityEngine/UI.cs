@@ -108,19 +108,23 @@ namespace UnityEngine.UI
 			}
 		}
 
-		/// <summary>A change of value is reported to onValueChanged; turning on first turns the group's others off.</summary>
+		/// <summary>A change of value is reported to onValueChanged; turning on first turns the group's others off,
+		/// and a group's toggle that is on stays on until another is turned on, as in a group that can't be switched
+		/// off.</summary>
 		public bool isOn
 		{
 			get { return m_IsOn; }
 			set
 			{
-				if(m_IsOn == value) return;
+				if(m_IsOn == value || (!value && m_Group != null)) return;
 				m_IsOn = value;
 				if(value && m_Group != null)
 				{
 					foreach(Toggle other in m_Group.toggles)
 					{
-						if(other != this) other.isOn = false;
+						if(other == this || !other.m_IsOn) continue;
+						other.m_IsOn = false;
+						other.onValueChanged.Invoke(false);
 					}
 				}
 				onValueChanged.Invoke(value);

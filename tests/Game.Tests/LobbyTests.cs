@@ -109,6 +109,7 @@ public class LobbyTests
 		Assert.False(BalanceController.instance.popupOptionController.gameObject.activeSelf);
 	}
 
+	/// <summary>A new player owns character 1; the two toggles are one group, so picking one turns the other off.</summary>
 	[Fact]
 	public void TheProfileChangesToAnOwnedCharacterOnly()
 	{
@@ -122,5 +123,10 @@ public class LobbyTests
 
 		Assert.Equal(2, Stored(ParseUser.CurrentUser).Get<int>("characterID"));
 		Assert.True(PopupProfileController.instance.itemList[1].activeSelf);
+		Assert.False(PopupProfileController.instance.tgCharacters[0].isOn);
+
+		play.Do("toggle CharacterToggle1", "wait 1");
+		Assert.Equal(1, Stored(ParseUser.CurrentUser).Get<int>("characterID"));
+		Assert.False(PopupProfileController.instance.tgCharacters[1].isOn);
 	}
 }

@@ -113,20 +113,23 @@ public class StartTests
 		Assert.NotEmpty(cache.GetPaymentTypeEntityList(EnumPlatformType.Facebook, EnumPaymentType.Event, BuildSettings.instance.PackageTypeID_FreeOpen));
 	}
 
+	/// <summary>Yesterday's five free coins, kept in the user as its count, don't lock the shop's free coins of a
+	/// new day: the login counts today's free bonuses alone.</summary>
 	[Fact]
-	public void TheFreeBonusCountOfTheDayCountsOnlyTodaysFreeBonuses()
+	public void ALoginGivesTheUserTodaysCountOfFreeBonuses()
 	{
-		new Play(EnumPlatformType.Facebook);
-		foreach (var (bonusType, registDT) in new[] { (BonusType.FreeBonus, DateTime.Now), (BonusType.FreeBonus, DateTime.Today.AddHours(-1)), (BonusType.TimeBonus, DateTime.Now) })
+		var first = new Play(EnumPlatformType.Facebook);
+		var rows = Enumerable.Repeat((BonusType.FreeBonus, DateTime.Today.AddHours(-1)), 5).Append((BonusType.FreeBonus, DateTime.Now)).Append((BonusType.TimeBonus, DateTime.Now));
+		foreach (var (bonusType, registDT) in rows)
 			new TimeBonusModel { potUser = ParseUser.CurrentUser, bonusType = bonusType, registDT = registDT }.SaveAsync().Wait();
+		UserController.instance.UserModel.countOfFreeBonus = 5;
+		ParseUser.CurrentUser.SaveAsync().Wait();
 
-		int count = -1;
-		CompleteCallback callback = new CompleteCallback();
-		callback.SetParseCallback((code, obj) => count = (int)obj);
-		UserService.instance.StartCoroutine(UserService.instance.GetCountOfTodayBonus(false, BonusType.FreeBonus, callback));
-		Engine.Step();
+		var play = new Play(EnumPlatformType.Facebook, first.dataDir);
 
-		Assert.Equal(1, count);
+		Assert.Equal(1, UserController.instance.UserModel.countOfFreeBonus);
+		Assert.True(BalanceController.instance.newMarkShop.activeSelf);
+		Assert.DoesNotContain("ShopFreeCoinsButton (locked)", play.Do("click ShopButton", "show"));
 	}
 
 	[Fact]
