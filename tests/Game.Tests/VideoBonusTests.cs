@@ -79,7 +79,7 @@ public class VideoBonusTests
 		play.Do("click ChangeNowButton", "wait 1");
 
 		Assert.Equal((int)EnumCharacterType.Nara, ParseUser.CurrentUser.Get<int>("characterID"));
-		Assert.Equal((int)EnumCharacterType.Nara, new ParseQuery<UserCharacterModel>().FindAsync().Result.Single().characterID);
+		Assert.Equal(new[] { 1, (int)EnumCharacterType.Nara }, new ParseQuery<UserCharacterModel>().FindAsync().Result.Select(row => row.characterID).OrderBy(id => id));
 		Assert.True(UserController.instance.IsExistCharacter(EnumCharacterType.Nara));
 		Assert.True(Bonus(BonusType.CharactorTake).isViewAd);
 		RandomGameTests.Until(play, "[shown] OnceAgainPopup", 10);
