@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.Advertisements;
 
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// Plays a video ad for a bonus and reports how it ended.
@@ -11,11 +12,18 @@ public class AdsManager : MonoBehaviour
 {
 	public static AdsManager instance;
 
+	private static readonly List<Action<string>> listeners = new List<Action<string>>();
+
 	/// <summary>
-	/// Raised only for a video watched to its end, with where it played: "UnityAds", or "Facebook"
-	/// for the Facebook build's own video view. The listeners pass it on as the bonus's viewAdType.
+	/// Raised only for a video watched to its end, and only to the listening view that played it,
+	/// with where it played: "UnityAds", or "Facebook" for the Facebook build's own video view. The
+	/// listeners pass it on as the bonus's viewAdType.
 	/// </summary>
-	public static event Action<string> OnFinishedAdvertiseViewResult;
+	public static event Action<string> OnFinishedAdvertiseViewResult
+	{
+		add { listeners.Add(value); }
+		remove { listeners.Remove(value); }
+	}
 
 	private const string AD_VIEW_TYPE_UNITY_ADS = "UnityAds";
 
@@ -53,16 +61,18 @@ public class AdsManager : MonoBehaviour
 
 	/// <summary>
 	/// The buttons stay disabled while the video plays, and after a watched one; a skipped or failed
-	/// video gives them back. skippable plays the "video" placement, otherwise "rewardedVideo".
+	/// video gives them back. skippable plays the "video" placement, otherwise "rewardedVideo". The
+	/// view that plays it is the listening one that holds the buttons.
 	/// </summary>
 	public void PlayAdvertise(FBWatchingVideoView watchingVideoView, Button[] buttons, bool skippable, string bonusType)
 	{
 		LogManager.D("PlayAdvertise, bonusType : " + bonusType + ", skippable : " + skippable);
 		SetInteractable(buttons, false);
+		Action<string> listener = ListenerAbove(buttons);
 
 		if (BuildSettings.platformTypeID == EnumPlatformType.Facebook)
 		{
-			watchingVideoView.Show(() => OnFinishedAdvertise(EnumPlatformType.Facebook.ToString(), bonusType));
+			watchingVideoView.Show(() => OnFinishedAdvertise(EnumPlatformType.Facebook.ToString(), bonusType, listener));
 			return;
 		}
 
@@ -72,7 +82,7 @@ public class AdsManager : MonoBehaviour
 			LogManager.D("PlayAdvertise, result : " + result);
 			if (result == ShowResult.Finished)
 			{
-				OnFinishedAdvertise(AD_VIEW_TYPE_UNITY_ADS, bonusType);
+				OnFinishedAdvertise(AD_VIEW_TYPE_UNITY_ADS, bonusType, listener);
 			}
 			else
 			{
@@ -82,17 +92,34 @@ public class AdsManager : MonoBehaviour
 		Advertisement.Show(skippable ? "video" : "rewardedVideo", options);
 	}
 
-	private void OnFinishedAdvertise(string adViewType, string bonusType)
+	private void OnFinishedAdvertise(string adViewType, string bonusType, Action<string> listener)
 	{
 		if (TimeBonusService.instance != null)
 		{
 			StartCoroutine(TimeBonusService.instance.InsertLogAllAdView(bonusType));
 		}
 
-		if (countOfListener > 0 && OnFinishedAdvertiseViewResult != null)
+		if (countOfListener > 0 && listeners.Contains(listener))
 		{
-			OnFinishedAdvertiseViewResult(adViewType);
+			listener(adViewType);
 		}
+	}
+
+	/// <summary>
+	/// The listener whose view is the closest above the first button, or null when none is.
+	/// </summary>
+	private static Action<string> ListenerAbove(Button[] buttons)
+	{
+		Button button = Array.Find(buttons, b => b != null);
+		for (Transform node = button == null ? null : button.transform; node != null; node = node.parent)
+		{
+			Action<string> listener = listeners.Find(l => l.Target is Component && ((Component)l.Target).transform == node);
+			if (listener != null)
+			{
+				return listener;
+			}
+		}
+		return null;
 	}
 
 	private void SetInteractable(Button[] buttons, bool interactable)

@@ -33,6 +33,27 @@ public class VideoBonusTests
 		Assert.Equal(1L, UserController.instance.UserModel.watchFreeBonusCount);
 	}
 
+	/// <summary>A video pays only the popup that played it: the welcome popup waiting in the lobby's queue is not
+	/// paid by the free-bonus video, and pays its own video's double.</summary>
+	[Fact]
+	public void AFinishedVideoPaysOnlyThePopupThatPlayedIt()
+	{
+		var play = new Play(EnumPlatformType.Facebook);
+		RandomGameTests.Until(play, "[shown] PopupWelcome");
+		play.Do("click WatchFreeBonusButton", "click btnWatchingVideo");
+		RandomGameTests.Until(play, "[shown] PopupAdViewResult");
+		play.Do("click btnGetCoins", "wait 3");
+
+		long free = Bonus(BonusType.WatchFreeBonus).point;
+		Assert.Equal(free, UserController.instance.GetCoins());
+		Assert.Empty(new ParseQuery<TimeBonusModel>().WhereEqualTo("bonusType", BonusType.WelcomeBonus).FindAsync().Result);
+
+		play.Do("click WelcomeVideoButton");
+		RandomGameTests.Until(play, "[shown] PopupFreePackage");
+		Assert.Equal(200000L, Bonus(BonusType.WelcomeBonus).point);
+		Assert.Equal(200000L + free, UserController.instance.GetCoins());
+	}
+
 	/// <summary>After ten views the next is paid WatchFreeBonusMegaX (2) times, and the count starts over.</summary>
 	[Fact]
 	public void TheViewAfterTenIsMultipliedAndTheCountStartsOver()
