@@ -1,5 +1,5 @@
 // The player's console: prints what changes on screen (the loaded scene, shown popups and alerts, texts) and
-// takes the player's commands, one a line: show, click, toggle, type, tap, key escape, wait, quit.
+// takes the player's commands, one a line: show, click, toggle, type, tap, key escape, pause, resume, wait, quit.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,12 +70,16 @@ namespace Player
 				InputField field = Find<InputField>(target);
 				if(field != null) field.text = words.Length > 2 ? words[2] : "";
 				break;
+			case "pause":
+			case "resume":
+				Engine.Pause(words[0] == "pause");
+				break;
 			case "tap":
 				GameObject tapped = FindObject(target);
 				if(tapped != null) Engine.Tap(tapped);
 				break;
 			default:
-				output.WriteLine("commands: show, click <object>, toggle <object>, type <object> <text>, tap <object>, key escape, wait <seconds>, quit");
+				output.WriteLine("commands: show, click <object>, toggle <object>, type <object> <text>, tap <object>, key escape, pause, resume, wait <seconds>, quit");
 				return true;
 			}
 			Settle();

@@ -10,15 +10,18 @@ namespace Player
 		public static int Main(string[] args)
 		{
 			string scene = "Loading";
-			for(int i = 0; i + 1 < args.Length; i += 2)
+			for(int i = 0; i < args.Length; i++)
 			{
-				switch(args[i])
+				string option = args[i];
+				string value = i + 1 < args.Length && !args[i + 1].StartsWith("--") ? args[++i] : null;
+				switch(option)
 				{
-				case "--scene": scene = args[i + 1]; break;
-				case "--platform": BuildSettings.platformTypeID = (EnumPlatformType)Enum.Parse(typeof(EnumPlatformType), args[i + 1], true); break;
-				case "--data-dir": Engine.persistentDataPath = args[i + 1]; break;
+				case "--scene" when value != null: scene = value; break;
+				case "--platform" when value != null: BuildSettings.platformTypeID = (EnumPlatformType)Enum.Parse(typeof(EnumPlatformType), value, true); break;
+				case "--data-dir" when value != null: Engine.persistentDataPath = value; break;
+				case "--debug": SceneTable.debugLevel = value == null ? LogManager.DEBUG_LEVEL.DEBUG : (LogManager.DEBUG_LEVEL)Enum.Parse(typeof(LogManager.DEBUG_LEVEL), value, true); break;
 				default:
-					Console.Error.WriteLine("usage: dotnet run --project player [-- --scene NAME] [--platform Android|IOS|Amazon|Facebook] [--data-dir DIR]");
+					Console.Error.WriteLine("usage: dotnet run --project player [-- --scene NAME] [--platform Android|IOS|Amazon|Facebook] [--data-dir DIR] [--debug [DEBUG|INFO|WARN|ERROR]]");
 					return 2;
 				}
 			}

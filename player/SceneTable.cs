@@ -10,6 +10,9 @@ namespace Player
 {
 	public static class SceneTable
 	{
+		/// <summary>The build's debug level, with its debug mode on; null leaves the debug mode off.</summary>
+		public static LogManager.DEBUG_LEVEL? debugLevel;
+
 		/// <summary>A new start of the game: the world and the server's memory are dropped, the table is
 		/// registered and the first scene loads on the next frame.</summary>
 		public static void Start(string scene)
@@ -28,7 +31,7 @@ namespace Player
 
 		static void Loading()
 		{
-			new GameObject("BuildSettings").AddComponent<BuildSettings>();
+			Settings();
 			new GameObject("LoadingController").AddComponent<LoadingController>();
 			new GameObject("UserController").AddComponent<UserController>();
 			new GameObject("FacebookLoginController").AddComponent<FacebookLoginController>();
@@ -71,6 +74,14 @@ namespace Player
 		{
 			LoginController login = new GameObject("Login").AddComponent<LoginController>();
 			Button(login.gameObject, "LoginFacebookButton", login.OnClickLogin);
+		}
+
+		/// <summary>The build settings, with the debug mode and level of the player's --debug option.</summary>
+		internal static void Settings()
+		{
+			BuildSettings settings = new GameObject("BuildSettings").AddComponent<BuildSettings>();
+			settings.DebugMode = debugLevel != null;
+			settings.DebugLevel = debugLevel ?? settings.DebugLevel;
 		}
 
 		/// <summary>The root "ProgressUtils" with the progress layer of the services' requests.</summary>

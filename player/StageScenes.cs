@@ -9,7 +9,8 @@ namespace Player
 {
 	public static class StageScenes
 	{
-		static readonly int[] normalSymbolIDs = { 1, 2, 3, 4, 5, 6, 7, 8, 11, 12, 13, 14 };
+		// Each stage's normal symbols, as its strips and payouts hold them.
+		static readonly int[][] normalSymbolIDs = { new[] { 1, 2, 3, 4, 5, 6, 7, 8 }, new[] { 1, 2, 3, 4, 5, 6, 7, 8 }, new[] { 1, 2, 3, 4, 11, 12, 13, 14 } };
 		static readonly int[] bossSymbolIDs = { 71, 72, 73, 74, 75, 76, 77, 78, 79 };
 		const int wildSymbolID = 40;
 		const int bonusSymbolID = 10;
@@ -48,7 +49,7 @@ namespace Player
 				bonusIconAudioClip = Clip("bonusIcon"), scatterIconAudioClip = Clip("scatterIcon"), wildIconAudioClip = Clip("wildIcon"),
 				normalMatchLineSoundList = new List<NormalLineEffectSoundEntity>()
 			};
-			foreach(int symbolID in normalSymbolIDs)
+			foreach(int symbolID in normalSymbolIDs[stageNumber - 1])
 			{
 				stageSound.matchLineEffectSoundEntity.normalMatchLineSoundList.Add(new NormalLineEffectSoundEntity { symbolID = symbolID, audioClip = Clip("normalLine" + symbolID) });
 			}
@@ -71,7 +72,7 @@ namespace Player
 		/// lookup reads, and the common service and progress of the payment lookups.</summary>
 		public static void Simulator()
 		{
-			new GameObject("BuildSettings").AddComponent<BuildSettings>();
+			Settings();
 			new GameObject("UserController").AddComponent<UserController>().UserModel = new UserModel();
 			new GameObject("CommonService").AddComponent<CommonService>();
 			Progress();
@@ -146,7 +147,7 @@ namespace Player
 				slot.spinningConfigurationList.Add(new ReelSpinningConfiguration { stripType = stripType });
 			}
 			slot.bonusableConfiguration = new BonusableEffectConfiguration { reelIndices = new[] { 4 }, launchMinSymbolCount = 2, matchSymbolCount = 3, speed = 0.12f, spinTime = 2f };
-			slot.symbolConfiguration = Symbols();
+			slot.symbolConfiguration = Symbols(normalSymbolIDs[stageNumber - 1]);
 			root.AddComponent<ReelStripGenerator>();
 			if(!withReels) return slot;
 
@@ -186,7 +187,7 @@ namespace Player
 
 		/// <summary>The symbol ids and the prefabs the pool copies: each carries its SymbolEntity flags and the
 		/// effect views the spin systems look up on symbols of its kind.</summary>
-		static SymbolConfiguration Symbols()
+		static SymbolConfiguration Symbols(int[] normalSymbols)
 		{
 			GameObject bonus = SymbolPrefab("BonusSymbol");
 			bonus.GetComponent<SymbolEntity>().isBonus = true;
@@ -210,8 +211,8 @@ namespace Player
 				bonusSymbolPrefab = bonus,
 				bossSymbolPrefab = boss,
 				randomBoxSymbolPrefab = randomBox,
-				normalSymbolsID = normalSymbolIDs,
-				symbolsTextureName = System.Array.ConvertAll(normalSymbolIDs, TextureName),
+				normalSymbolsID = normalSymbols,
+				symbolsTextureName = System.Array.ConvertAll(normalSymbols, TextureName),
 				wildSymbolID = wildSymbolID,
 				wildSymbolTextureName = "Icon_40.png",
 				bonusSymbolID = bonusSymbolID,

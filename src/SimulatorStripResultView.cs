@@ -21,9 +21,10 @@ public class SimulatorStripResultView : MonoBehaviour
     /// </summary>
     public void Initialize()
     {
-        // Creating a new entity resets the use count and win coins to zero. SetResult must not be
-        // called before this, or it will fail on a null entity.
+        // Creating a new entity resets the use count and win coins to zero, and the labels show
+        // them. SetResult must not be called before this, or it will fail on a null entity.
         entity = new SimulatorStripResultEntity();
+        SetView();
     }
 
     /// <summary>

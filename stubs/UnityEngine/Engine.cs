@@ -1,8 +1,8 @@
 // The host side of the engine stand-in: what Unity's player does around the game's scripts. The host (the
 // player, a test) registers the scene table, loads a scene and steps the frame loop over simulated time,
 // feeds keys and taps, and gives a scene's empty inspector references blank placeholder objects.
-// Objects' lifecycle runs here: Awake/OnEnable, Start, FixedUpdate/Update/LateUpdate, OnDisable/OnDestroy,
-// found by method name on each MonoBehaviour as Unity does.
+// Objects' lifecycle runs here: Awake/OnEnable, Start, FixedUpdate/Update/LateUpdate, OnApplicationPause,
+// OnDisable/OnDestroy, found by method name on each MonoBehaviour as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -87,6 +87,7 @@ namespace UnityEngine
 			animationEvents.Clear();
 			Coroutine.Clear();
 			loadedLevelName = null;
+			Time.timeScale = 1f;
 			Advertisements.Advertisement.initialized = false;
 		}
 
@@ -95,6 +96,13 @@ namespace UnityEngine
 		{
 			int frames = (int)Math.Ceiling(seconds / frameTime - 0.001f);
 			for(int i = 0; i < frames; i++) Step();
+		}
+
+		/// <summary>The application leaves (paused) or comes back: every active MonoBehaviour gets
+		/// OnApplicationPause(paused), as Unity sends it.</summary>
+		public static void Pause(bool paused)
+		{
+			foreach(Behaviour behaviour in Behaviours().ToArray()) Send(behaviour, "OnApplicationPause", paused);
 		}
 
 		/// <summary>The key reads as pressed during the next frame.</summary>
@@ -466,8 +474,8 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Calls the component's method of that name with no arguments, if it has one.</summary>
-		internal static object Send(Component component, string message)
+		/// <summary>Calls the component's method of that name with the arguments, if it has one.</summary>
+		internal static object Send(Component component, string message, params object[] args)
 		{
 			if(!(component is MonoBehaviour)) return null;
 
@@ -476,7 +484,7 @@ namespace UnityEngine
 			{
 				for(Type declaring = type; method == null && declaring != typeof(MonoBehaviour); declaring = declaring.BaseType)
 				{
-					method = declaring.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					method = declaring.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Array.ConvertAll(args, arg => arg.GetType()), null);
 				}
 				messages[(type, message)] = method;
 			}
@@ -484,7 +492,7 @@ namespace UnityEngine
 
 			try
 			{
-				return method.Invoke(component, null);
+				return method.Invoke(component, args);
 			}
 			catch(TargetInvocationException exception)
 			{

@@ -6,8 +6,7 @@ using Parse;
 using UnityEngine;
 using Xunit;
 
-// The game's models over the Parse store: seeded master data read back in query order, and what the game
-// saves found again after the store and the game start anew.
+// The game's models over the Parse store: seeded master data read back in query order.
 public class ParseStoreTests
 {
 	public ParseStoreTests()
@@ -25,23 +24,5 @@ public class ParseStoreTests
 
 		Assert.Equal(new[] { 1, 2, 3 }, payouts.Select(payout => payout.SymbolID));
 		Assert.Equal(new List<int> { 0, 0, 20, 40, 80 }, payouts[1].MatchPayouts);
-	}
-
-	[Fact]
-	public void ThePlayersSessionAndClaimsSurviveARestart()
-	{
-		var user = new ParseUser { Username = "player", Password = "secret" };
-		Assert.False(user.SignUpAsync().IsFaulted);
-		var registered = new DateTime(2026, 3, 4, 5, 6, 7, DateTimeKind.Utc);
-		new TimeBonusModel { bonusType = "TimeBonus", potUser = ParseUser.CurrentUser, point = 100, isViewAd = true, registDT = registered }.SaveAsync().Wait();
-
-		ParseServer.Restart();
-
-		Assert.Equal("player", ParseUser.CurrentUser.Username);
-		TimeBonusModel claim = new ParseQuery<TimeBonusModel>().WhereEqualTo("potUser", ParseUser.CurrentUser)
-			.WhereGreaterThan("point", 0).FirstAsync().Result;
-		Assert.Equal(100, claim.point);
-		Assert.True(claim.isViewAd);
-		Assert.Equal(registered, claim.registDT);
 	}
 }

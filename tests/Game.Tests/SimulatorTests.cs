@@ -111,6 +111,19 @@ public class SimulatorTests : IDisposable
 		}
 	}
 
+	/// <summary>A second run shows its own strip counts alone, also for the strip types it didn't draw.</summary>
+	[Fact]
+	public void ASecondRunShowsOnlyItsOwnCounts()
+	{
+		Simulate(300, 30);
+		results.Clear();
+		play.Do("type SimulationCount 20", "click RunButton", "wait 2");
+
+		Assert.Equal(20, results.Count);
+		foreach (SimulatorStripResultView view in UnityEngine.Object.FindObjectsOfType<SimulatorStripResultView>())
+			Assert.Equal(results.Count(result => result.ReelStripRateModel.StripType == view.enumStripType).ToString("N0"), view.stripUseCountText.text);
+	}
+
 	/// <summary>The rates typed in the rate fields are the ones a run draws its strips with. A draw comes
 	/// every 3,000 coins bet, ten spins here; with no share left to the normal strip, the boss strip takes most
 	/// draws and keeps three spins each, where the stage's rates give it one draw in fifty.</summary>

@@ -91,6 +91,18 @@ public class SpinTests
 		Assert.True(SlotController.instance.ReelEntities.All(reel => reel.IsStopped()));
 	}
 
+	/// <summary>The game leaving the screen stops its time, so a running spin stands still until it returns.</summary>
+	[Fact]
+	public void APauseHoldsARunningSpinUntilTheGameResumes()
+	{
+		Play play = Stage();
+		play.Do("click SpinButton", "pause", "wait 20");
+		Assert.False(SlotController.instance.ReelEntities.Any(reel => reel.IsStopped()));
+
+		play.Do("resume", "wait 12");
+		Assert.True(SlotController.instance.ReelEntities.All(reel => reel.IsStopped()));
+	}
+
 	[Fact]
 	public void TheBetPopupSetsAnOpenBetAndKeepsTheLockedOnesOut()
 	{

@@ -155,8 +155,13 @@ public class StartTests
 			Assert.Equal("Stage_0" + stageNumber, Application.loadedLevelName);
 			Assert.False(LoadingController.instance.gameObject.activeSelf);
 			Assert.Equal(stageNumber, SlotController.instance.commonConfiguration.stageNumber);
+			var paid = ParseObject.GetQuery(PayoutModel.PARSE_TABLE_NAME).WhereEqualTo("stage_number", stageNumber).FindAsync().Result.Select(row => row.Get<int>("symbol_id")).ToList();
 			foreach (ReelController reel in SlotController.instance.gameObject.GetComponentsInChildren<ReelController>())
-				Assert.True(reel.gameObject.GetComponentsInChildren<SymbolEntity>().Length >= 3);
+			{
+				SymbolEntity[] symbols = reel.gameObject.GetComponentsInChildren<SymbolEntity>();
+				Assert.True(symbols.Length >= 3);
+				Assert.All(symbols, symbol => Assert.Contains(symbol.symbolIndex, paid));
+			}
 
 			Assert.Contains(Messages.MSG_OUT_STAGE, play.Do("key escape"));
 			play.Do("click AlertYes");
