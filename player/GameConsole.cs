@@ -75,7 +75,9 @@ namespace Player
 				Engine.Pause(words[0] == "pause");
 				break;
 			case "tap":
-				GameObject tapped = FindObject(target);
+				// Of objects that share a name, a symbol that a reel shows first.
+				GameObject tapped = UnityEngine.Object.FindObjectsOfType<ReelController>().SelectMany(ShownSymbols)
+					.FirstOrDefault(symbol => symbol.name == target && symbol.activeInHierarchy) ?? FindObject(target);
 				if(tapped != null) Engine.Tap(tapped);
 				break;
 			default:
@@ -150,6 +152,20 @@ namespace Player
 			foreach(InputField field in UnityEngine.Object.FindObjectsOfType<InputField>())
 			{
 				output.WriteLine("  input " + field.name + ": " + field.text);
+			}
+		}
+
+		/// <summary>The symbols a reel shows; none while the container it stopped on is back in the pool, as in a
+		/// bonus round.</summary>
+		static List<GameObject> ShownSymbols(ReelController reel)
+		{
+			try
+			{
+				return reel.GetActiveSymbols() ?? new List<GameObject>();
+			}
+			catch(ArgumentOutOfRangeException)
+			{
+				return new List<GameObject>();
 			}
 		}
 

@@ -131,6 +131,20 @@ public class BonusGameTests
 	}
 
 	[Fact]
+	public void ATapTouchesTheBonusSymbolOnTheReelsBeforeAnEarlierMadeOneOffScreen()
+	{
+		Play play = SpinTests.Stage(stageNumber: 2, seed: 66);
+		play.Do("click SpinButton", "wait 15");
+		Transform pool = SlotController.instance.transform.Cast<Transform>().Single(child => child.name == "_SymbolObjectsPool");
+		GameObject offScreen = pool.Cast<Transform>().Select(symbol => symbol.gameObject).Where(symbol => symbol.name == "BonusSymbol(Clone)").OrderBy(symbol => symbol.GetInstanceID()).First();
+		Assert.True(Object.FindObjectsOfType<GameObject>().First(symbol => symbol.name == "BonusSymbol(Clone)").GetInstanceID() > offScreen.GetInstanceID());
+		offScreen.SetActive(true);
+
+		play.Do("tap BonusSymbol(Clone)", "wait 2");
+		Assert.NotNull(UserController.instance.GetFreeSpinEntity(2));
+	}
+
+	[Fact]
 	public void APaidRetryStartsTheFreeSpinsAgainWithTheOrangeChanceCount()
 	{
 		Play play = SpinTests.Stage(platform: EnumPlatformType.Android, stageNumber: 2, seed: 66);
