@@ -118,10 +118,7 @@ public abstract class AbstractSpinProcess : MonoBehaviour, ISpinProcess
 			{
 				BonusableEffectConfiguration bonusableConf = reelSpinEntity.BonusableConfiguration;
 				this.speed = bonusableConf.speed;
-				// The field is overwritten and then added to itself, so the result is the bonus
-				// cycles plus the bonus cycles, not plus the old remaining count.
-				this.totalSpinCount = (int)(bonusableConf.spinTime / speed);
-				SetTotalCount(totalSpinCount + GetTotalSpinCount());
+				SetTotalCount((int)(bonusableConf.spinTime / speed) + GetTotalSpinCount());
 
 				if(reelController.bonusableReelChasingView) {
 					reelController.bonusableReelChasingView.Show(this.reelIndex, EnumStripType.NONE);

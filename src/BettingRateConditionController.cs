@@ -48,7 +48,7 @@ public class BettingRateConditionController : AbstractSlotDataController<Betting
         {
             return data[level];
         }
-        else
+        else if (data != null)
         {
             // An unknown level falls back to the first entry in the dictionary's enumeration
             // order. An empty dictionary returns null.

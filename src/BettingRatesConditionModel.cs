@@ -105,10 +105,8 @@ public class BettingRatesConditionModel
         if (dic.ContainsKey("user_level"))
             userLevel = int.Parse(dic["user_level"].ToString());
 
-        // Parsed with int.Parse even though the field is long, so values above the int range
-        // throw.
         if (dic.ContainsKey("basic_bet_coins_condition"))
-            basicBetCoinsCondition = int.Parse(dic["basic_bet_coins_condition"].ToString());
+            basicBetCoinsCondition = long.Parse(dic["basic_bet_coins_condition"].ToString());
 
         if (dic.ContainsKey("increment_bet_coins_condition"))
             incrementBetCoinsCondition = int.Parse(dic["increment_bet_coins_condition"].ToString());

@@ -86,7 +86,7 @@ public class BossSpinProcess : AbstractSpinProcess
 				if(limitedSymbolContainerCount != createdSymbolContainerCount)
 				{
 					reelController.RecallSymbolContainerObject(keepGoingSymbolsContainer);
-					newSymbolsContainer = reelController.SpawnReelSymbolsContainer(0, reelSpinEntity.ShowReelStrip, currentStripIndex, true);
+					reelController.SpawnReelSymbolsContainer(0, reelSpinEntity.ShowReelStrip, currentStripIndex, true);
 				}
 				else
 				{

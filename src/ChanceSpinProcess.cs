@@ -67,7 +67,7 @@ public class ChanceSpinProcess : AbstractSpinProcess
 				if(limitedSymbolContainerCount != createdSymbolContainerCount)
 				{
 					reelController.RecallSymbolContainerObject(keepGoingSymbolsContainer);
-					newSymbolsContainer = reelController.SpawnReelSymbolsContainer(0, reelSpinEntity.ShowReelStrip, currentStripIndex, true);
+					reelController.SpawnReelSymbolsContainer(0, reelSpinEntity.ShowReelStrip, currentStripIndex, true);
 				}
 				else
 				{

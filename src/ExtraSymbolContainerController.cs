@@ -30,7 +30,7 @@ public class ExtraSymbolContainerController : MonoBehaviour, LoadingInitializer
         dictSymbols.Clear();
 
         transform.localPosition = new Vector3(0, 0, 0);
-        transform.localRotation = new Quaternion(0, 0, 0, 0);
+        transform.localRotation = new Quaternion(0, 0, 0, 1);
 
         initialized = true;
     }
@@ -85,7 +85,7 @@ public class ExtraSymbolContainerController : MonoBehaviour, LoadingInitializer
             // With 3 symbols and height 200, middle is 1, so rows sit at y = 200, 0, -200 and row
             // 0 is the top one; z of -1 places them in front of the reel.
             symbolObject.transform.localPosition = new Vector3(0, (symbolHeight * middle) - i * symbolHeight, -1);
-            symbolObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+            symbolObject.transform.rotation = new Quaternion(0, 0, 0, 1);
 
             if (!dictSymbols.ContainsKey(i))
             {

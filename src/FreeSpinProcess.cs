@@ -103,7 +103,7 @@ public class FreeSpinProcess : AbstractSpinProcess
 				if (limitedSymbolContainerCount != createdSymbolContainerCount)
 				{
 					reelController.RecallSymbolContainerObject(keepGoingSymbolsContainer);
-					newSymbolsContainer = reelController.SpawnReelSymbolsContainer(0, reelSpinEntity.ShowReelStrip, currentStripIndex, true);
+					reelController.SpawnReelSymbolsContainer(0, reelSpinEntity.ShowReelStrip, currentStripIndex, true);
 				}
 				// If created count grater or equals limited count, then change symbol container object and continue.
 				else

@@ -61,9 +61,7 @@ public class PayLineDefine
 		payLines.Add( 48, new PayLine( 48, new int[]{ 1, 2, 3, 3, 3 } ) );
 		payLines.Add( 49, new PayLine( 49, new int[]{ 3, 2, 2, 2, 2 } ) );
 		payLines.Add( 50, new PayLine( 50, new int[]{ 1, 2, 2, 2, 2 } ) );
-		// Line 51 holds the same rows as line 43 (3,3,3,3,1), so with both lines bet one row
-		// pattern can score twice.
-		payLines.Add( 51, new PayLine( 51, new int[]{ 3, 3, 3, 3, 1 } ) );
+		payLines.Add( 51, new PayLine( 51, new int[]{ 3, 3, 3, 3, 2 } ) );
 		payLines.Add( 52, new PayLine( 52, new int[]{ 3, 3, 3, 2, 2 } ) );
 		payLines.Add( 53, new PayLine( 53, new int[]{ 3, 3, 3, 2, 1 } ) );
 		payLines.Add( 54, new PayLine( 54, new int[]{ 3, 3, 2, 3, 3 } ) );

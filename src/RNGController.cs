@@ -17,7 +17,8 @@ public class RNGController : MonoBehaviour {
                 value = UnityEngine.Random.Range(min, max);
                     break;
                 };
-            case RANDOM_TYPE.UNITY_RANDOM: {
+            case RANDOM_TYPE.UNITY_RANDOM:
+            case RANDOM_TYPE.MERSENNE_TWISTER: {
                 // This case draws from rng, not unityRandom; max + 1 makes max reachable, so (1,
                 // 6) gives 1 to 6.
                 value = (int)rng.NextUInt32((uint)min, (uint)(max + 1));

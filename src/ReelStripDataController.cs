@@ -71,7 +71,7 @@ public class ReelStripDataController : AbstractSlotDataController<ReelStripDataC
             // Cumulative walk over Probability values. Example: probabilities of 30, 50 and 20
             // with a roll of 40 pick the second model (30 < 40, 80 >= 40). Returns null if the
             // running sum never reaches the roll.
-            int ratePer = RNGController.GetRandomRange(0, 100, RNGController.RANDOM_TYPE.UNITY_RANDOM);
+            int ratePer = RNGController.GetRandomRange(1, 100, RNGController.RANDOM_TYPE.UNITY_RANDOM);
             int sumCountValue = 0;
             for (int i = 0; i < reelStripDataModels.Count; i++)
             {

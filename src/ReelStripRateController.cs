@@ -148,9 +148,9 @@ public class ReelStripRateController : AbstractSlotDataController<ReelStripRateC
     /// </summary>
     private void _ChooseReelStripType()
     {
-        // Roulette over 0 to 1000, adding each usable type's TotalRate in enum declaration order.
+        // Roulette over 1 to 1000, adding each usable type's TotalRate in enum declaration order.
         // If the roll exceeds the summed rates, the current model is kept unchanged.
-        int randomIndex = RNGController.GetRandomRange(0, defaultMaxRate, RNGController.RANDOM_TYPE.UNITY_RANDOM);
+        int randomIndex = RNGController.GetRandomRange(1, defaultMaxRate, RNGController.RANDOM_TYPE.UNITY_RANDOM);
         int currentRate = 0;
 
         LogManager.D(this, "Random Rate : " + randomIndex);

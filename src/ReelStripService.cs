@@ -194,8 +194,8 @@ public class ReelStripService : ZFSingletonMonoBehaviour<ReelStripService> {
     }
 
     /// <summary>
-    /// Yields nothing on success. Failures are only logged, so callers cannot see the outcome from
-    /// the enumerator.
+    /// Yields nothing on success. A fault is only logged, and a cancelled save logs nothing, so
+    /// callers cannot see the outcome from the enumerator.
     /// </summary>
     public IEnumerator Save(ParseObject parseObject) {
 
@@ -205,7 +205,7 @@ public class ReelStripService : ZFSingletonMonoBehaviour<ReelStripService> {
         while (!saveTask.IsCompleted)
             yield return null;
 
-        if (saveTask.IsFaulted || saveTask.IsCanceled) {
+        if (saveTask.IsFaulted) {
             foreach (var e in saveTask.Exception.InnerExceptions) {
                 ParseException error = (ParseException)e;
                 LogManager.E(this, error.Message);

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class ReelSymbolsContainerController : MonoBehaviour
 {
-    Quaternion defaultQuaternion = new Quaternion(0, 0, 0, 0);
+    Quaternion defaultQuaternion = new Quaternion(0, 0, 0, 1);
 
     // Reel의 Index
     public int reelContainerIndex;
@@ -135,9 +135,7 @@ public class ReelSymbolsContainerController : MonoBehaviour
         }
 
         newObj.transform.SetParent(transform, false);
-        // Uses a fixed offset of one row, so row 0 sits at y = symbolHeight and row 2 at
-        // -symbolHeight.
-        newObj.transform.localPosition = new Vector3(0, (symbolHeight * 1) - yPosition * symbolHeight, 0);
+        newObj.transform.localPosition = findObj.transform.localPosition;
         newObj.transform.rotation = defaultQuaternion;
 
         // With 25 symbols and 3 visible, the visible rows are list entries 21 to 23, the same rows

@@ -35,9 +35,9 @@ public class SimulatorResultViewer : MonoBehaviour
 
     public void Awake()
     {
-        // Every finished spin calculation raises this event, including the extra spins this viewer
-        // runs itself for free-spin and multiply-wild bonuses, so GetSpinResult is fed only by the
-        // spins that raise the event.
+        // Every spin calculated through CoroutineCalculate raises this event. The extra spins this
+        // viewer runs itself for free-spin and multiply-wild bonuses go through Calculate, which
+        // raises none, so they are tallied only as bonus coins.
         SlotSpinCalculator.CompletedCalculate += GetSpinResult;
     }
 

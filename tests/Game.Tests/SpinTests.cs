@@ -103,6 +103,29 @@ public class SpinTests
 		Assert.True(SlotController.instance.ReelEntities.All(reel => reel.IsStopped()));
 	}
 
+	/// <summary>Two bonus symbols by reel 3 (stage 2, seed 66) slow reel 4: its bonus spin time of 2 s is added to the
+	/// cycles it has left, so it stops well before twice that time.</summary>
+	[Fact]
+	public void ABonusSlowdownAddsItsSpinTimeToTheCyclesTheReelHasLeft()
+	{
+		Play play = Stage(stageNumber: 2, seed: 66);
+		bool slowed = false;
+		Action<int> effect = reel => slowed = true;
+		SlotController.OnBonusableEffect += effect;
+		try
+		{
+			play.Do("click SpinButton");
+			for (int i = 0; i < 100 && !slowed; i++)
+				play.Do("wait 0.1");
+		}
+		finally
+		{
+			SlotController.OnBonusableEffect -= effect;
+		}
+		play.Do("wait 4");
+		Assert.True(SlotController.instance.ReelEntities[3].IsStopped());
+	}
+
 	[Fact]
 	public void TheBetPopupSetsAnOpenBetAndKeepsTheLockedOnesOut()
 	{
@@ -288,6 +311,11 @@ public class SpinTests
 		Assert.Equal(50 * 2 * 10, line.PayoutCoins);
 		Assert.Equal(multiplied.NormalMatchList.Sum(match => (long)match.PayoutCoins), multiplied.TotalWinCoins);
 		Assert.Equal(5, multiplied.AllNormalMatchSymbolList.Count(position => position.Y == 1));
+
+		// Each of the hundred lines has its own rows, so one row pattern pays once.
+		SlotController.instance.commonConfiguration.limitMatchLineNumber = 100;
+		List<NormalMatchLineResult> bottomRow = Calculate(top, new[] { 7, 8, 11, 12, 13 }, new[] { 1, 1, 1, 1, 5 }).NormalMatchList;
+		Assert.Single(bottomRow, match => match.MatchPayLine.ReelPositions.SequenceEqual(new[] { 3, 3, 3, 3, 1 }));
 	}
 
 	[Fact]
