@@ -415,7 +415,6 @@ namespace Player
 			// by its index (friends, search, requests), each after its frame; the requests' reject button is
 			// child 3.
 			popup.userPrefab = Engine.Prefab("FriendRow");
-			popup.userPrefab.AddComponent<RowOnCanvas>();
 			GameObject characters = Child(Child(popup.userPrefab, "Character"), "UserCharacter");
 			Child(characters, "UserCharacter1");
 			Child(characters, "UserCharacter2", false);
@@ -436,16 +435,6 @@ namespace Player
 				}
 			}
 			return popup;
-		}
-
-		/// <summary>A row of the friend popup: a row that the popup detaches from its view leaves the canvas, and
-		/// Unity draws no more of it.</summary>
-		class RowOnCanvas : MonoBehaviour
-		{
-			void LateUpdate()
-			{
-				if(transform.parent == null) gameObject.SetActive(false);
-			}
 		}
 
 		/// <summary>A friend slot of the panel: its picture, level, name, chance timer and invite button.</summary>

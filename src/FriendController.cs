@@ -126,7 +126,8 @@ public class FriendController : MonoBehaviour, LoadingInitializer
 	}
 
 	/// <summary>
-	/// Falls back to 1 when there is no friend, so that minus one still gives a valid index 0.
+	/// Falls back to 1 when there is no friend or the first friend's ID is below 1, so that minus
+	/// one still gives a valid index 0.
 	/// </summary>
 	public int GetCurrentCharacterID()
 	{
@@ -137,7 +138,7 @@ public class FriendController : MonoBehaviour, LoadingInitializer
 
         int characterID = ParseHelper.GetInteger(user, "characterID");
 
-        return characterID;
+        return (characterID < 1) ? 1 : characterID;
     }
 
 	public IEnumerator Show(bool isShowBgBlack, CompleteCallback callback)
@@ -279,8 +280,8 @@ public class FriendController : MonoBehaviour, LoadingInitializer
 	}
 
 	/// <summary>
-	/// Returns true as soon as the request starts; the first friend leaves the list only when the
-	/// service calls back, whatever the return code.
+	/// Returns true as soon as the request starts; the used friend leaves the list only when the
+	/// service calls back with OK.
 	/// </summary>
 	public bool UseChanceFriend()
 	{
@@ -291,7 +292,8 @@ public class FriendController : MonoBehaviour, LoadingInitializer
 
 		CompleteCallback callback = new CompleteCallback();
 		callback.SetParseCallback((int returnCode, object obj) => {
-			friendList.RemoveAt(0);
+			if (returnCode == CompleteCallback.OK)
+				friendList.Remove(user);
 
 			SetDataBinding(friendList);
 		});
@@ -385,8 +387,8 @@ public class FriendController : MonoBehaviour, LoadingInitializer
 			else
 			{
 				btnInviteFriendAdd.gameObject.SetActive(true);
-				// A listener is added on every call, so after n bindings one click opens the popup
-				// n times.
+				// The earlier binding's listener is removed first, so one click opens the popup once.
+				btnInviteFriendAdd.onClick.RemoveAllListeners();
 				btnInviteFriendAdd.onClick.AddListener(() => {
 					ShowPopupFriendInvite();
 				});
@@ -480,12 +482,11 @@ public class FriendController : MonoBehaviour, LoadingInitializer
 	}
 
     /// <summary>
-    /// Waits 0.77 s, a bit less than the 1 s slide, then clears the busy flag so Show and Close
-    /// work again.
+    /// Waits for the slide to end, then clears the busy flag so Show and Close work again.
     /// </summary>
     private IEnumerator ChangeBottomFrameArrowButton(bool isActive)
     {
-        yield return new WaitForSeconds(0.77f);
+        yield return new WaitForSeconds(PopupOnOffTime);
 
         if (isViewFriendArrow)
         {

@@ -47,7 +47,7 @@ public class OwnCharacterView : ZFSingletonMonoBehaviour<OwnCharacterView>
 	/// </summary>
 	public void OnEnable()
 	{
-		Initialize();
+		StartCoroutine(Initialize());
 	}
 
 	public override IEnumerator Initialize()
@@ -329,7 +329,7 @@ public class OwnCharacterView : ZFSingletonMonoBehaviour<OwnCharacterView>
     #region PUBLIC METHODS
     /// <summary>
     /// ShowDefaultCharacter runs first because it reassigns the animators that the hides below act
-    /// on. showingDailyAttack is not cleared here.
+    /// on.
     /// </summary>
     public void Reset()
     {
@@ -338,12 +338,14 @@ public class OwnCharacterView : ZFSingletonMonoBehaviour<OwnCharacterView>
 		this.HideChanceTargetEffect();
         this.HideBonusCharacter();
         this.HideBossCharacter();
+        this.HideDailyCharacter();
 
         characterAttacking = false;
         
         showingChanceAttack = false;
         showingBonusAttack = false;
         showingBossAttack = false;
+        showingDailyAttack = false;
 	}
 	#endregion
 

@@ -272,8 +272,8 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
             userFriendList = (List<ParseUser>)obj;
 
             // The list is stored before this check, so it is kept even when there is no view to
-            // draw into.
-            if (viewList == null || userPrefab == null)
+            // draw into or another tab was chosen before the reply.
+            if (viewList == null || userPrefab == null || selectedTabIndex != 0)
             {
                 LogManager.D("viewList == null || userPrefab == null");
                 return;
@@ -362,7 +362,9 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
 
                 userRequestToMeList = (List<ParseUser>)obj;
 
-                SetDataBind(viewList, userRequestToMeList);
+                // A reply after another tab was chosen draws nothing into the shared view.
+                if (selectedTabIndex == 2)
+                    SetDataBind(viewList, userRequestToMeList);
             });
 
             StartCoroutine(friendService.GetRequestFriendUserList_ToMe(completeCallback));
@@ -429,8 +431,9 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
             }
         }
 
-        // Each rebind first unparents every existing row, so the view shows only the rows built
-        // for the current list.
+        // Each rebind first destroys and unparents every existing row, so the view shows only the
+        // rows built for the current list.
+        foreach (Transform row in listView.transform) Destroy(row.gameObject);
         listView.transform.DetachChildren();
 
 
@@ -468,13 +471,15 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
                         {
 
                             // The row is dropped from the local list and listeners are notified as
-                            // soon as the delete call returns. The list is not reloaded from the
+                            // soon as the delete call returns OK. The list is not reloaded from the
                             // server.
                             CompleteCallback completeCallback = new CompleteCallback();
                             completeCallback.SetParseCallback(delegate(int returnCode, object obj2)
                             {
 
                                 LogManager.D("DeleteFriend, returnCode : " + returnCode);
+                                if (returnCode != CompleteCallback.OK)
+                                    return;
 
                                 deleteParseList(userFriendList, selectedUser);
 
@@ -571,6 +576,8 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
                             {
 
                                 LogManager.D("RejectFriend, returnCode : " + returnCode);
+                                if (returnCode != CompleteCallback.OK)
+                                    return;
 
                                 deleteParseList(userRequestToMeList, selectedUser);
 
@@ -654,6 +661,7 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
         {
             return;
         }
+        foreach (Transform row in listView.transform) Destroy(row.gameObject);
         listView.transform.DetachChildren();
     }
     /**

@@ -112,6 +112,10 @@ public class PopupProfileController : MonoBehaviour, PopupOnOff
 
         tg.onValueChanged.AddListener(delegate (bool isOn)
         {
+          // Only the toggle turned on picks its character; the one turned off saves nothing.
+          if (!isOn)
+            return;
+
           LogManager.D("myCharacterID : " + myCharacterID);
           BalanceController.instance.ClearNonActionCount();
           foreach (GameObject go in itemList)
@@ -202,8 +206,8 @@ public class PopupProfileController : MonoBehaviour, PopupOnOff
     {
       foreach (Toggle tg in tgCharacters)
       {
-        // Setting isOn fires onValueChanged when listeners are attached, which saves the user and
-        // raises onChangeCharacter.
+        // Setting isOn fires onValueChanged when listeners are attached; a toggle turned on saves
+        // the user and raises onChangeCharacter.
         tg.isOn = false;
       }
 

@@ -56,7 +56,7 @@ public class RowFriendUserView
 	{
 		this.giftSendHistoryEntity = giftSendHistoryEntity;
 		
-		LogManager.D ("SetDataPrefab, giftSendHistoryEntity : " + giftSendHistoryEntity.ToString());
+		LogManager.D ("SetDataPrefab, giftSendHistoryEntity : " + (giftSendHistoryEntity == null ? "null" : giftSendHistoryEntity.ToString()));
 		//리프레쉬 구조로 진행시켜보자 !
 		SetDataBind();
 	}

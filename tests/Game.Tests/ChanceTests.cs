@@ -18,12 +18,12 @@ public class ChanceTests
 		});
 	}
 
-	static ParseUser Friend(string name)
+	static ParseUser Friend(string name, int characterID = 2)
 	{
 		var friend = new ParseUser { Username = name.ToLower() };
 		friend["nickName"] = name;
 		friend["level"] = 7;
-		friend["characterID"] = 2;
+		friend["characterID"] = characterID;
 		friend.SaveAsync().Wait();
 		return friend;
 	}
@@ -74,10 +74,11 @@ public class ChanceTests
 		Assert.Contains("WinCoinsText: $ 80", play.Screen);
 	}
 
+	/// <summary>The friend's character ID reads as 0, which plays the first character.</summary>
 	[Fact]
 	public void AFriendReSpinsTheConfiguredReelAgainAndUsesUpItsChance()
 	{
-		Play play = Stage("Mina");
+		Play play = SpinTests.Stage(user => new FriendModel { potUser = ParseUser.CurrentUser, potFriendUser = Friend("Mina", 0) }.SaveAsync().Wait());
 
 		List<int[]> stops = ChanceSpin(play);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Parse;
+using UnityEngine;
 using Xunit;
 
 // Friends: the friend popup's list, search and requests, and the rules of the friend service.
@@ -59,11 +60,13 @@ public class FriendTests : IDisposable
 		Assert.Equal(0, Rows<FriendRequestModel>());
 		Assert.Equal(2, Rows<FriendModel>());
 		Assert.Contains("[text] UserName: Lee", play.Do("toggle FriendListTab"));
+		GameObject row = PopupFriendController.instance.viewList.transform.GetChild(0).gameObject;
 
 		Assert.Contains("AlertMessage: " + Messages.MSG_DELETE, play.Do("click DeleteFriendButton"));
 		play.Do("click AlertYes");
 		Assert.Equal(0, Rows<FriendModel>());
 		Assert.DoesNotContain("UserName", play.Do("show"));
+		Assert.True(row == null);
 	}
 
 	[Fact]
