@@ -433,8 +433,7 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
 
         // Each rebind first destroys and unparents every existing row, so the view shows only the
         // rows built for the current list.
-        foreach (Transform row in listView.transform) Destroy(row.gameObject);
-        listView.transform.DetachChildren();
+        deleteChildView(listView);
 
 
         RowFriendUserView rowUserInfo = null;
