@@ -79,6 +79,7 @@ public class BalanceController : MonoBehaviour
 	{
 		LogManager.D("BalanceController, OnDisable");
 		SlotCountingCountroller.OnEndCounting -= OnEndCounting;
+		SlotCountingCountroller.OnIngTextCounting -= OnIngTextCounting;
 		_removeAddListener();
 		// Removes the same handler that OnEnable added, so a re-enable never subscribes twice.
 		UserController.onChangeDay -= new Action(onChangeDay);
@@ -126,7 +127,7 @@ public class BalanceController : MonoBehaviour
 				nonActionCount++;
 				// With a threshold of 3 the offer opens after about 60 seconds without a button
 				// press.
-				if (nonActionCount >= BuildSettings.instance.WaitNonActionAutoWatchVideo && AdsInitializer.instance.IsReadyAdvertise(false)) {
+				if (nonActionCount >= BuildSettings.instance.WaitNonActionAutoWatchVideo && AdsInitializer.instance != null && AdsInitializer.instance.IsReadyAdvertise(false)) {
 					if (PopupTimeBonusController.instance != null && PopupTimeBonusController.instance.objPopup.activeSelf) {
 						PopupTimeBonusController.instance.Hide();
 					}
@@ -369,8 +370,8 @@ public class BalanceController : MonoBehaviour
 		Text[] txtArr = new Text[] {
 			betText
 		};
-		// The handler is removed in OnEndCounting, so each bet count subscribes once for the
-		// length of one count.
+		// The handler is removed in OnEndCounting or OnDisable, so each bet count subscribes once
+		// for the length of one count.
 		SlotCountingCountroller.OnIngTextCounting += OnIngTextCounting;
 		SlotCountingCountroller.instance.SetNumberText(txtArr, beforeCoins, coins, false);
 		yield break;

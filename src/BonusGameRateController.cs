@@ -12,14 +12,14 @@ public class BonusGameRateController : AbstractSlotDataController<BonusGameRateC
 	#region Methods
 
     /// <summary>
-    /// Weighted pick: draws 0 to 100 and adds up SelectRate in list order. With rates 50 and 50, a
+    /// Weighted pick: draws 1 to 100 and adds up SelectRate in list order. With rates 50 and 50, a
     /// draw of 30 picks the first entry. If the reel is unknown or the rates never reach the draw,
     /// 0 is returned.
     /// </summary>
     public int GetSelectCount(int reelIndex)
 	{
 		int selectCount = 0;
-		int randomNumber = RNGController.GetRandomRange (0, 100, RNGController.RANDOM_TYPE.UNITY_RANDOM);
+		int randomNumber = RNGController.GetRandomRange (1, 100, RNGController.RANDOM_TYPE.UNITY_RANDOM);
 		if(this.data.ContainsKey(reelIndex))
 		{
 			var dataList = this.data[reelIndex];

@@ -59,8 +59,9 @@ public class FreeSpinSymbolEffectView : AbstractSymbolEffectView
                     {
                         LogManager.D("Onclick : " + this.gameObject.name);
 
-                        // enableButtonClick stays true here, so further taps while the coroutine
-                        // runs start it again.
+                        // Clicks are turned off first, so further taps while the coroutine runs
+                        // don't start it again.
+                        enableButtonClick = false;
                         StartCoroutine(Onclick());
                     }                    
                 }

@@ -12,7 +12,7 @@ public class GiftFreeCoinsDataController : AbstractSlotDataController<GiftFreeCo
 
     public EnumRandomGameType GetRandomGameType()
     {
-        int probability = RNGController.GetRandomRange(0,100,RNGController.RANDOM_TYPE.UNITY_RANDOM);
+        int probability = RNGController.GetRandomRange(1,100,RNGController.RANDOM_TYPE.UNITY_RANDOM);
         int total = 0;
         EnumRandomGameType randomGame = EnumRandomGameType.NONE;
         

@@ -15,14 +15,14 @@ public class LevelUpBonusGameDataController : AbstractSlotDataController<LevelUp
         List<EnumRandomGameType> limitList = new List<EnumRandomGameType>();
         foreach (KeyValuePair<EnumRandomGameType, LevelUpBonusGameModel> kv in this.data)
         {
-            if (kv.Value.FixedLevel.Contains(currentUserLevel))
+            if (kv.Value.FixedLevel != null && kv.Value.FixedLevel.Contains(currentUserLevel))
             {
                 limitList.Add(kv.Key);
             }
 
             // 4 : 시작레벨
             // 4 : 인터벌
-            if (kv.Value.StartLevel <= currentUserLevel && ((currentUserLevel - kv.Value.StartLevel) % kv.Value.LevelInterval == 0))
+            if (kv.Value.LevelInterval > 0 && kv.Value.StartLevel <= currentUserLevel && ((currentUserLevel - kv.Value.StartLevel) % kv.Value.LevelInterval == 0))
             {
                 limitList.Add(kv.Key);
             }

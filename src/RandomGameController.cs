@@ -114,7 +114,7 @@ public class RandomGameController : ZFSingletonMonoBehaviour<RandomGameControlle
 
 	    while (true)
 	    {
-		    if (isCallApi && isShowAdViewResult && !popupAdViewResultController.gameObject.activeSelf)
+		    if ((!isCallApi || isShowAdViewResult) && !popupAdViewResultController.gameObject.activeSelf)
 		    {
 			    BalanceController.instance.SetBindingPointBalance();
 			    yield break;

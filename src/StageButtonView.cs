@@ -285,8 +285,8 @@ public class StageButtonView : ZFSingletonMonoBehaviour<StageButtonView>{
 
     public void SetFreeSpinCount(int count) {
         if (freeSpinCountNumberImage != null) {
-            // Only the ones digit is drawn from the sprite table, so the table must hold at least
-            // ten entries (0-9). A negative count gives a negative index and throws. Example: 13
+            // Each digit is drawn from the sprite table, so the table must hold at least ten
+            // entries (0-9). A negative count gives a negative index and throws. Example: 13
             // gives 3.
             int reminder = count % 10;
             freeSpinCountNumberImage.sprite = freeSpinCountNumbersSprite[reminder];
@@ -303,8 +303,7 @@ public class StageButtonView : ZFSingletonMonoBehaviour<StageButtonView>{
         }
 
         // A second pass for two-digit counts shifts the ones digit right to x = 27.5 and shows the
-        // tens image. The tens image's sprite is never set here, so it shows whatever the scene
-        // gave it; counts of 20 or more still show only the ones digit beside it.
+        // tens image with the tens digit from the same table. Example: 25 gives 2 and 5.
         if (count > 9) {
             if (freeSpinCountNumberImage != null) {
                 Vector3 pos = freeSpinCountNumberImage.transform.localPosition;
@@ -313,6 +312,7 @@ public class StageButtonView : ZFSingletonMonoBehaviour<StageButtonView>{
             }
 
             if (freeSpinCountNumberImage10 != null) {
+                freeSpinCountNumberImage10.sprite = freeSpinCountNumbersSprite[count / 10];
                 _SetActive(freeSpinCountNumberImage10.gameObject, true);
             }
         }
@@ -512,9 +512,8 @@ public class StageButtonView : ZFSingletonMonoBehaviour<StageButtonView>{
                 });
             }
         }
-        // This runs on every enable, so the push effect is visible after enabling even if the push
-        // button itself is hidden, until a Show/Disable call resets it.
-        _SetActive(pushActiveEffectGameObject, true);
+        // This runs on every enable; the push effect starts hidden, and EnablePushButton shows it.
+        _SetActive(pushActiveEffectGameObject, false);
         // 무료 게임시 자동으로 스핀하는 버튼 초기화 (최초에는 꺼진 상태)
         if (autoSpinGameObject != null) {
             Toggle toggle = autoSpinGameObject.GetComponent<Toggle>();

@@ -216,16 +216,16 @@ public class StageSoundController : BaseSoundController
 				if (stageSoundEntity.GetAudioClip () != null)
 				{
 					_InitializeAudioSource (stageSoundEntity.GetAudioSourceName (), stageSoundEntity.GetAudioClip (), stageSoundEntity.audioVolume);
+				}
 
-					// Advancing the pattern index once per clip, wrapping at the array length,
-					// registers every pattern clip under its own name; with 3 clips starting at 0
-					// the index goes 1, 2, then 3 wraps to 0, so it ends where it began.
-					stageSoundEntity.CurrentPatternSoundIndex++;
+				// Advancing the pattern index once per clip, empty or not, wrapping at the array
+				// length, registers every pattern clip under its own name; with 3 clips starting at
+				// 0 the index goes 1, 2, then 3 wraps to 0, so it ends where it began.
+				stageSoundEntity.CurrentPatternSoundIndex++;
 
-					if (stageSoundEntity.CurrentPatternSoundIndex >= stageSoundEntity.patternSoundAudioClip.Length)
-					{
-						stageSoundEntity.CurrentPatternSoundIndex -= stageSoundEntity.patternSoundAudioClip.Length;
-					}
+				if (stageSoundEntity.CurrentPatternSoundIndex >= stageSoundEntity.patternSoundAudioClip.Length)
+				{
+					stageSoundEntity.CurrentPatternSoundIndex -= stageSoundEntity.patternSoundAudioClip.Length;
 				}
 			}
 		}

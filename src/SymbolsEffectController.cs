@@ -589,10 +589,14 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
                 if (symbolIndex == ZFSingletonMonoBehaviour<SlotController>.instance.symbolConfiguration.randomBoxSymbolsID)
                 {
                     randomBoxGameObject = obj;
-                    // This break exits only the row loop; later reels are still scanned, so the
-                    // last reel that holds a random box wins.
                     break;
                 }
+            }
+
+            // The first reel that holds a random box wins.
+            if (randomBoxGameObject != null)
+            {
+                break;
             }
         }
 

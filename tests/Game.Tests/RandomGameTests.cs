@@ -95,11 +95,13 @@ public class RandomGameTests
 		Assert.Equal(3, model.RandomKeepCount);
 	}
 
-	/// <summary>Level 3 holds the chance game in TblLevelUpBonusGame.</summary>
+	/// <summary>Level 3 holds the chance game in TblLevelUpBonusGame; a row with neither fixed levels nor an
+	/// interval holds no level.</summary>
 	[Fact]
 	public void TheLevelUpRandomGameSpinsTheNextSpinOnItsForcedStrip()
 	{
 		Play play = SpinTests.Stage(user => { user.level = 2; user.exp = 6800; });
+		LevelUpBonusGameDataController.instance.Data[EnumRandomGameType.NORMAL_HIGH] = new LevelUpBonusGameModel(new ParseObject(LevelUpBonusGameModel.PARSE_TABLE_NAME) { ["random_game_type"] = 3 });
 		play.Do("click SpinButton", "wait 20");
 
 		Assert.Equal(2, UserController.instance.UserModel.totalSpinCount);
