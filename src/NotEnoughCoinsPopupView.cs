@@ -199,10 +199,10 @@ public class NotEnoughCoinsPopupView : ZFSingletonMonoBehaviour<NotEnoughCoinsPo
 
     private void ShowPrice()
     {
-        // The price is drawn char by char from its ToString form: digits index priceSpriteArr
-        // directly, and '.' uses the last sprite, so the array must hold sprites 0 to 9 with the
-        // dot last. Any other char, such as a comma or minus, makes int.Parse throw.
-        char[] chArr = this.paymentTypeEntity.USD.ToString().ToCharArray();
+        // The price is drawn char by char from its invariant ToString form, whatever the device's
+        // culture: digits index priceSpriteArr directly, and '.' uses the last sprite, so the array
+        // must hold sprites 0 to 9 with the dot last.
+        char[] chArr = this.paymentTypeEntity.USD.ToString(System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
 
         List<GameObject> numberGoList = new List<GameObject>();
 
@@ -214,12 +214,12 @@ public class NotEnoughCoinsPopupView : ZFSingletonMonoBehaviour<NotEnoughCoinsPo
         _SetActive(this.buyPriceNumberImage.gameObject, false);
 
         // Child 0 is the template's slot and is only hidden; digits left from an earlier showing
-        // are hidden rather than destroyed, so they build up over reopenings.
+        // are destroyed.
         if(buyPriceImage.transform.childCount > 1)
         {
             for(int i = 1; i < buyPriceImage.transform.childCount; i++)
             {
-                buyPriceImage.transform.GetChild(i).gameObject.SetActive(false);
+                Destroy(buyPriceImage.transform.GetChild(i).gameObject);
                 buyPriceImage.transform.GetChild(i).transform.DetachChildren();
             }
         }

@@ -179,9 +179,9 @@ public class OnceAgainPopupView : ZFSingletonMonoBehaviour<OnceAgainPopupView> {
 
     private void ShowPrice()
     {
-        // Same digit layout as the coin popup: digits index sprites 0 to 9 and '.' takes the last
-        // sprite; other characters make int.Parse throw.
-        char[] chArr = this.paymentTypeEntity.USD.ToString().ToCharArray();
+        // Same digit layout as the coin popup: the invariant form's digits index sprites 0 to 9 and
+        // '.' takes the last sprite.
+        char[] chArr = this.paymentTypeEntity.USD.ToString(System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
         List<GameObject> numberGoList = new List<GameObject>();
         // Unlike the coin popup, child 0 is read with no checks, so buyPriceImage must exist and
         // have at least one child.
@@ -192,7 +192,7 @@ public class OnceAgainPopupView : ZFSingletonMonoBehaviour<OnceAgainPopupView> {
         {
             for(int i = 1; i < buyPriceImage.transform.childCount; i++)
             {
-                buyPriceImage.transform.GetChild(i).gameObject.SetActive(false);
+                Destroy(buyPriceImage.transform.GetChild(i).gameObject);
                 buyPriceImage.transform.GetChild(i).transform.DetachChildren();
             }
         }

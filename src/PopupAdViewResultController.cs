@@ -87,8 +87,7 @@ public class PopupAdViewResultController : MonoBehaviour
 
             LogManager.D("audioSource : " + (audioSource == null ? "null" : "ok"));
 
-            // Each call assigns a fresh copy of the clip instead of the shared asset.
-            audioSource.clip = Instantiate(audioClip);
+            audioSource.clip = audioClip;
             audioSource.volume = audioVolume;
         }
         catch (Exception e)
@@ -204,21 +203,20 @@ public class PopupAdViewResultController : MonoBehaviour
     {
         try
         {
-            // "N0" adds group separators and no decimals, e.g. 1234 becomes "1,234".
-            string numberText = coins.ToString("N0");
+            // Invariant "N0" adds ',' group separators and no decimals, e.g. 1234 becomes "1,234".
+            string numberText = coins.ToString("N0", System.Globalization.CultureInfo.InvariantCulture);
             char[] charArr = numberText.ToCharArray();
 
             List<GameObject> objLayerPointList = new List<GameObject>();
 
             // Child 0 is the template for every glyph and stays hidden. Clones from earlier shows
-            // are only hidden, not destroyed, so they build up under objLayerPoint each time the
-            // popup opens.
+            // are destroyed.
             objLayerPoint.transform.GetChild(0).gameObject.SetActive(false);
 
             if (objLayerPoint.transform.childCount > 1)
             {
                 for (int i = 1; i < objLayerPoint.transform.childCount; i++)
-                    objLayerPoint.transform.GetChild(i).gameObject.SetActive(false);
+                    Destroy(objLayerPoint.transform.GetChild(i).gameObject);
             }
 
             int totalWidth = 0;
@@ -239,8 +237,7 @@ public class PopupAdViewResultController : MonoBehaviour
                 {
                     // Digits index their own sprite and the separator uses the last one, so the
                     // sprite array must hold digits 0-9 at indices 0-9 with the separator at the
-                    // end. Any character other than a digit or ',' makes int.Parse throw, and the
-                    // catch below leaves the row unfinished.
+                    // end.
                     num = imgWinNumberArr.Length - 1;
                 }
 

@@ -80,7 +80,7 @@ public class PopupLobbyShopController : ZFSingletonMonoBehaviour<PopupLobbyShopC
 
         CompleteCallback callback = new CompleteCallback();
         // Binding waits for the server reply; until then paymentTypeEntity may be null and Buy
-        // would send a null package.
+        // does nothing.
         callback.SetParseCallback(delegate (int returnCode, object obj) {
             // The result is cast without a return-code check, so a failed lookup that returns a
             // non-package object throws here.
@@ -118,6 +118,9 @@ public class PopupLobbyShopController : ZFSingletonMonoBehaviour<PopupLobbyShopC
     protected void _initAddListener() {
 
         btnBuyCoins.onClick.AddListener(() => {
+            if (paymentTypeEntity == null) {
+                return;
+            }
             // 결제 요청 처리
             CompleteCallback callback = new CompleteCallback();
             callback.SetParseCallback(delegate (int returnCode, object obj) {
@@ -158,11 +161,11 @@ public class PopupLobbyShopController : ZFSingletonMonoBehaviour<PopupLobbyShopC
     /// </summary>
     private void ShowPrice()
     {
-        char[] str = paymentTypeEntity.USD.ToString().ToCharArray();
+        char[] str = paymentTypeEntity.USD.ToString(System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
         List<GameObject> priceObjList = new List<GameObject>();
 
         // The first child and the template are hidden so only the clones appear; clones from
-        // earlier shows are hidden and their children detached.
+        // earlier shows are destroyed and their children detached.
         buyPriceImage.transform.GetChild(0).gameObject.SetActive(false);
         _SetActive( buyPriceNumberImage.gameObject, false);
 
@@ -170,7 +173,7 @@ public class PopupLobbyShopController : ZFSingletonMonoBehaviour<PopupLobbyShopC
         {
             for (int i = 1; i < buyPriceImage.transform.childCount; i++)
             {
-                buyPriceImage.transform.GetChild(i).gameObject.SetActive(false);
+                Destroy(buyPriceImage.transform.GetChild(i).gameObject);
                 buyPriceImage.transform.GetChild(i).transform.DetachChildren();
             }
         }

@@ -160,9 +160,9 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 		{
 			int watchFreeBonusMegaX = BuildSettings.instance.WatchFreeBonusMegaX;
 			// Sprites are indexed from a multiplier of 2, so WatchFreeBonusMegaX 3 uses
-			// imgMulti[1]; a multiplier too large for the array leaves the current sprites
-			// unchanged.
-			if (imgMulti.Length > watchFreeBonusMegaX - 2)
+			// imgMulti[1]; a multiplier below 2 or too large for the array leaves the current
+			// sprites unchanged.
+			if (watchFreeBonusMegaX >= 2 && imgMulti.Length > watchFreeBonusMegaX - 2)
 			{
 				var array2 = imgMegaBonusMulti;
 				foreach (var image2 in array2)

@@ -224,7 +224,7 @@ public class StageProductPopupView : MonoBehaviour
 
 	private void ShowPrice()
 	{
-		char[] priceCharArr = paymentTypeEntity.USD.ToString().ToCharArray();
+		char[] priceCharArr = paymentTypeEntity.USD.ToString(System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
 		var priceNumberObjList = new List<GameObject>();
 
 		// 복사 원본 오브젝트 비활성화
@@ -233,7 +233,7 @@ public class StageProductPopupView : MonoBehaviour
 		// 생성했던 숫자 지우기
 		if (buyPriceImage.transform.childCount > 1) {
 			for (int i = 1; i < buyPriceImage.transform.childCount; i++) {
-				buyPriceImage.transform.GetChild (i).gameObject.SetActive (false);
+				Destroy (buyPriceImage.transform.GetChild (i).gameObject);
 				buyPriceImage.transform.GetChild (i).transform.DetachChildren ();
 			}
 		}

@@ -104,10 +104,23 @@ public class BossTests
 		Assert.Contains("button PushButton\n", play.Do("show").Replace("\r", ""));
 	}
 
+	/// <summary>The digits and dots drawn under a price image, as text.</summary>
+	internal static string Price(Image price)
+	{
+		return string.Concat(price.gameObject.GetComponentsInChildren<Image>().Where(digit => digit != price && digit.gameObject.activeSelf)
+			.Select(digit => digit.sprite.name == "priceSpriteArr10" ? "." : digit.sprite.name.Substring("priceSpriteArr".Length)));
+	}
+
 	/// <summary>The big win is 30 lines × 10 × 10 = 3,000: a round that won nothing is offered again at 0.99,
-	/// one under the big win at 2.99, a big win not at all. The price is drawn digit by digit.</summary>
+	/// one under the big win at 2.99, a big win not at all. The price is drawn digit by digit, also where the
+	/// device writes 0,99.</summary>
 	[Fact]
 	public void TheRetryCostsByTheRoundsWin()
+	{
+		Play.InCulture("de-DE", RetryCosts);
+	}
+
+	static void RetryCosts()
 	{
 		Play play = SpinTests.Stage();
 		play.Do("click closeButton", "click SpinButton", "wait 5");
@@ -117,9 +130,7 @@ public class BossTests
 		{
 			SlotController.instance.StartCoroutine((IEnumerator)checkOnceAgain.Invoke(SlotController.instance, new object[] { EnumStripType.BOSS, win }));
 			play.Do("wait 2");
-			string shown = string.Concat(popup.buyPriceImage.gameObject.GetComponentsInChildren<Image>().Where(digit => digit != popup.buyPriceImage && digit.gameObject.activeSelf)
-				.Select(digit => digit.sprite.name == "priceSpriteArr10" ? "." : digit.sprite.name.Substring("priceSpriteArr".Length)));
-			Assert.Equal(price, popup.gameObject.activeSelf ? shown : null);
+			Assert.Equal(price, popup.gameObject.activeSelf ? Price(popup.buyPriceImage) : null);
 			play.Do("click closeButton");
 		}
 	}

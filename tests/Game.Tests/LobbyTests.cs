@@ -16,7 +16,7 @@ public class LobbyTests
 
 	/// <summary>A player who took the welcome bonus and bought once, so that the queue skips those offers;
 	/// the change runs before the next start in the same data folder.</summary>
-	static Play Returning(Action change)
+	internal static Play Returning(Action change)
 	{
 		var first = new Play(EnumPlatformType.Facebook);
 		UserController.instance.UserModel.isRegistBonus = true;

@@ -3,7 +3,8 @@ using Parse;
 using Xunit;
 
 // Purchases: an unpaid answer of each platform's store, a paid one from the shop on Facebook (with the video bonus
-// after it) and on Amazon, and the stage offer bought on iOS, which that stage then offers no more.
+// after it) and on Amazon, and the stage offer bought on iOS, which that stage then offers no more; prices drawn
+// digit by digit whatever the device's culture.
 public class PaymentTests
 {
 	/// <summary>A new player on the platform, signed in, in the lobby after its queue of popups: the welcome bonus
@@ -141,5 +142,31 @@ public class PaymentTests
 		Assert.Contains("[scene] Stage_01", next);
 		Assert.Equal(new[] { 1 }, UserController.instance.UserModel.stagePaymentList.Select(stage => int.Parse(stage.ToString())));
 		Assert.DoesNotContain("[shown] StageProductPopup", next);
+	}
+
+	/// <summary>Where the device writes 9,99 and 30.000, the prices of the lobby shop, the stage offer and the
+	/// not-enough-coins pack, and the all-in video's coins, are still drawn digit by digit.</summary>
+	[Fact]
+	public void PricesAndCoinsAreDrawnWhateverTheDevicesCulture()
+	{
+		Play.InCulture("de-DE", () => {
+			Play play = LobbyTests.Returning(() => { });
+			RandomGameTests.Until(play, "[shown] PopupLobbyShop");
+			Assert.Equal("9.99", BossTests.Price(PopupLobbyShopController.instance.buyPriceImage));
+
+			play = SpinTests.Stage(user => {
+				user.UserCoins = 700;
+				user.betCoins = 50;
+			});
+			Assert.Equal("14.99", BossTests.Price(StageProductPopupController.instance.GetProductPopupView().buyPriceImage));
+			play.Do("click closeButton", "click SpinButton", "wait 1");
+			Assert.Equal("19.99", BossTests.Price(CommonUtils<NotEnoughCoinsPopupView>.FindOneFromAllObject().buyPriceImage));
+			play.Do("click closeButton");
+
+			UserController.instance.UserModel.UserCoins = 250;
+			play.Do("click SpinButton", "wait 1", "click AlertYes", "wait 1", "click btnWatchVideo", "wait 20");
+			UnityEngine.Transform digits = CommonUtils<PopupAdViewResultController>.FindOneFromAllObject().objLayerPoint.transform;
+			Assert.Equal(6, Enumerable.Range(0, digits.childCount).Count(i => digits.GetChild(i).gameObject.activeSelf));
+		});
 	}
 }

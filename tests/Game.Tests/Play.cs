@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -45,6 +46,21 @@ public class Play
 	public string Screen
 	{
 		get { return screen.ToString(); }
+	}
+
+	/// <summary>Runs the test as on a device set to the culture named.</summary>
+	internal static void InCulture(string name, Action test)
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo(name);
+		try
+		{
+			test();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	static int Answer()
