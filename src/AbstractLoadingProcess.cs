@@ -141,6 +141,26 @@ public abstract class AbstractLoadingProcess : MonoBehaviour, ILoadingProcess {
                 }
             }
         }
+
+        // Every attempt failed: the player is told, and YES tries the saves again; the back key goes
+        // on without them.
+        if (! successSave) {
+            bool doAnswer = false;
+            bool retry = false;
+            AlertUtils a = AlertUtils.instance;
+            a.SetOnClickCallback(AlertType.NetworkError, Messages.MSG_UNAVAILBLE_NETWORK, delegate(int index, object obj) {
+                retry = index == AlertUtils.YES;
+                doAnswer = true;
+            });
+            a.SetButtonOnlyOne();
+            a.Show();
+            while (! doAnswer) {
+                yield return null;
+            }
+            if (retry) {
+                yield return StartCoroutine(SaveUserInformation());
+            }
+        }
     }
 
     protected IEnumerator InitializeAdvertise() {

@@ -15,6 +15,8 @@ public class ParsePushService : MonoBehaviour {
 			DontDestroyOnLoad (this);
 			DontDestroyOnLoad (this.gameObject);
 		}
+		// Only the surviving instance handles the static event, so a notification is handled once.
+		if (instance != this) return;
 			
 		ParsePush.ParsePushNotificationReceived += (object sender, ParsePushNotificationEventArgs args) => {
 			

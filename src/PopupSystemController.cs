@@ -36,6 +36,12 @@ public class PopupSystemController : MonoBehaviour
   /// </summary>
   private bool isReadyOpen;
 
+  /// <summary>
+  /// Set when onFinishPopupSystem is raised, so the ReadyNext after the last pop-up closes does not
+  /// raise it again.
+  /// </summary>
+  private bool isFinishPopupSystem;
+
   private TimeBonusService timeBonusService;
   private LobbyNewMarkBean bean;
 
@@ -111,8 +117,9 @@ public class PopupSystemController : MonoBehaviour
 
     // Also reached when the list was empty from the start; onFinishPopupSystem is raised once,
     // when the last check has been started, not when its pop-up closes.
-    if(list.Count == 0)
+    if(list.Count == 0 && !isFinishPopupSystem)
     {
+      isFinishPopupSystem = true;
       if(isReadyOpen)
       {
         isReadyOpen = false;

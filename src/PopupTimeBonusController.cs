@@ -213,10 +213,11 @@ public class PopupTimeBonusController : MonoBehaviour, CompleteAdViewResult, Pop
 
     LogManager.D("CheckTimeBonus ");
 
-    // While the pop-up is open the check ends without clearing ingCheckTimeBonus, so no new check
-    // is started.
+    // While the pop-up is open the check ends at once; clearing ingCheckTimeBonus lets FixedUpdate
+    // start the next one.
     if (objPopup != null && objPopup.activeSelf)
     {
+      ingCheckTimeBonus = false;
       yield break;
     }
 

@@ -29,6 +29,11 @@ public class ProgressUtils : MonoBehaviour
 		LoadingView.OnShowingLoadingImage += HandleOnShowingLoadingImage;
 	}
 
+	private void OnDisable()
+	{
+		LoadingView.OnShowingLoadingImage -= HandleOnShowingLoadingImage;
+	}
+
 	public void Show ( string progressID )
 	{
 		LogManager.D ( "ProgressUtils, Show : " + progressID );

@@ -35,6 +35,9 @@ public class TimeBonusService : MonoBehaviour {
 		}
 
 		if (t.IsFaulted || t.IsCanceled) {
+			if (callback != null) {
+				callback.Complete (CompleteCallback.FAILED, null);
+			}
 			yield break;
 		}
 
@@ -438,7 +441,7 @@ public class TimeBonusService : MonoBehaviour {
 		Task t01 = UserController.instance.UserModel.ParseUser.SaveAsync();
 		Task t02 = model.SaveAsync();
 		
-		while (!t01.IsCompleted && !t02.IsCompleted) {
+		while (!t01.IsCompleted || !t02.IsCompleted) {
 			yield return null;
 		}
 		
@@ -485,7 +488,7 @@ public class TimeBonusService : MonoBehaviour {
 		UserController.instance.UserModel.lastTimeBonusDT = System.DateTime.UtcNow;
         Task t02 = UserController.instance.UserModel.ParseUser.SaveAsync();
 		
-		while (!t01.IsCompleted && !t02.IsCompleted) {
+		while (!t01.IsCompleted || !t02.IsCompleted) {
 			yield return null;	
 		}
 		
@@ -504,6 +507,13 @@ public class TimeBonusService : MonoBehaviour {
 		Task<IEnumerable<CodeVideoFreeBonusModel>> t = query.FindAsync ();
 		while (!t.IsCompleted) {
 			yield return null;	
+		}
+		
+		if (t.IsFaulted || t.IsCanceled) {
+			if(callback != null) {
+				callback.Complete(CompleteCallback.FAILED, null);
+			}
+			yield break;
 		}
 		
 		IEnumerable<CodeVideoFreeBonusModel> models = t.Result;
@@ -534,8 +544,12 @@ public class TimeBonusService : MonoBehaviour {
 			});
 		
 			yield return StartCoroutine (GetCodeVideoFreeBonusList (bta));
-			while (videoFreeBonusList == null || videoFreeBonusList.Count < 1) {
-				yield return null;
+			if (videoFreeBonusList == null || videoFreeBonusList.Count < 1) {
+				if(callback != null) {
+					callback.Complete(CompleteCallback.FAILED, null);
+				}
+				ProgressUtils.instance.Hide ("GET_VIDEO_FREE_BONUS");
+				yield break;
 			}
 		}
 

@@ -110,6 +110,8 @@ public class UserController : MonoBehaviour
 			if (UserService.instance != null) {
 				CompleteCallback callback = new CompleteCallback ();
 				callback.SetParseCallback ((int returnCode, object obj) => {
+					// A failed count, or no signed-in user, leaves the model as it is.
+					if (returnCode != CompleteCallback.OK || userModel == null) return;
 					// The callback result is cast straight to int, so the bonus service must
 					// return a boxed int here.
 					int countOfFreeBonus = (int)obj;

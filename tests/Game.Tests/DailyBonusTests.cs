@@ -62,7 +62,11 @@ public class DailyBonusTests
 	[Fact]
 	public void TheRouletteShowsTheStreakAndPaysTodaysCoinsTimesTheDrawnMultiplier()
 	{
-		Play play = Lobby(() => Daily(1, 1, 3000));
+		int finished = 0;
+		Play play = Lobby(() => {
+			Daily(1, 1, 3000);
+			PopupSystemController.instance.onFinishPopupSystem += () => finished++;
+		});
 		Assert.Contains("DailyBonusDay1: 3,000", play.Screen);
 		Assert.Contains("DailyBonusDay2: 2,000", play.Screen);
 
@@ -74,6 +78,9 @@ public class DailyBonusTests
 		Assert.Contains("DailyMultiText: x" + today.multiple, spun);
 		Assert.Contains("BalanceText: $ " + (100000 + today.point).ToString("N0"), spun);
 		Assert.DoesNotContain("DailyMultiText", play.Do("click RouletteOkButton", "show"));
+		// The queue's end is raised once, when its last check starts, and not again when that popup closes.
+		play.Do("wait 2");
+		Assert.Equal(1, finished);
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Linq;
 using Parse;
 using UnityEngine;
@@ -167,6 +167,25 @@ public class StartTests
 			play.Do("click AlertYes");
 			Assert.Equal("Lobby", Application.loadedLevelName);
 		}
+	}
+
+	/// <summary>The server's store can't be written, so each save of the user fails: after the tries, the alert
+	/// tells so, and YES tries again.</summary>
+	[Fact]
+	public void AFailedSaveOnTheWayBackFromAStageIsToldAndTriedAgain()
+	{
+		Play play = SpinTests.Stage();
+		string store = System.IO.Path.Combine(play.dataDir, "parse-store.json");
+		System.IO.File.Delete(store);
+		System.IO.Directory.CreateDirectory(store);
+
+		Assert.Contains("[text] AlertMessage: " + Messages.MSG_UNAVAILBLE_NETWORK, play.Do("key escape", "click AlertYes", "wait 15"));
+		Assert.NotEqual("Lobby", Application.loadedLevelName);
+
+		System.IO.Directory.Delete(store);
+		play.Do("click AlertYes", "wait 5");
+		Assert.Equal("Lobby", Application.loadedLevelName);
+		Assert.Equal(UserController.instance.GetCoins(), StoredUser()["pointBalance"]);
 	}
 
 	[Fact]

@@ -33,6 +33,20 @@ public class VideoBonusTests
 		Assert.Equal(1L, UserController.instance.UserModel.watchFreeBonusCount);
 	}
 
+	/// <summary>With no bonus rows to draw from, the video pays nothing, and the progress indicator goes.</summary>
+	[Fact]
+	public void WithNoBonusToDrawTheVideoPaysNothingAndTheProgressEnds()
+	{
+		Play play = SpinTests.Stage();
+		foreach (ParseObject row in ParseObject.GetQuery("TblCodeVideoFreeBonus").FindAsync().Result)
+			row.DeleteAsync().Wait();
+
+		play.Do("click closeButton", "click WatchFreeBonusButton", "click btnWatchingVideo", "wait 20");
+
+		Assert.False(ProgressUtils.instance.progress.activeSelf);
+		Assert.Empty(new ParseQuery<TimeBonusModel>().WhereEqualTo("bonusType", BonusType.WatchFreeBonus).FindAsync().Result);
+	}
+
 	/// <summary>A video pays only the popup that played it: the welcome popup waiting in the lobby's queue is not
 	/// paid by the free-bonus video, and pays its own video's double.</summary>
 	[Fact]
