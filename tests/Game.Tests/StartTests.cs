@@ -1,4 +1,5 @@
-﻿using System;
+using System;
+using System.IO;
 using System.Linq;
 using Parse;
 using UnityEngine;
@@ -175,14 +176,14 @@ public class StartTests
 	public void AFailedSaveOnTheWayBackFromAStageIsToldAndTriedAgain()
 	{
 		Play play = SpinTests.Stage();
-		string store = System.IO.Path.Combine(play.dataDir, "parse-store.json");
-		System.IO.File.Delete(store);
-		System.IO.Directory.CreateDirectory(store);
+		string store = Path.Combine(play.dataDir, "parse-store.json");
+		File.Delete(store);
+		Directory.CreateDirectory(store);
 
 		Assert.Contains("[text] AlertMessage: " + Messages.MSG_UNAVAILBLE_NETWORK, play.Do("key escape", "click AlertYes", "wait 15"));
 		Assert.NotEqual("Lobby", Application.loadedLevelName);
 
-		System.IO.Directory.Delete(store);
+		Directory.Delete(store);
 		play.Do("click AlertYes", "wait 5");
 		Assert.Equal("Lobby", Application.loadedLevelName);
 		Assert.Equal(UserController.instance.GetCoins(), StoredUser()["pointBalance"]);
