@@ -99,7 +99,7 @@ public abstract class AbstractSpinProcess : MonoBehaviour, ISpinProcess
 	/// </summary>
 	public virtual void CheckStopBeforeReel(int reelIndex)
 	{
-		if(ZFSingletonMonoBehaviour<SlotController>.instance.CurrentSlotState == SlotState.SPINNING  &&  this.reelIndex - 1 == reelIndex  &&  this.keepGoingSpinning) 
+		if(SlotController.instance.CurrentSlotState == SlotState.SPINNING  &&  this.reelIndex - 1 == reelIndex  &&  this.keepGoingSpinning) 
 		{
 			this.keepGoingSpinning = false;
 			SetTotalCount((int)(reelSpinEntity.ReelSpinningConfiguration.stopTimeIntervalPerReel / speed));

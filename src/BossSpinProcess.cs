@@ -13,7 +13,7 @@ public class BossSpinProcess : AbstractSpinProcess
 	{
 		Initialize(reelController, slotSpinEntity, reelSpinEntity);
 
-		if(AbstractSpinSystemController<BossSpinSystemController>.instance.BossReelIndices.Contains(reelIndex))
+		if(BossSpinSystemController.instance.BossReelIndices.Contains(reelIndex))
 		{
 			this.reelStartInterval = spinningConf.reelStartInterval * 1f;
 			// Boss reels all share a single start delay and stop time instead of staggering by
@@ -62,7 +62,7 @@ public class BossSpinProcess : AbstractSpinProcess
 		{
 			reelController.RecallSymbolContainerObject(removeSymbolsContainer);
 			newSymbolsContainer = reelController.SpawnReelSymbolsContainer(0, reelSpinEntity.ShowReelStrip, currentStripIndex, true);
-			currentStripIndex += ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.reelSymbolsContainerSymbolCount;
+			currentStripIndex += SlotController.instance.commonConfiguration.reelSymbolsContainerSymbolCount;
 			// Wraps the strip index, e.g. length 30, step 3: index 30 becomes 0.
 			if(currentStripIndex > reelSpinEntity.ShowReelStrip.Length - 1)
 				currentStripIndex = currentStripIndex % reelSpinEntity.ShowReelStrip.Length;

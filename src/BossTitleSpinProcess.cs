@@ -33,7 +33,7 @@ public class BossTitleSpinProcess : AbstractSpinProcess
 		if(GetTotalSpinCount() <= 0)
 		{
 			// No final tween is started; the containers stay where the last cycle left them.
-			AbstractSpinSystemController<BossSpinSystemController>.instance.BossTitleSpinningDone(reelIndex);
+			BossSpinSystemController.instance.BossTitleSpinningDone(reelIndex);
 		}
 		else
 		{

@@ -46,7 +46,7 @@ public class ChanceSpinProcess : AbstractSpinProcess
 		{
 			reelController.RecallSymbolContainerObject(removeSymbolsContainer);
 			newSymbolsContainer = reelController.SpawnReelSymbolsContainer(0, reelSpinEntity.ShowReelStrip, currentStripIndex, true);
-			currentStripIndex += ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.reelSymbolsContainerSymbolCount;
+			currentStripIndex += SlotController.instance.commonConfiguration.reelSymbolsContainerSymbolCount;
 			if(currentStripIndex > reelSpinEntity.ShowReelStrip.Length - 1)
 				currentStripIndex = currentStripIndex % reelSpinEntity.ShowReelStrip.Length;
 
@@ -111,7 +111,7 @@ public class ChanceSpinProcess : AbstractSpinProcess
 				this.totalSpinCount = (int)(bonusableConf.spinTime / speed);
 				SetTotalCount(totalSpinCount + GetTotalSpinCount());
 
-				if(AbstractSpinSystemController<ChanceSpinSystemController>.instance.SpinAgain) {
+				if(ChanceSpinSystemController.instance.SpinAgain) {
 					if(reelController.bonusableReelChasingView) {
 						reelController.bonusableReelChasingView.Show(this.reelIndex, slotSpinEntity.ReelStripRateModel.StripType);
 					}
@@ -137,7 +137,7 @@ public class ChanceSpinProcess : AbstractSpinProcess
 		// Assumes the container has a controller; a null list would throw on Count during
 		// spin-again.
 		List<GameObject> symbols = GetActiveSymbols(stopSymbolsContainer);
-		if(AbstractSpinSystemController<ChanceSpinSystemController>.instance.SpinAgain)
+		if(ChanceSpinSystemController.instance.SpinAgain)
 		{
 			for(int i = 0; i < symbols.Count; i++)
 			{

@@ -68,7 +68,7 @@ public class FreeSpinProcess : AbstractSpinProcess
 
 			// Advances by one container's worth of symbols and wraps, e.g. strip length 20, 3
 			// symbols per container: index 18 becomes 21 and wraps to 1.
-			currentStripIndex += ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.reelSymbolsContainerSymbolCount;
+			currentStripIndex += SlotController.instance.commonConfiguration.reelSymbolsContainerSymbolCount;
 			if (currentStripIndex > (reelSpinEntity.ShowReelStrip.Length - 1))
 			{
 				currentStripIndex = currentStripIndex % reelSpinEntity.ShowReelStrip.Length;

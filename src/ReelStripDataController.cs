@@ -30,7 +30,7 @@ public class ReelStripDataController : AbstractSlotDataController<ReelStripDataC
                 {
                     // Writes symbol 4 into the cached model itself, so the replacement persists
                     // for later calls that return the same model.
-                    if (ZFSingletonMonoBehaviour<SlotController>.instance.symbolConfiguration.randomBoxSymbolsID == reelStripModel.ReelStrip[i])
+                    if (SlotController.instance.symbolConfiguration.randomBoxSymbolsID == reelStripModel.ReelStrip[i])
                     {
                         // random box 심볼아이디를 4번 심볼로 치환하여 처리.
                         reelStripModel.ReelStrip[i] = 4;

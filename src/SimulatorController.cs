@@ -78,8 +78,8 @@ public class SimulatorController : MonoBehaviour
     /// </summary>
     public IEnumerator Start()
     {
-        while (ZFSingletonMonoBehaviour<SlotController>.instance == null ||
-               ZFSingletonMonoBehaviour<SlotController>.instance.Initialized() == false)
+        while (SlotController.instance == null ||
+               SlotController.instance.Initialized() == false)
         {
             yield return null;
         }
@@ -117,9 +117,9 @@ public class SimulatorController : MonoBehaviour
             return;
         }
 
-        ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.limitMatchLineNumber = limitLineNumber;
+        SlotController.instance.commonConfiguration.limitMatchLineNumber = limitLineNumber;
         // Every simulated spin is calculated at a fixed bet of 10 coins.
-        ZFSingletonMonoBehaviour<SlotController>.instance.CurrentBetCoins = 10;
+        SlotController.instance.CurrentBetCoins = 10;
 
         // Set before the coroutine starts so a second Run call during the simulation returns
         // early; Simulation clears it when done.
@@ -300,7 +300,7 @@ public class SimulatorController : MonoBehaviour
                     for (int i = 0; i < retryCount; ++i)
                     {
                         // Index 3 is replaced in place, while the generator is passed 4 for it.
-                        var newReelSpinEntity = ReelStripGenerator.instance.GenerateReelSpinEntity(4, ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration, slotSpinEntity.ReelStripRateModel.StripType);
+                        var newReelSpinEntity = ReelStripGenerator.instance.GenerateReelSpinEntity(4, SlotController.instance.commonConfiguration, slotSpinEntity.ReelStripRateModel.StripType);
                         slotSpinEntity.ReelSpinEntities[3] = newReelSpinEntity;
                         if (CheckHasBonusSymbol(slotSpinEntity.ReelSpinEntities[3]) == true)
                         {

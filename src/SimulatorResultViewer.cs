@@ -140,12 +140,12 @@ public class SimulatorResultViewer : MonoBehaviour
             // 4-1. 보너스 게임 횟수 갱신.
             UpdateBonusGameCountView();
             // 4-2. 보너스 게임 금액 갱신.
-            if(ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.bonusGameType == EnumBonusGameType.BONUS_GAME)
+            if(SlotController.instance.commonConfiguration.bonusGameType == EnumBonusGameType.BONUS_GAME)
             {
                 // Bonus coins are credited to the win total only after the base win, so the payout
                 // line below includes both.
                 UpdateBonusWinCoinsView(result);
-            }else if(ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.bonusGameType == EnumBonusGameType.MULTIPLY_WILD)
+            }else if(SlotController.instance.commonConfiguration.bonusGameType == EnumBonusGameType.MULTIPLY_WILD)
             {
                 UpdateMultiplyWildBonusWinCoinsView(result);
             }else
@@ -296,10 +296,9 @@ public class SimulatorResultViewer : MonoBehaviour
             for(int i = 1; i <=5; i++)
             {
                 // 릴에서 뽑은 갯수.
-                int selectedCount = AbstractSlotDataController<BonusGameRateController, int, List<BonusGameRateModel>>.instance.GetSelectCount(i);
+                int selectedCount = BonusGameRateController.instance.GetSelectCount(i);
                 // 스트립 종류, 갯수에 따른 값.
-                BonusGameScoreModel bonusGameScore =  AbstractSlotDataController<BonusGameScoreController, int, List<BonusGameScoreModel>>.instance.
-                    GetScoreByReelIndex(i, result.ReelStripRateModel.StripType);
+                BonusGameScoreModel bonusGameScore = BonusGameScoreController.instance.GetScoreByReelIndex(i, result.ReelStripRateModel.StripType);
 
                 // 하나의 릴에 대한 보너스게임 코인 설정.
                 bonusGameResult.AddBonusGameResultPerReel(selectedCount, bonusGameScore);
@@ -329,9 +328,9 @@ public class SimulatorResultViewer : MonoBehaviour
             }
 
             // 프리스핀에 표준 스트립에 대한 스코어.
-            BonusGameScoreModel freeSpinScore = AbstractSpinSystemController<FreeSpinSystemController>.instance.GetFreeSpinInformation(result.ReelStripRateModel.StripType);
+            BonusGameScoreModel freeSpinScore = FreeSpinSystemController.instance.GetFreeSpinInformation(result.ReelStripRateModel.StripType);
             // 프리스핀 엔트리.
-            FreeSpinEntity freeSpinEntity = new FreeSpinEntity(ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.stageNumber, freeSpinScore.Score);
+            FreeSpinEntity freeSpinEntity = new FreeSpinEntity(SlotController.instance.commonConfiguration.stageNumber, freeSpinScore.Score);
 
             // 프리스핀 보너스게임 당첨금액.
             long freeSpinTotalCoins = 0;
@@ -377,11 +376,10 @@ public class SimulatorResultViewer : MonoBehaviour
             
             SlotSpinGenerateConfiguration slotSpinGenerateConfiguration = new SlotSpinGenerateConfiguration(false, false, true);
             // Label 값.
-            int selectedCount = AbstractSlotDataController<BonusGameRateController, int, List<BonusGameRateModel>>.instance.GetSelectCount(-1);
+            int selectedCount = BonusGameRateController.instance.GetSelectCount(-1);
             
             // 보너스 게임 스코어.
-            BonusGameScoreModel bonusGameScore = AbstractSlotDataController<BonusGameScoreController, int, List<BonusGameScoreModel>>.instance.
-                GetScoreBySelectedCount(-1, result.ReelStripRateModel.StripType, selectedCount);
+            BonusGameScoreModel bonusGameScore = BonusGameScoreController.instance.GetScoreBySelectedCount(-1, result.ReelStripRateModel.StripType, selectedCount);
 
             MultiplyWildBonusEntity multiplyWildBonusEntity = new MultiplyWildBonusEntity();
             // Entity 세팅.

@@ -60,7 +60,7 @@ public class SpinProcessController : MonoBehaviour
 		// The free-spin process exists only for stage 2 and the multiply-wild one only for stage
 		// 3; on other stages the field stays null and GetSpinProcess returns null for that strip
 		// type.
-		if (ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.stageNumber == 2)
+		if (SlotController.instance.commonConfiguration.stageNumber == 2)
 		{
 
 			// Setup free spin process
@@ -72,7 +72,7 @@ public class SpinProcessController : MonoBehaviour
 
 		}
 
-		else if (ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.stageNumber == 3)
+		else if (SlotController.instance.commonConfiguration.stageNumber == 3)
 		{
 
 			// Setup multiply wild bonus game spin process
