@@ -144,13 +144,13 @@ public class MultiplyWildBonusGameSpinProcess : AbstractSpinProcess
             // Reels marked for the effect get extra spins instead of the normal stop interval.
             if (MultiplyWildBonusGameSpinSystemController.effectReelIndices.Contains(reelIndex))
             {
-                BonusableEffectConfiguration temp = reelSpinEntity.BonusableConfiguration;
+                BonusableEffectConfiguration bonusableConf = reelSpinEntity.BonusableConfiguration;
                 // Speed is replaced before dividing, so later moves on this reel also use the
                 // bonus speed.
-                speed = temp.speed;
+                speed = bonusableConf.speed;
                 // Extra moves equal bonus spin time over bonus speed, e.g. 2.0 over 0.1 gives 20,
                 // added to whatever count remains.
-                totalSpinCount = (int)(temp.spinTime / speed);
+                totalSpinCount = (int)(bonusableConf.spinTime / speed);
                 SetTotalCount(totalSpinCount + GetTotalSpinCount());
 
                 // Show Reel chasing effects.

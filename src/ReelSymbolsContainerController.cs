@@ -140,8 +140,8 @@ public class ReelSymbolsContainerController : MonoBehaviour
 
         // With 25 symbols and 3 visible, the visible rows are list entries 21 to 23, the same rows
         // GetActiveSymbols returns.
-        int middle = reelSymbolsContainerSymbolCount - activeSymbolsContainerSymbolCount - 1;
-        int replaceIndex = yPosition + middle;
+        int firstActiveIndex = reelSymbolsContainerSymbolCount - activeSymbolsContainerSymbolCount - 1;
+        int replaceIndex = yPosition + firstActiveIndex;
 
         symbols.RemoveAt(replaceIndex);
         symbols.Insert(replaceIndex, newObj);
@@ -183,12 +183,12 @@ public class ReelSymbolsContainerController : MonoBehaviour
     {
         // Visible rows start at count - visible - 1, so with 25 and 3 this returns entries 21, 22,
         // 23.
-        int middle = reelSymbolsContainerSymbolCount - activeSymbolsContainerSymbolCount - 1;
+        int firstActiveIndex = reelSymbolsContainerSymbolCount - activeSymbolsContainerSymbolCount - 1;
         List<GameObject> activeSymbols = new List<GameObject>(activeSymbolsContainerSymbolCount);
 
         for (int i = 0; i < activeSymbolsContainerSymbolCount; i++)
         {
-            int index = middle + i;
+            int index = firstActiveIndex + i;
             activeSymbols.Add(symbols[index]);
         }
         return activeSymbols;

@@ -431,12 +431,12 @@ public class SimulatorResultViewer : MonoBehaviour
     {
         for (int i = 0; i < normalMatchResultList.Count; i++)
         {
-            NormalMatchLineResult temp = normalMatchResultList[i];
+            NormalMatchLineResult matchResult = normalMatchResultList[i];
 
             GameObject countInRow = null;
             // One row object is created per symbol ID, the first time that symbol wins a line, and
             // is reused for later wins.
-            if (!dicCountInRow.ContainsKey(temp.MatchSymbol))
+            if (!dicCountInRow.ContainsKey(matchResult.MatchSymbol))
             {
                 countInRow = (GameObject)Instantiate(countInRowPrefab);
                 countInRow.transform.SetParent(containerCountInRow.transform);
@@ -445,19 +445,19 @@ public class SimulatorResultViewer : MonoBehaviour
                 // 갯수 세팅.
                 for(int j =0; j< countInRow.transform.childCount; j++)
                 {
-                    Transform transform = countInRow.transform.GetChild(j);
-                    transform.gameObject.GetComponent<Text>().text = "0";
+                    Transform child = countInRow.transform.GetChild(j);
+                    child.gameObject.GetComponent<Text>().text = "0";
                 }
 
-                Transform my = countInRow.transform.FindChild("SymbolID");
-                my.gameObject.GetComponent<Text>().text = string.Format("{0:00}", temp.MatchSymbol);
+                Transform symbolIDTransform = countInRow.transform.FindChild("SymbolID");
+                symbolIDTransform.gameObject.GetComponent<Text>().text = string.Format("{0:00}", matchResult.MatchSymbol);
 
                 // 저장.
-                dicCountInRow.Add(temp.MatchSymbol, countInRow);
+                dicCountInRow.Add(matchResult.MatchSymbol, countInRow);
             }
             else
             {
-                countInRow = dicCountInRow[temp.MatchSymbol];
+                countInRow = dicCountInRow[matchResult.MatchSymbol];
             }
 
             
@@ -465,20 +465,20 @@ public class SimulatorResultViewer : MonoBehaviour
 
             // Only 3, 4 and 5 in a row have labels. Any other match count leaves countText null
             // and nothing is counted.
-            if(temp.MatchCount == 3)
+            if(matchResult.MatchCount == 3)
             {
-                GameObject my = countInRow.transform.FindChild("3InRow").gameObject;
-                countText = my.GetComponent<Text>();
+                GameObject inRowObject = countInRow.transform.FindChild("3InRow").gameObject;
+                countText = inRowObject.GetComponent<Text>();
 
-            }else if(temp.MatchCount == 4)
+            }else if(matchResult.MatchCount == 4)
             {
-                GameObject my = countInRow.transform.FindChild("4InRow").gameObject;
-                countText = my.GetComponent<Text>();
+                GameObject inRowObject = countInRow.transform.FindChild("4InRow").gameObject;
+                countText = inRowObject.GetComponent<Text>();
             }
-            else if (temp.MatchCount == 5)
+            else if (matchResult.MatchCount == 5)
             {
-                GameObject my = countInRow.transform.FindChild("5InRow").gameObject;
-                countText = my.GetComponent<Text>();
+                GameObject inRowObject = countInRow.transform.FindChild("5InRow").gameObject;
+                countText = inRowObject.GetComponent<Text>();
             }
 
             if (countText != null)
