@@ -207,7 +207,7 @@ public class SimulatorResultViewer : MonoBehaviour
     private void UpdateWinProbabilityView()
     {
         // 당첨 확률 계산.
-        float winProbability = (float)simulatorResultViewerEntity.WinCount / (float)simulatorResultViewerEntity.TotalSpinCount * 100;
+        float winProbability = (float)simulatorResultViewerEntity.WinCount / simulatorResultViewerEntity.TotalSpinCount * 100;
         // Text
         if (textWinProbability != null)
         {
@@ -504,7 +504,7 @@ public class SimulatorResultViewer : MonoBehaviour
     {
         // The payout percentage is total won over total bet times 100. Total won includes bonus
         // coins, so 1,000 bet and 950 won shows "95.00%".
-        float payout = (float)simulatorResultViewerEntity.TotalWinCoins / (float)simulatorResultViewerEntity.TotalBetCoins * 100;
+        float payout = (float)simulatorResultViewerEntity.TotalWinCoins / simulatorResultViewerEntity.TotalBetCoins * 100;
 
         if(textPayout != null)
         {
