@@ -52,9 +52,9 @@ public class BettingRateConditionController : AbstractSlotDataController<Betting
         {
             // An unknown level falls back to the first entry in the dictionary's enumeration
             // order. An empty dictionary returns null.
-            foreach (KeyValuePair<int, BettingRatesConditionModel> idx in data)
+            foreach (KeyValuePair<int, BettingRatesConditionModel> pair in data)
             {
-                return idx.Value;
+                return pair.Value;
             }
         }
         return null;

@@ -49,17 +49,17 @@ public class ExtraSymbolContainerController : MonoBehaviour, LoadingInitializer
         // an effect still playing.
         if (dictSymbols != null && dictSymbols.Count > 0)
         {
-            foreach (KeyValuePair<int, GameObject> symbols in dictSymbols)
+            foreach (KeyValuePair<int, GameObject> pair in dictSymbols)
             {
-                ISymbolEffectView[] effect = symbols.Value.GetComponents<ISymbolEffectView>();
-                if (effect != null)
+                ISymbolEffectView[] effects = pair.Value.GetComponents<ISymbolEffectView>();
+                if (effects != null)
                 {
-                    for (int i = 0; i < effect.Length; i++)
+                    for (int i = 0; i < effects.Length; i++)
                     {
-                        effect[i].EffectOff();
+                        effects[i].EffectOff();
                     }
                 }
-                SlotController.instance.RecallSymbolObjectToPool(symbols.Value.GetComponent<SymbolEntity>().symbolIndex, symbols.Value);
+                SlotController.instance.RecallSymbolObjectToPool(pair.Value.GetComponent<SymbolEntity>().symbolIndex, pair.Value);
             }
             dictSymbols.Clear();
         }

@@ -184,11 +184,11 @@ public class ReelStripRateController : AbstractSlotDataController<ReelStripRateC
             // NORMAL_ROW.
             int remainRate = defaultMaxRate;
 
-            foreach(KeyValuePair<EnumStripType, List<ReelStripRateModel>> data in rateInformationEntity.DictReelStripRateModel)
+            foreach(KeyValuePair<EnumStripType, List<ReelStripRateModel>> pair in rateInformationEntity.DictReelStripRateModel)
             {
-                if(StripTypeHelper.IsEnableIncrementRateType(data.Key))
+                if(StripTypeHelper.IsEnableIncrementRateType(pair.Key))
                 {
-                    ReelStripRateModel model = rateInformationEntity.GetRateModelByUserLevel(data.Key, GetCurrentUserLevelByModel());
+                    ReelStripRateModel model = rateInformationEntity.GetRateModelByUserLevel(pair.Key, GetCurrentUserLevelByModel());
                     model.TotalRate += model.IncrementRate;
                     if (model.TotalRate > model.MaxRate)
                     {
