@@ -25,8 +25,8 @@ public abstract class AbstractSpinSystemController<T> : MonoBehaviour where T : 
 	{
 		// Only the first component of type T is registered. Later Awake calls leave instance
 		// pointing at the first one.
-		if(AbstractSpinSystemController<T>.instance == null) {
-			AbstractSpinSystemController<T>.instance = GetComponent<T>();
+		if(instance == null) {
+			instance = GetComponent<T>();
 		}
 	}
 
@@ -97,7 +97,7 @@ public abstract class AbstractSpinSystemController<T> : MonoBehaviour where T : 
 			if(bonusGameSymbolEffectView != null && reelIndex == 2) keepGoingBonusSymbolEffect = true;
 		}
 
-		if(bonusGameSymbolEffectView != null && keepGoingBonusSymbolEffect && !ZFSingletonMonoBehaviour<SlotController>.instance.Interrupted) {
+		if(bonusGameSymbolEffectView != null && keepGoingBonusSymbolEffect && !SlotController.instance.Interrupted) {
 			bonusGameSymbolEffectView.ShowBonusSymbolAnimation();
 		} else {
 			keepGoingBonusSymbolEffect = false;

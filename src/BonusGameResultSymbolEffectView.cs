@@ -55,7 +55,7 @@ public class BonusGameResultSymbolEffectView : AbstractSymbolEffectView
     {
         SetActiveBonusGameTargetEffect(true);
 
-        StartCoroutine(StopAnimation(ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.bonusSymbolEffectPlayTime));
+        StartCoroutine(StopAnimation(SymbolsEffectController.instance.bonusSymbolEffectPlayTime));
     }
 
     private void OnEffectMissBonusGameSymbol()

@@ -219,11 +219,11 @@ public class BonusGameResultView : MonoBehaviour, CompleteAdViewResult {
         if (LogManager.EnableDebugLog) LogManager.D("ClosePopupBonus, bonusGameResult.Type : " + bonusGameResult.Type);
 
         if (bonusGameResult.Type == BonusGameResult.TYPE.BONUS_GAME) {
-            AbstractSpinSystemController<BonusGameSpinSystemController>.instance.CallEventOfFinishedBonusGame(bonusGameResult);
-            AbstractSpinSystemController<BonusGameSpinSystemController>.instance.Clear();
+            BonusGameSpinSystemController.instance.CallEventOfFinishedBonusGame(bonusGameResult);
+            BonusGameSpinSystemController.instance.Clear();
         }
         else if (bonusGameResult.Type == BonusGameResult.TYPE.MULTIPLY_WILD) {
-            AbstractSpinSystemController<MultiplyWildBonusGameSpinSystemController>.instance.CallEventOfFinishedBonusGame(bonusGameResult);
+            MultiplyWildBonusGameSpinSystemController.instance.CallEventOfFinishedBonusGame(bonusGameResult);
         }
 
         gameObject.SetActive(false); 

@@ -29,13 +29,13 @@ public class BonusGameSpinSystemController : AbstractSpinSystemController<BonusG
 		// CallOnSpinBegin runs first and clears slotSpinEntity. beforeStripType is read before
 		// SlotController's entity is replaced below, so it keeps the strip type from before the
 		// bonus game.
-		ZFSingletonMonoBehaviour<SlotController>.instance.CallOnSpinBegin (EnumStripType.BONUS_GAME);
-		beforeStripType = ZFSingletonMonoBehaviour<SlotController>.instance.SlotSpinEntity.ReelStripRateModel.StripType; // 보너스 게임 전의 StripType
+		SlotController.instance.CallOnSpinBegin (EnumStripType.BONUS_GAME);
+		beforeStripType = SlotController.instance.SlotSpinEntity.ReelStripRateModel.StripType; // 보너스 게임 전의 StripType
 		SlotSpinGenerateConfiguration slotSpinGenerateConfiguration = new SlotSpinGenerateConfiguration (true, false, false);
 		slotSpinEntity = ReelStripGenerator.instance.GenerateSlotSpinEntity (slotSpinGenerateConfiguration);
-		ZFSingletonMonoBehaviour<SlotController>.instance.SlotSpinEntity = slotSpinEntity;
+		SlotController.instance.SlotSpinEntity = slotSpinEntity;
 		onClickedPushButtonList = new List<int>();
-		bonusGameResult = new BonusGameResult (ZFSingletonMonoBehaviour<SlotController>.instance.CurrentBetCoins);
+		bonusGameResult = new BonusGameResult (SlotController.instance.CurrentBetCoins);
 		isEndedBonusGame = false;
 	}
 
@@ -57,17 +57,17 @@ public class BonusGameSpinSystemController : AbstractSpinSystemController<BonusG
 			// After 1.5 s the next reel is spun, or the result is shown. With 5 reels, the stop of
 			// reel 5 fails the 5 > 5 check and leads to ShowResult.
 			StartCoroutine(Waiting(1.5f, ()=> {
-				if(ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.numberOfReels > reelIndex) {
+				if(SlotController.instance.commonConfiguration.numberOfReels > reelIndex) {
 					LogManager.D("Spin : " + (reelIndex + 1));
 					// When the slot is exiting, the chain stops here and the slot returns to READY
 					// instead of spinning the next reel.
-					if(ZFSingletonMonoBehaviour<SlotController>.instance.Exiting) {
-						ZFSingletonMonoBehaviour<SlotController>.instance.SetSlotState(SlotState.READY, null);
+					if(SlotController.instance.Exiting) {
+						SlotController.instance.SetSlotState(SlotState.READY, null);
 					} else {
 						_spin(reelIndex+1);
 					}
 				} else {
-					ZFSingletonMonoBehaviour<SlotController>.instance.CurrentDictAllActiveSymbols = dictReelSpinningDone;
+					SlotController.instance.CurrentDictAllActiveSymbols = dictReelSpinningDone;
 					StartCoroutine(ShowResult());
 				}
 			}));
@@ -77,14 +77,14 @@ public class BonusGameSpinSystemController : AbstractSpinSystemController<BonusG
 	protected override IEnumerator ShowResult()
 	{
 		LogManager.D("Show Bonus Game Result");
-		if(ZFSingletonMonoBehaviour<SlotController>.instance.Exiting) {
-			ZFSingletonMonoBehaviour<SlotController>.instance.SetSlotState(SlotState.READY, null);
+		if(SlotController.instance.Exiting) {
+			SlotController.instance.SetSlotState(SlotState.READY, null);
 			yield break;
 		}
 
 		yield return new WaitForSeconds(1.0f);
-		ZFSingletonMonoBehaviour<BonusGameView>.instance.ShowBonusGameResult (bonusGameResult);
-		ZFSingletonMonoBehaviour<OwnCharacterView>.instance.Reset ();
+		BonusGameView.instance.ShowBonusGameResult (bonusGameResult);
+		OwnCharacterView.instance.Reset ();
 		TotalWinView.instance.Hide ();
 		isEndedBonusGame = true;
 
@@ -95,7 +95,7 @@ public class BonusGameSpinSystemController : AbstractSpinSystemController<BonusG
 		try {
 			string localUserId = UserController.instance.UserModel.UserID;
 			string localNickName = UserController.instance.UserModel.nickName;
-			int localStageNumber = ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.stageNumber;
+			int localStageNumber = SlotController.instance.commonConfiguration.stageNumber;
 			string won = bonusGameResult.TotalCoins.ToString();
 			GoogleAnalytics.SubmitWinCoins(localUserId, localNickName, localStageNumber, won, "0", "0", EnumStripType.BONUS_GAME);
 		} catch (System.Exception e) {
@@ -107,21 +107,21 @@ public class BonusGameSpinSystemController : AbstractSpinSystemController<BonusG
 	{
 		for (int i = 0; i < slotSpinEntity.ReelSpinEntities.Count; i++) {
 			ReelSpinEntity reelSpinEntity = slotSpinEntity.ReelSpinEntities [i];
-			ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities [i].HideReelSymbolsContainerForBonusGame (reelSpinEntity, 0);
+			SlotController.instance.ReelEntities [i].HideReelSymbolsContainerForBonusGame (reelSpinEntity, 0);
 		}
 	}
 
 	public void ShowBonusSymbols()
 	{
-		foreach(ReelController reelController in ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities) {
-			reelController.ShowReelSymbolsContainerForBonusGame(ZFSingletonMonoBehaviour<BonusGameView>.instance.showBonusSymbolPlayTime);
+		foreach(ReelController reelController in SlotController.instance.ReelEntities) {
+			reelController.ShowReelSymbolsContainerForBonusGame(BonusGameView.instance.showBonusSymbolPlayTime);
 		}
 	}
 
 	public void Clear()
 	{
-		for(int i = 0; i < ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities.Count; i++) {
-			ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities[i].ClearExtraSymbolContainer();
+		for(int i = 0; i < SlotController.instance.ReelEntities.Count; i++) {
+			SlotController.instance.ReelEntities[i].ClearExtraSymbolContainer();
 		}
 	}
 	
@@ -129,10 +129,10 @@ public class BonusGameSpinSystemController : AbstractSpinSystemController<BonusG
 	{
 		// 1-based: reel 1 uses ReelSpinEntities[0] and ReelEntities[0].
 		ReelSpinEntity reelSpinEntity = slotSpinEntity.ReelSpinEntities [reelIndex-1];
-		currentSpinReelController = ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities [reelIndex-1];
+		currentSpinReelController = SlotController.instance.ReelEntities [reelIndex-1];
 		currentSpinReelController.SpinReel (slotSpinEntity, reelSpinEntity);	
-		ZFSingletonMonoBehaviour<OwnCharacterView>.instance.ShowCharacterReady(EnumStripType.BONUS_GAME);
-		ZFSingletonMonoBehaviour<StageButtonView>.instance.ShowPushButton ();
+		OwnCharacterView.instance.ShowCharacterReady(EnumStripType.BONUS_GAME);
+		StageButtonView.instance.ShowPushButton ();
 	}
 
 	public IEnumerator OnClickPushButton (bool needReelSpinInterrupt = true)
@@ -148,7 +148,7 @@ public class BonusGameSpinSystemController : AbstractSpinSystemController<BonusG
 			int selectedCount = BonusGameRateController.instance.GetSelectCount (cloneReelController.reelIndex);
 			BonusGameScoreModel bonusGameScoreModel = BonusGameScoreController.instance.GetScoreByReelIndex (cloneReelController.reelIndex, beforeStripType);
 			bonusGameResult.AddBonusGameResultPerReel (selectedCount, bonusGameScoreModel);
-			yield return StartCoroutine (ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.StartBonusGameSymbolEffect(selectedCount, bonusGameScoreModel, cloneReelController, needReelSpinInterrupt));
+			yield return StartCoroutine (SymbolsEffectController.instance.StartBonusGameSymbolEffect(selectedCount, bonusGameScoreModel, cloneReelController, needReelSpinInterrupt));
 			// The displayed total is updated only after the symbol effect has finished.
 			TotalWinView.instance.SetCoins (bonusGameResult.SumCoins);
 		}

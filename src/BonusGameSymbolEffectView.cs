@@ -23,7 +23,7 @@ public class BonusGameSymbolEffectView : AbstractSymbolEffectView {
     {
         // The play time is read from the controller every time, so the serialized field value is
         // overwritten on each call.
-        bonusSymbolBoomAnimationPlayTime = ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.bonusSymbolEffectPlayTime;
+        bonusSymbolBoomAnimationPlayTime = SymbolsEffectController.instance.bonusSymbolEffectPlayTime;
 
         _SetActive(bonusSymbolBoomAnimation, true);
 

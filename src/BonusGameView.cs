@@ -52,18 +52,18 @@ public class BonusGameView : ZFSingletonMonoBehaviour<BonusGameView> {
 
 			if(bonusGameType == EnumBonusGameType.BONUS_GAME) {
                 
-				AbstractSpinSystemController<BonusGameSpinSystemController>.instance.Initialize();
-                AbstractSpinSystemController<BonusGameSpinSystemController>.instance.HideAllSymbols();
+				BonusGameSpinSystemController.instance.Initialize();
+                BonusGameSpinSystemController.instance.HideAllSymbols();
 
 
-                ZFSingletonMonoBehaviour<StageButtonView>.instance.InitializeButtons(EnumStripType.BONUS_GAME);
+                StageButtonView.instance.InitializeButtons(EnumStripType.BONUS_GAME);
 
                 TotalWinView.instance.Show();
 			}
 			else if(bonusGameType == EnumBonusGameType.MULTIPLY_WILD) {
-                AbstractSpinSystemController<MultiplyWildBonusGameSpinSystemController>.instance.Clear();
-                AbstractSpinSystemController<MultiplyWildBonusGameSpinSystemController>.instance.HideAllSymbols();
-                ZFSingletonMonoBehaviour<StageButtonView>.instance.InitializeButtons(EnumStripType.MULTIPLY_WILD);
+                MultiplyWildBonusGameSpinSystemController.instance.Clear();
+                MultiplyWildBonusGameSpinSystemController.instance.HideAllSymbols();
+                StageButtonView.instance.InitializeButtons(EnumStripType.MULTIPLY_WILD);
 
                 if (ReelBGView.instance != null) {
                     ReelBGView.instance.ShowBG(EnumStripType.MULTIPLY_WILD);
@@ -88,7 +88,7 @@ public class BonusGameView : ZFSingletonMonoBehaviour<BonusGameView> {
 
 			if(bonusGameType == EnumBonusGameType.BONUS_GAME) {
                 
-                AbstractSpinSystemController<BonusGameSpinSystemController>.instance.ShowBonusSymbols();
+                BonusGameSpinSystemController.instance.ShowBonusSymbols();
 
                 if (OnShowSymbols != null) {
 					OnShowSymbols();
@@ -116,8 +116,8 @@ public class BonusGameView : ZFSingletonMonoBehaviour<BonusGameView> {
 			yield return StartCoroutine(MultiplyWildView.instance.Initialize());
 			yield return StartCoroutine(MultiplyWildView.instance.ShowSelectWildSymbol());
 
-            AbstractSpinSystemController<MultiplyWildBonusGameSpinSystemController>.instance.Initialize();
-            AbstractSpinSystemController<MultiplyWildBonusGameSpinSystemController>.instance.ShowBonusSymbols();
+            MultiplyWildBonusGameSpinSystemController.instance.Initialize();
+            MultiplyWildBonusGameSpinSystemController.instance.ShowBonusSymbols();
 
             if (OnShowSymbols != null) {
 				OnShowSymbols();
@@ -127,12 +127,12 @@ public class BonusGameView : ZFSingletonMonoBehaviour<BonusGameView> {
 		yield return new WaitForSeconds(this.startBonusGamePlayIntervalTime);
         
         if(bonusGameType == EnumBonusGameType.BONUS_GAME) {
-            StartCoroutine(AbstractSpinSystemController<BonusGameSpinSystemController>.instance.StartSpinProcess(null));
+            StartCoroutine(BonusGameSpinSystemController.instance.StartSpinProcess(null));
         }
         else {
 
-            ZFSingletonMonoBehaviour<StageButtonView>.instance.EnableSpinButton();
-            ZFSingletonMonoBehaviour<SlotController>.instance.SetSlotState(SlotState.READY, null);
+            StageButtonView.instance.EnableSpinButton();
+            SlotController.instance.SetSlotState(SlotState.READY, null);
         }
 	}
 

@@ -47,27 +47,27 @@ public class BossSpinSystemController : AbstractSpinSystemController<BossSpinSys
 					totalWinCoins = 0;
 					ReelStripRateModel reelStripRateModel = new ReelStripRateModel (EnumStripType.BOSS_TITLE, 0, 0, 0, 0, 0);
 					this.slotSpinEntity.ReelStripRateModel = reelStripRateModel;
-					ZFSingletonMonoBehaviour<StageButtonView>.instance.InitializeButtons (EnumStripType.BOSS);
-					ZFSingletonMonoBehaviour<StageButtonView>.instance.DisablePushButton ();
+					StageButtonView.instance.InitializeButtons (EnumStripType.BOSS);
+					StageButtonView.instance.DisablePushButton ();
 					/// 전체 reelControlelr를 하나씩 순회하면서
-					for (int k = 0; k < ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities.Count; k++) {
-						ReelController reelController = ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities [k];
+					for (int k = 0; k < SlotController.instance.ReelEntities.Count; k++) {
+						ReelController reelController = SlotController.instance.ReelEntities [k];
 						ReelSpinEntity reelSpinEntity = slotSpinEntity.ReelSpinEntities [k];
-						reelSpinEntity.ReelSpinningConfiguration = ZFSingletonMonoBehaviour<SlotController>.instance.GetReelSpinningConfiguration (EnumStripType.BOSS_TITLE);
+						reelSpinEntity.ReelSpinningConfiguration = SlotController.instance.GetReelSpinningConfiguration (EnumStripType.BOSS_TITLE);
 						reelController.SpinReel (slotSpinEntity, reelSpinEntity);
 					}
 					
 					yield return new WaitForSeconds (1.0f);
-					ZFSingletonMonoBehaviour<BossSystemView>.instance.ShakeReelTotalGameObject ();
-					yield return StartCoroutine (ZFSingletonMonoBehaviour<BossSystemView>.instance.ShowBossTitle ());
+					BossSystemView.instance.ShakeReelTotalGameObject ();
+					yield return StartCoroutine (BossSystemView.instance.ShowBossTitle ());
 				} else {
 					// Later rounds: the calculation starts before the reels spin. Its result
 					// arrives through HandleCompletedCalculate and is used in ShowResult.
-					ZFSingletonMonoBehaviour<OwnCharacterView>.instance.ShowCharacterReady (EnumStripType.BOSS);
+					OwnCharacterView.instance.ShowCharacterReady (EnumStripType.BOSS);
 					StartCoroutine (SlotSpinCalculator.instance.CoroutineCalculate (slotSpinEntity));
 					for (int i = 0; i < slotSpinEntity.ReelSpinEntities.Count; i++) {
 						ReelSpinEntity reelSpinEntity = slotSpinEntity.ReelSpinEntities [i];
-						ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities [i].SpinReel (slotSpinEntity, reelSpinEntity);
+						SlotController.instance.ReelEntities [i].SpinReel (slotSpinEntity, reelSpinEntity);
 					}
 				}
 			}
@@ -76,20 +76,20 @@ public class BossSpinSystemController : AbstractSpinSystemController<BossSpinSys
 
 	public IEnumerator ShowBossAnimation ()
 	{
-		for(int i = 0; i < ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities.Count; i++) {
-			ReelController reelController = ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities [i];
+		for(int i = 0; i < SlotController.instance.ReelEntities.Count; i++) {
+			ReelController reelController = SlotController.instance.ReelEntities [i];
 			ReelSpinEntity reelSpinEntity = slotSpinEntity.ReelSpinEntities [i];
 			// Only reels listed in bossReelIndices swap their symbol containers.
 			if (bossReelIndices.Contains (reelController.reelIndex)) {
 				reelController.ChangeSymbolsContainerForBossSystem (reelSpinEntity, 0);
 			}
 		}
-		yield return StartCoroutine (ZFSingletonMonoBehaviour<BossSystemView>.instance.ShowBossAnimation ());
-		ZFSingletonMonoBehaviour<BossSystemView>.instance.ShowBossFrame ();
+		yield return StartCoroutine (BossSystemView.instance.ShowBossAnimation ());
+		BossSystemView.instance.ShowBossFrame ();
 		TotalWinView.instance.Show ();
-		ZFSingletonMonoBehaviour<StageButtonView>.instance.InitializeButtons (EnumStripType.BOSS);
+		StageButtonView.instance.InitializeButtons (EnumStripType.BOSS);
 		// READY after the title sequence lets the player start the first real boss round.
-		ZFSingletonMonoBehaviour<SlotController>.instance.SetSlotState (SlotState.READY, null);
+		SlotController.instance.SetSlotState (SlotState.READY, null);
 	}
 
 	public List<int> BossReelIndices {
@@ -149,8 +149,8 @@ public class BossSpinSystemController : AbstractSpinSystemController<BossSpinSys
 		// The counter is reset only in StartSpinProcess. The animation starts exactly on the
 		// numberOfReels-th call, and further calls do not restart it.
 		reelStopCount++;
-		if (reelStopCount == ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.numberOfReels) {
-			StartCoroutine (AbstractSpinSystemController<BossSpinSystemController>.instance.ShowBossAnimation ());
+		if (reelStopCount == SlotController.instance.commonConfiguration.numberOfReels) {
+			StartCoroutine (BossSpinSystemController.instance.ShowBossAnimation ());
 		}
 	}
 
@@ -173,7 +173,7 @@ public class BossSpinSystemController : AbstractSpinSystemController<BossSpinSys
 			}
 
 			// Equality rather than greater-or-equal means ShowResult starts only once per round.
-			if(dictReelSpinningDone.Count == ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.numberOfReels) {
+			if(dictReelSpinningDone.Count == SlotController.instance.commonConfiguration.numberOfReels) {
 				/// 모든 릴이 멈추고 dicRellSpingningDone를 확인한다.
 				/// all boss symbols stop show result animation
 				StartCoroutine(ShowResult());
@@ -187,14 +187,14 @@ public class BossSpinSystemController : AbstractSpinSystemController<BossSpinSys
 		if(hasBossSymbol) {
 			// The attack coroutine runs alone. The wait below polls CharacterAttacking until the
 			// attack ends, then the wild effect plays.
-			StartCoroutine(ZFSingletonMonoBehaviour<OwnCharacterView>.instance.ShowCharacterAttack(EnumStripType.BOSS));
-			while(ZFSingletonMonoBehaviour<OwnCharacterView>.instance.CharacterAttacking) yield return null;//when character attack end
-			yield return StartCoroutine(ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.ShowBossWildEffect(slotSpinEntity, dictReelSpinningDone)); //show boss wild effect
+			StartCoroutine(OwnCharacterView.instance.ShowCharacterAttack(EnumStripType.BOSS));
+			while(OwnCharacterView.instance.CharacterAttacking) yield return null;//when character attack end
+			yield return StartCoroutine(SymbolsEffectController.instance.ShowBossWildEffect(slotSpinEntity, dictReelSpinningDone)); //show boss wild effect
 			// The wild effect changes symbols on the reels. The dictionary is rebuilt from each
 			// reel's current active symbols, so ShowSpinResult sees the transformed symbols.
 			dictReelSpinningDone.Clear(); //reset dictionary
-			for(int i = 0; i < ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities.Count; i++) { // 변신연출이 끝난후, Boss Symbol이 변한 상태로 Active Symbols 리스트를 새로 생성함.
-				ReelController reelController = ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities[i];
+			for(int i = 0; i < SlotController.instance.ReelEntities.Count; i++) { // 변신연출이 끝난후, Boss Symbol이 변한 상태로 Active Symbols 리스트를 새로 생성함.
+				ReelController reelController = SlotController.instance.ReelEntities[i];
 				if(!dictReelSpinningDone.ContainsKey(reelController.reelIndex)) {
 					dictReelSpinningDone.Add(reelController.reelIndex, reelController.GetActiveSymbols());
 				}
@@ -204,16 +204,16 @@ public class BossSpinSystemController : AbstractSpinSystemController<BossSpinSys
 		// Nothing is added or shown while no calculation result has been received.
 		if(slotSpinResultEntity != null) {
 			LogManager.D("Show Boss System Result");
-			ZFSingletonMonoBehaviour<OwnCharacterView>.instance.Reset();
+			OwnCharacterView.instance.Reset();
 			// Wins add up across rounds. Rounds winning 100, 0 and 250 leave 350.
 			totalWinCoins += slotSpinResultEntity.TotalWinCoins;
 			TotalWinView.instance.SetCoins(totalWinCoins);
 			// The end event fires before ShowSpinResult runs for the last round.
 			if (CheckLastBossGame ()) {
-				ZFSingletonMonoBehaviour<BossSystemView>.instance.HideBossFrame ();
+				BossSystemView.instance.HideBossFrame ();
 				if(OnEndedBossSystem != null) OnEndedBossSystem();
 			}
-			yield return StartCoroutine(ZFSingletonMonoBehaviour<SlotController>.instance.ShowSpinResult(slotSpinResultEntity, dictReelSpinningDone));
+			yield return StartCoroutine(SlotController.instance.ShowSpinResult(slotSpinResultEntity, dictReelSpinningDone));
 		}
 	}
 }

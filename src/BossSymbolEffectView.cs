@@ -63,7 +63,7 @@ public class BossSymbolEffectView : AbstractSymbolEffectView
 
         // The effect is stopped after the shared boss play time from SymbolsEffectController, not
         // a per-symbol value.
-        StartCoroutine(StopAnimation(ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.bossSymbolEffectPlayTime));   
+        StartCoroutine(StopAnimation(SymbolsEffectController.instance.bossSymbolEffectPlayTime));   
     }
 
     private void OnEffectMultiplyBossSymbol(int multiple)

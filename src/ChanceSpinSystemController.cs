@@ -40,10 +40,10 @@ public class ChanceSpinSystemController : AbstractSpinSystemController<ChanceSpi
 				// slotSpinEntity = reelStripRateModel + ReelSpinEntities List
 				// reelSpinEntity = SpinEntity - ReelSpinningConfiguration + StopIndex + StopDestinationY + 
 				ReelSpinEntity reelSpinEntity = slotSpinEntity.ReelSpinEntities [i];
-				ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities [i].SpinReel (slotSpinEntity, reelSpinEntity);
+				SlotController.instance.ReelEntities [i].SpinReel (slotSpinEntity, reelSpinEntity);
 			}
 			yield return new WaitForSeconds (0.5f);
-			ZFSingletonMonoBehaviour<StageButtonView>.instance.ShowStopButton ();
+			StageButtonView.instance.ShowStopButton ();
 		}
 	}
 
@@ -74,25 +74,25 @@ public class ChanceSpinSystemController : AbstractSpinSystemController<ChanceSpi
 				if(keepGoingBonusSymbolEffect && OnShowBonusSymbolAnimation != null) OnShowBonusSymbolAnimation();
 				// Once the bonus count reaches the minimum, the bonusable effect is called with
 				// the next reel number.
-				if (hasBonusSymbolReelIndexList.Count >= ZFSingletonMonoBehaviour<SlotController>.instance.bonusableConfiguration.launchMinSymbolCount) {
-					ZFSingletonMonoBehaviour<SlotController>.instance.CallOnBonusableEffect (reelIndex + 1);
+				if (hasBonusSymbolReelIndexList.Count >= SlotController.instance.bonusableConfiguration.launchMinSymbolCount) {
+					SlotController.instance.CallOnBonusableEffect (reelIndex + 1);
 				}
 			} else {
 				BonusGameSymbolEffectView bonusGameSymbolEffectView = CheckOnBonusSymbolPerReel (activeSymbols);
-				if (bonusGameSymbolEffectView != null && !ZFSingletonMonoBehaviour<SlotController>.instance.Interrupted) {
+				if (bonusGameSymbolEffectView != null && !SlotController.instance.Interrupted) {
 					bonusGameSymbolEffectView.ShowBonusSymbolAnimation ();
 					if(OnShowBonusSymbolAnimation != null) OnShowBonusSymbolAnimation();
 				}
 			}
 			
-			if(dictReelSpinningDone.Count == ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.numberOfReels) {
+			if(dictReelSpinningDone.Count == SlotController.instance.commonConfiguration.numberOfReels) {
 				/// 모든 릴이 멈췄다면 
-				ZFSingletonMonoBehaviour<SlotController>.instance.CallOnSpinStop();
+				SlotController.instance.CallOnSpinStop();
 				// 보너스 심볼의 갯수가 Chance System을 시작하기 위한 Minimum Count와 같다면
-				if (hasBonusSymbolReelIndexList.Count == ZFSingletonMonoBehaviour<SlotController>.instance.bonusableConfiguration.launchMinSymbolCount) {
+				if (hasBonusSymbolReelIndexList.Count == SlotController.instance.bonusableConfiguration.launchMinSymbolCount) {
 					// Re-spins are considered only when the count equals the minimum exactly. With
 					// a minimum of 2, a count of 3 goes straight to ShowResult.
-					BonusableEffectConfiguration bonusableEffectConfiguration = ZFSingletonMonoBehaviour<SlotController>.instance.bonusableConfiguration;
+					BonusableEffectConfiguration bonusableEffectConfiguration = SlotController.instance.bonusableConfiguration;
 					
 					// Configuration의 reelIndics에서 요구하는 릴 번호가 있는지 확인함. elements that 1 to this value
 					bool hasBonusSymbolInReelIndices = false;
@@ -131,7 +131,7 @@ public class ChanceSpinSystemController : AbstractSpinSystemController<ChanceSpi
 							StartCoroutine (Waiting (1.0f, ()=>{
 								StartCoroutine (FriendController.instance.Show (false, callback));
 							}));
-							ZFSingletonMonoBehaviour<OwnCharacterView>.instance.Reset ();
+							OwnCharacterView.instance.Reset ();
 							doFriendSpinAgain = true;
 						} else {
 							/// 최종적으로 ShowResult 실행
@@ -165,17 +165,17 @@ public class ChanceSpinSystemController : AbstractSpinSystemController<ChanceSpi
 	
 	private IEnumerator BonusSpinAgainEffect ()
 	{
-		ZFSingletonMonoBehaviour<StageButtonView>.instance.DisableStopButton ();
+		StageButtonView.instance.DisableStopButton ();
 		yield return new WaitForSeconds (1);
 		ChanceSystemView.instance.SetActive (true);
 		ChanceSystemView.instance.ShakeReelTotalGameObject ();
 		FriendController.instance.DisableButton ();
 		FriendController.instance.Close ();
-		ZFSingletonMonoBehaviour<OwnCharacterView>.instance.ShowCharacterReady (slotSpinEntity.ReelStripRateModel.StripType);
+		OwnCharacterView.instance.ShowCharacterReady (slotSpinEntity.ReelStripRateModel.StripType);
 		yield return StartCoroutine (ChanceSystemView.instance.ShowTitle (slotSpinEntity.ReelStripRateModel.StripType));
 		
-		StartCoroutine (ZFSingletonMonoBehaviour<OwnCharacterView>.instance.ShowCharacterAttack (slotSpinEntity.ReelStripRateModel.StripType));
-		while (ZFSingletonMonoBehaviour<OwnCharacterView>.instance.CharacterAttacking) { //when character attack end
+		StartCoroutine (OwnCharacterView.instance.ShowCharacterAttack (slotSpinEntity.ReelStripRateModel.StripType));
+		while (OwnCharacterView.instance.CharacterAttacking) { //when character attack end
 			yield return null;
 		}
 
@@ -186,8 +186,8 @@ public class ChanceSpinSystemController : AbstractSpinSystemController<ChanceSpi
 	{
 		int characterID = FriendController.instance.GetCurrentCharacterID ();
 		yield return new WaitForSeconds (1);
-		StartCoroutine (ZFSingletonMonoBehaviour<FriendCharacterView>.instance.ShowCharacterAttack (characterID, slotSpinEntity.ReelStripRateModel.StripType));
-		while (ZFSingletonMonoBehaviour<FriendCharacterView>.instance.CharacterAttacking) { //when character attack end
+		StartCoroutine (FriendCharacterView.instance.ShowCharacterAttack (characterID, slotSpinEntity.ReelStripRateModel.StripType));
+		while (FriendCharacterView.instance.CharacterAttacking) { //when character attack end
 			yield return null;
 		}
 
@@ -198,21 +198,21 @@ public class ChanceSpinSystemController : AbstractSpinSystemController<ChanceSpi
 	{
 		// Cleared so that the re-spun reels can show bonus animations, which are skipped while
 		// Interrupted is true.
-		ZFSingletonMonoBehaviour<SlotController>.instance.Interrupted = false;
-		ZFSingletonMonoBehaviour<OwnCharacterView>.instance.ShowChanceTargetEffect ();
-		BonusableEffectConfiguration bonusableEffectConfiguration = ZFSingletonMonoBehaviour<SlotController>.instance.bonusableConfiguration;
+		SlotController.instance.Interrupted = false;
+		OwnCharacterView.instance.ShowChanceTargetEffect ();
+		BonusableEffectConfiguration bonusableEffectConfiguration = SlotController.instance.bonusableConfiguration;
 		for (int i = 0; i < bonusableEffectConfiguration.reelIndices.Length; i++) {
 			int reelIndex = bonusableEffectConfiguration.reelIndices [i];
 			LogManager.D ("Reel Spinnning Again : " + reelIndex);
 			/// 설정된 릴만 다시 스핀 함. -> ReelIndex
-			ReelSpinEntity newReelSpinEntity = ReelStripGenerator.instance.GenerateReelSpinEntity (reelIndex, ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration, slotSpinEntity.ReelStripRateModel.StripType);
+			ReelSpinEntity newReelSpinEntity = ReelStripGenerator.instance.GenerateReelSpinEntity (reelIndex, SlotController.instance.commonConfiguration, slotSpinEntity.ReelStripRateModel.StripType);
 			slotSpinEntity.SetReelSpinEntity (reelIndex, newReelSpinEntity);
 			//dictionary contains key then remove
 			this.dictReelSpinningDone.Remove(reelIndex);
 			// Set before SpinReel, so the stop of the re-spun reel takes the re-spin branch.
 			this.spinAgain = true;
-			ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities [reelIndex-1].SpinReel (slotSpinEntity, newReelSpinEntity); // 설정된 릴만 새로 Spin
-			ZFSingletonMonoBehaviour<SlotController>.instance.CallOnBonusableEffect (reelIndex);
+			SlotController.instance.ReelEntities [reelIndex-1].SpinReel (slotSpinEntity, newReelSpinEntity); // 설정된 릴만 새로 Spin
+			SlotController.instance.CallOnBonusableEffect (reelIndex);
 		}
 		// Recalculated after all configured reels have new entities, so the result reflects the
 		// re-spun stops.
@@ -222,13 +222,13 @@ public class ChanceSpinSystemController : AbstractSpinSystemController<ChanceSpi
 	protected override IEnumerator ShowResult()
 	{
 		LogManager.D ("Show Chance System Result");
-		ZFSingletonMonoBehaviour<OwnCharacterView>.instance.Reset ();
+		OwnCharacterView.instance.Reset ();
 		FriendController.instance.Close ();
 		FriendController.instance.EnableButton ();
 		if (ChanceSpinSystemController.OnEndedChanceSystem != null)
 			ChanceSpinSystemController.OnEndedChanceSystem ();
 		// Uses the latest calculation result received for this mode.
-		StartCoroutine (ZFSingletonMonoBehaviour<SlotController>.instance.ShowSpinResult (slotSpinResultEntity, dictReelSpinningDone));
+		StartCoroutine (SlotController.instance.ShowSpinResult (slotSpinResultEntity, dictReelSpinningDone));
 		ChanceSystemView.instance.SetActive (false);
 		yield break;
 	}

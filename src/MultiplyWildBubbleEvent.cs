@@ -12,6 +12,6 @@ public class MultiplyWildBubbleEvent : MonoBehaviour
     public void EndBubble(int symbolIndex)
     {
         // Shows the symbol on the shared MultiplyWildView when the bubble ends.
-        ZFSingletonMonoBehaviour<MultiplyWildView>.instance.ShowSymbol(symbolIndex);
+        MultiplyWildView.instance.ShowSymbol(symbolIndex);
     }
 }

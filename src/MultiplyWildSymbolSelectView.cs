@@ -27,7 +27,7 @@ public class MultiplyWildSymbolSelectView : AbstractSymbolEffectView
                     {
                         LogManager.D("Onclick : " + this.gameObject.name);
 
-                        ZFSingletonMonoBehaviour<MultiplyWildView>.instance.OnClickedSymbol(symbolIndex);
+                        MultiplyWildView.instance.OnClickedSymbol(symbolIndex);
 
                         this.onClickedButton = true;
                         // Clicks are disarmed after the first tap, so one symbol reports at most

@@ -54,11 +54,11 @@ public class SymbolEffectView : AbstractSymbolEffectView
         if (symbolEntity.isBonus == true)
         {
             // Bonus symbols use their own line-effect duration instead of the normal one.
-            eachLineSymbolEffectPlayTime = ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.bonusSymbolEffectPlayTime;
+            eachLineSymbolEffectPlayTime = SymbolsEffectController.instance.bonusSymbolEffectPlayTime;
         }
         else
         {
-            eachLineSymbolEffectPlayTime = ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.eachLineSymbolEffectPlayTime;
+            eachLineSymbolEffectPlayTime = SymbolsEffectController.instance.eachLineSymbolEffectPlayTime;
         }
 
         EffectOff();
@@ -74,16 +74,16 @@ public class SymbolEffectView : AbstractSymbolEffectView
 
         // The base duration depends on auto-spin, then the win-size effect time is added so the
         // symbol effect outlasts the win banner. For example base 2s plus big win 3s gives 5s.
-        float time = ZFSingletonMonoBehaviour<SlotController>.instance.CurrentOnAutoSpin == true ?
-            ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.allMatchSymbolEffectPlayTimeAtAutoSpin
-            : ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.allMatchSymbolEffectPlayTime;
+        float time = SlotController.instance.CurrentOnAutoSpin == true ?
+            SymbolsEffectController.instance.allMatchSymbolEffectPlayTimeAtAutoSpin
+            : SymbolsEffectController.instance.allMatchSymbolEffectPlayTime;
 
         // Win types other than these three add nothing, leaving the base time only.
         switch (SlotWinEffectController.instance.CurrentEffectType)
         {
             case SlotWinEffectController.EFFECT_TYPE.ULTRA_WIN:
                 {
-                    if (ZFSingletonMonoBehaviour<SlotController>.instance.CurrentOnAutoSpin == true)
+                    if (SlotController.instance.CurrentOnAutoSpin == true)
                     {
                         time += SlotWinEffectController.instance.ultraWinEffectPlayTimeAtAutoSpin;
                     }
@@ -94,7 +94,7 @@ public class SymbolEffectView : AbstractSymbolEffectView
                 } break;
             case SlotWinEffectController.EFFECT_TYPE.BIG_WIN:
                 {
-                    if (ZFSingletonMonoBehaviour<SlotController>.instance.CurrentOnAutoSpin == true)
+                    if (SlotController.instance.CurrentOnAutoSpin == true)
                     {
                         time += SlotWinEffectController.instance.bigWinEffectPlayTimeAtAutoSpin;
                     }
@@ -105,7 +105,7 @@ public class SymbolEffectView : AbstractSymbolEffectView
                 } break;
             case SlotWinEffectController.EFFECT_TYPE.WIN:
                 {
-                    if (ZFSingletonMonoBehaviour<SlotController>.instance.CurrentOnAutoSpin == true)
+                    if (SlotController.instance.CurrentOnAutoSpin == true)
                     {
                         time += SlotWinEffectController.instance.winEffectPlayTimeAtAutoSpin;
                     }
@@ -149,15 +149,15 @@ public class SymbolEffectView : AbstractSymbolEffectView
         // In ALL mode the time matches OnEffectAllMatchSymbols exactly, base plus win-size time.
         if (currentEffectType == EFFECT_TYPE.ALL)
         {
-            float time = ZFSingletonMonoBehaviour<SlotController>.instance.CurrentOnAutoSpin == true ?
-                ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.allMatchSymbolEffectPlayTimeAtAutoSpin
-                : ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.allMatchSymbolEffectPlayTime;
+            float time = SlotController.instance.CurrentOnAutoSpin == true ?
+                SymbolsEffectController.instance.allMatchSymbolEffectPlayTimeAtAutoSpin
+                : SymbolsEffectController.instance.allMatchSymbolEffectPlayTime;
 
             switch (SlotWinEffectController.instance.CurrentEffectType)
             {
                 case SlotWinEffectController.EFFECT_TYPE.ULTRA_WIN:
                     {
-                        if (ZFSingletonMonoBehaviour<SlotController>.instance.CurrentOnAutoSpin == true)
+                        if (SlotController.instance.CurrentOnAutoSpin == true)
                         {
                             time += SlotWinEffectController.instance.ultraWinEffectPlayTimeAtAutoSpin;
                         }
@@ -168,7 +168,7 @@ public class SymbolEffectView : AbstractSymbolEffectView
                     } break;
                 case SlotWinEffectController.EFFECT_TYPE.BIG_WIN:
                     {
-                        if (ZFSingletonMonoBehaviour<SlotController>.instance.CurrentOnAutoSpin == true)
+                        if (SlotController.instance.CurrentOnAutoSpin == true)
                         {
                             time += SlotWinEffectController.instance.bigWinEffectPlayTimeAtAutoSpin;
                         }
@@ -179,7 +179,7 @@ public class SymbolEffectView : AbstractSymbolEffectView
                     } break;
                 case SlotWinEffectController.EFFECT_TYPE.WIN:
                     {
-                        if (ZFSingletonMonoBehaviour<SlotController>.instance.CurrentOnAutoSpin == true)
+                        if (SlotController.instance.CurrentOnAutoSpin == true)
                         {
                             time += SlotWinEffectController.instance.winEffectPlayTimeAtAutoSpin;
                         }
