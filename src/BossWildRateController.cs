@@ -27,7 +27,7 @@ public class BossWildRateController : AbstractSlotDataController<BossWildRateCon
             // beyond the table, returns 0.
             if (matchCount != 0 && model.WildRates.Count > matchCount - 1)
             {
-                return (int)model.WildRates[matchCount - 1];
+                return model.WildRates[matchCount - 1];
             }
         }
 
