@@ -23,12 +23,12 @@ public class BonusGameRateController : AbstractSlotDataController<BonusGameRateC
 		if(this.data.ContainsKey(reelIndex))
 		{
 			var dataList = this.data[reelIndex];
-			int rTemp = 0;
+			int total = 0;
 			for(int i =0; i < dataList.Count; i++)
 			{
-				rTemp += dataList[i].SelectRate;
+				total += dataList[i].SelectRate;
 
-				if(randomNumber <= rTemp)
+				if(randomNumber <= total)
 				{
 					selectCount = dataList[i].SelectCount;
 					break;

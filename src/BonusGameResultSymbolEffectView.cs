@@ -78,14 +78,14 @@ public class BonusGameResultSymbolEffectView : AbstractSymbolEffectView
         SetActiveBonusGameTargetMultiply(false);
         SetActiveBonusGameTargetNumber(true);
 
-        List<TPHelper> val = new List<TPHelper>();
+        List<TPHelper> digitViews = new List<TPHelper>();
 
         for (var i = 0; i < bonusGameTargetNumber.transform.childCount; i++)
         {
-            val.Add(bonusGameTargetNumber.transform.GetChild(i).GetComponent<TPHelper>());
+            digitViews.Add(bonusGameTargetNumber.transform.GetChild(i).GetComponent<TPHelper>());
         }
 
-        foreach (TPHelper child in val)
+        foreach (TPHelper child in digitViews)
         {
             if (child.gameObject.activeSelf)
                 child.gameObject.SetActive(false);
@@ -94,21 +94,21 @@ public class BonusGameResultSymbolEffectView : AbstractSymbolEffectView
         // Each digit picks its own texture, so the view needs at least as many child digit slots
         // as the score has digits; a longer score runs past the list. A negative score yields '-'
         // as a character.
-        char[] valNum = coins.ToString().ToCharArray();
-        for (var i = 0; i < valNum.Length; i++)
+        char[] digits = coins.ToString().ToCharArray();
+        for (var i = 0; i < digits.Length; i++)
         {
-            val[i].OnTextureChange("BonusNum" + valNum[i] + ".png");
-            val[i].gameObject.SetActive(true);
+            digitViews[i].OnTextureChange("BonusNum" + digits[i] + ".png");
+            digitViews[i].gameObject.SetActive(true);
         }
 
         // Centres the digits at 28 units apart. Three digits start at -28 and sit at -28, 0 and
         // 28; two digits use integer division, giving -14 and 14.
         int gap = 28;
-        float initPos = (gap * (valNum.Length - 1) / 2) * -1;
+        float initPos = (gap * (digits.Length - 1) / 2) * -1;
         
-        for (var i = 0; i < valNum.Length; i++)
+        for (var i = 0; i < digits.Length; i++)
         {
-            var child = val[i];
+            var child = digitViews[i];
             child.gameObject.transform.localPosition = new Vector3(initPos, child.gameObject.transform.localPosition.y, child.gameObject.transform.localPosition.z);
             initPos += gap;
         }

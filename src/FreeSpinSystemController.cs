@@ -224,15 +224,15 @@ public class FreeSpinSystemController : AbstractSpinSystemController<FreeSpinSys
 	
 	private void HandleOnStartLongBoomEffect (int reelIndex) {
 		// The reelIndex from the effect is 1-based; the lists are 0-based.
-		ReelSpinEntity tempReelSpinEntity = slotSpinEntity.ReelSpinEntities[reelIndex - 1];
+		ReelSpinEntity reelSpinEntity = slotSpinEntity.ReelSpinEntities[reelIndex - 1];
 		ReelController reelController = SlotController.instance.ReelEntities[reelIndex - 1];
 		reelController.StopSpinReel();
 
 		bool hasWildSymbol = false;
 		// Checks the calculated strip, not the shown strip, so the reel becomes wild only when the
 		// outcome has a wild.
-		for (int i = 0; i < tempReelSpinEntity.CalculateReelStrip.Length; i++) {
-			if (SymbolInformation.instance.IsWildSymbol(tempReelSpinEntity.CalculateReelStrip[i])) {
+		for (int i = 0; i < reelSpinEntity.CalculateReelStrip.Length; i++) {
+			if (SymbolInformation.instance.IsWildSymbol(reelSpinEntity.CalculateReelStrip[i])) {
 				hasWildSymbol = true;
 				break;
 			}
@@ -240,7 +240,7 @@ public class FreeSpinSystemController : AbstractSpinSystemController<FreeSpinSys
 
 		// Wild 심볼로 수정
 		if (hasWildSymbol) {
-			StartCoroutine(ChangeWildSymbol(reelController, tempReelSpinEntity));
+			StartCoroutine(ChangeWildSymbol(reelController, reelSpinEntity));
 		}
 	}
 	

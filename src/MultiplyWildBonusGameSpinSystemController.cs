@@ -260,7 +260,7 @@ public class MultiplyWildBonusGameSpinSystemController : AbstractSpinSystemContr
 		tmpSpinEntity.SlotCommonConfiguration = SlotController.instance.commonConfiguration;
 		
 		// stop된 Reel Index가 몇 번째 Index인지 확인한다.
-		int tmpReelIndex = spinReelsOrder.IndexOf(stopReelIndex);
+		int stopPosition = spinReelsOrder.IndexOf(stopReelIndex);
 		
 		// Fills all slots first so SetReelSpinEntity has an entry for every reel index.
 		for (int i = 0; i < spinReelsOrder.Count; i++) {
@@ -277,7 +277,7 @@ public class MultiplyWildBonusGameSpinSystemController : AbstractSpinSystemContr
 			// Reels stopped at or before this point in the order keep their real strips. The
 			// others get placeholders of 40. For example, after reel 5 (position 2), reels 1, 2
 			// and 5 are real and reels 4 and 3 hold 40s.
-			if (tmpReelIndex >= i) {
+			if (stopPosition >= i) {
 				reelSpinEntity.CalculateReelStrip = slotSpinEntity.ReelSpinEntities[reelIndex - 1].CalculateReelStrip;
 			} else {
 				reelSpinEntity.CalculateReelStrip = new int[] { 40, 40, 40 };
