@@ -106,10 +106,7 @@ public class ChanceSpinProcess : AbstractSpinProcess
 			{
 				BonusableEffectConfiguration bonusableConf = reelSpinEntity.BonusableConfiguration;
 				this.speed = bonusableConf.speed;
-				// As in the base, the count becomes twice the bonus cycles, not the bonus added to
-				// what remained.
-				this.totalSpinCount = (int)(bonusableConf.spinTime / speed);
-				SetTotalCount(totalSpinCount + GetTotalSpinCount());
+				SetTotalCount((int)(bonusableConf.spinTime / speed) + GetTotalSpinCount());
 
 				if(ChanceSpinSystemController.instance.SpinAgain) {
 					if(reelController.bonusableReelChasingView) {

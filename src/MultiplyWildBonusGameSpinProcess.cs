@@ -150,8 +150,7 @@ public class MultiplyWildBonusGameSpinProcess : AbstractSpinProcess
                 speed = bonusableConf.speed;
                 // Extra moves equal bonus spin time over bonus speed, e.g. 2.0 over 0.1 gives 20,
                 // added to whatever count remains.
-                totalSpinCount = (int)(bonusableConf.spinTime / speed);
-                SetTotalCount(totalSpinCount + GetTotalSpinCount());
+                SetTotalCount((int)(bonusableConf.spinTime / speed) + GetTotalSpinCount());
 
                 // Show Reel chasing effects.
                 if (reelController.highReelChasingView != null)

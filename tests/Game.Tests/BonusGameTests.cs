@@ -182,7 +182,10 @@ public class BonusGameTests
 		play.Do("click SpinButton");
 		for (int i = 0; i < 60 && MultiplyWildBonusGameSpinSystemController.instance.SlotSpinGenerateConfiguration == null; i++)
 			play.Do("tap Symbol12", "wait 1");
-		play.Do("wait 1", "click SpinButton");
+		// Reel 5, third in the stop order, is slowed: its bonus spin time of 2 s is added to the cycles it has left.
+		SpinTests.UntilSlowed(play, 5, () => play.Do("wait 1", "click SpinButton"));
+		play.Do("wait 4.5");
+		Assert.True(SlotController.instance.ReelEntities[4].IsStopped());
 		RandomGameTests.Until(play, "[shown] BonusGameResultPopup");
 
 		SlotSpinEntity spin = SlotController.instance.SlotSpinEntity;

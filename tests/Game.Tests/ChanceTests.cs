@@ -28,6 +28,15 @@ public class ChanceTests
 		return friend;
 	}
 
+	/// <summary>Starts a spin of a forced CHANCE_GREEN strip on seed 4.</summary>
+	static void SpinChanceGreen()
+	{
+		RNGController.rng = new NPack.MersenneTwister(4);
+		var configuration = new SlotSpinGenerateConfiguration();
+		configuration.SetChangeReelStrip(EnumStripType.CHANCE_GREEN);
+		SlotController.instance.Spin(configuration);
+	}
+
 	/// <summary>Spins a forced CHANCE_GREEN strip on seed 4, which lands one bonus symbol on reels 2 and 3 and
 	/// none on reel 4, again none on each re-spin; returns the symbols of each stop of reel 4.</summary>
 	static List<int[]> ChanceSpin(Play play)
@@ -40,10 +49,7 @@ public class ChanceTests
 		ReelController.OnSpinningDone += stopped;
 		try
 		{
-			RNGController.rng = new NPack.MersenneTwister(4);
-			var configuration = new SlotSpinGenerateConfiguration();
-			configuration.SetChangeReelStrip(EnumStripType.CHANCE_GREEN);
-			SlotController.instance.Spin(configuration);
+			SpinChanceGreen();
 			for (int i = 0; i < 120 && SlotController.instance.CurrentSlotState != SlotState.READY; i++)
 				play.Do("wait 0.5");
 		}
@@ -72,6 +78,17 @@ public class ChanceTests
 		Assert.Equal(SlotController.instance.SlotSpinEntity.ReelSpinEntities[3].CalculateReelStrip, stops[1]);
 		Assert.Empty(Chances());
 		Assert.Contains("WinCoinsText: $ 80", play.Screen);
+	}
+
+	/// <summary>The two bonus symbols by reel 3 slow reel 4 of the chance strip: its bonus spin time of 2 s is added
+	/// to the cycles it has left, so it stops well before twice that time.</summary>
+	[Fact]
+	public void AChanceSlowdownAddsItsSpinTimeToTheCyclesTheReelHasLeft()
+	{
+		Play play = Stage();
+		SpinTests.UntilSlowed(play, 4, SpinChanceGreen);
+		play.Do("wait 4");
+		Assert.True(SlotController.instance.ReelEntities[3].IsStopped());
 	}
 
 	/// <summary>The friend's character ID reads as 0, which plays the first character.</summary>

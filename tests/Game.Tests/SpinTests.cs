@@ -28,6 +28,27 @@ public class SpinTests
 		return play;
 	}
 
+	/// <summary>Does the start, then waits until a bonus slowdown reaches the reel, in a plain or a multiply wild
+	/// spin.</summary>
+	internal static void UntilSlowed(Play play, int reel, Action start)
+	{
+		bool slowed = false;
+		Action<int> effect = index => slowed |= index == reel;
+		SlotController.OnBonusableEffect += effect;
+		MultiplyWildBonusGameSpinSystemController.OnBonusableEffect += effect;
+		try
+		{
+			start();
+			for (int i = 0; i < 100 && !slowed; i++)
+				play.Do("wait 0.1");
+		}
+		finally
+		{
+			SlotController.OnBonusableEffect -= effect;
+			MultiplyWildBonusGameSpinSystemController.OnBonusableEffect -= effect;
+		}
+	}
+
 	/// <summary>Spins once and waits until the slot is ready again; returns the calculated result.</summary>
 	static SlotSpinResultEntity Spin(Play play, string button = "SpinButton")
 	{
@@ -109,19 +130,7 @@ public class SpinTests
 	public void ABonusSlowdownAddsItsSpinTimeToTheCyclesTheReelHasLeft()
 	{
 		Play play = Stage(stageNumber: 2, seed: 66);
-		bool slowed = false;
-		Action<int> effect = reel => slowed = true;
-		SlotController.OnBonusableEffect += effect;
-		try
-		{
-			play.Do("click SpinButton");
-			for (int i = 0; i < 100 && !slowed; i++)
-				play.Do("wait 0.1");
-		}
-		finally
-		{
-			SlotController.OnBonusableEffect -= effect;
-		}
+		UntilSlowed(play, 4, () => play.Do("click SpinButton"));
 		play.Do("wait 4");
 		Assert.True(SlotController.instance.ReelEntities[3].IsStopped());
 	}
