@@ -134,11 +134,11 @@ public class BalanceController : MonoBehaviour
 					if (PopupProfileController.instance != null && PopupProfileController.instance.gameObject.activeSelf) {
 						PopupProfileController.instance.CheckPopupClose();
 					}
-					if (ZFSingletonMonoBehaviour<PopupLobbyShopController>.instance != null && ZFSingletonMonoBehaviour<PopupLobbyShopController>.instance.gameObject.activeSelf) {
-						ZFSingletonMonoBehaviour<PopupLobbyShopController>.instance.gameObject.SetActive(false);
+					if (PopupLobbyShopController.instance != null && PopupLobbyShopController.instance.gameObject.activeSelf) {
+						PopupLobbyShopController.instance.gameObject.SetActive(false);
 					}
-					if (ZFSingletonMonoBehaviour<StageProductPopupController>.instance != null && ZFSingletonMonoBehaviour<StageProductPopupController>.instance.GetProductPopupView() != null && !ZFSingletonMonoBehaviour<StageProductPopupController>.instance.GetProductPopupView().PopupClosed) {
-						ZFSingletonMonoBehaviour<StageProductPopupController>.instance.GetProductPopupView().gameObject.SetActive(false);
+					if (StageProductPopupController.instance != null && StageProductPopupController.instance.GetProductPopupView() != null && !StageProductPopupController.instance.GetProductPopupView().PopupClosed) {
+						StageProductPopupController.instance.GetProductPopupView().gameObject.SetActive(false);
 					}
 					// Deactivated before reactivating so the popup goes through OnDisable and
 					// OnEnable again with auto-watch set.
@@ -174,8 +174,8 @@ public class BalanceController : MonoBehaviour
 			btnHome.onClick.AddListener(delegate {
 				try {
 					ClearNonActionCount();
-					if (ZFSingletonMonoBehaviour<SlotController>.instance != null) {
-						ZFSingletonMonoBehaviour<SlotController>.instance.PopupShowExit();
+					if (SlotController.instance != null) {
+						SlotController.instance.PopupShowExit();
 					}
 				}
 				catch (Exception ex) {
@@ -386,7 +386,7 @@ public class BalanceController : MonoBehaviour
 			return;
 		}
 		// Total bet equals bet times limitMatchLineNumber; a bet of 100 with 25 lines shows 2,500.
-		SetTotalBetText(number * ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.limitMatchLineNumber);
+		SetTotalBetText(number * SlotController.instance.commonConfiguration.limitMatchLineNumber);
 	}
 
 	public void SetWatchFreeBonusCount(long count)

@@ -87,8 +87,8 @@ public class RandomGameController : ZFSingletonMonoBehaviour<RandomGameControlle
 	/// </summary>
 	private IEnumerator GetCoins()
     {
-	    int betCoins = ZFSingletonMonoBehaviour<SlotController>.instance.CurrentBetCoins;
-	    int betLines = ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.limitMatchLineNumber;
+	    int betCoins = SlotController.instance.CurrentBetCoins;
+	    int betLines = SlotController.instance.commonConfiguration.limitMatchLineNumber;
 	    int multiplier = GiftFreeCoinsDataController.instance.GetCoinsMultiplier();
 	    bool isCallApi = false;
 	    bool isShowAdViewResult = false;

@@ -132,7 +132,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 				OnChangeBettingCoins(currentBetCoins);
 			}
 
-			ZFSingletonMonoBehaviour<StageButtonView>.instance.InitializeButtons(EnumStripType.NORMAL_ROW);
+			StageButtonView.instance.InitializeButtons(EnumStripType.NORMAL_ROW);
 
 			if (OnStageReady != null)
 				OnStageReady.Invoke();
@@ -802,13 +802,13 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 					}
 					isShowNotEnoughPopup = true;
 					notEnoughCoinsPopupView.Show(paymentTypeEntity_NotEnoughCoins);
-					ZFSingletonMonoBehaviour<StageButtonView>.instance.EnableAllButtons();
+					StageButtonView.instance.EnableAllButtons();
 					return;
 				}
 
 				if (!CheckAvailbleSpin())
 				{
-					ZFSingletonMonoBehaviour<StageButtonView>.instance.EnableAllButtons();
+					StageButtonView.instance.EnableAllButtons();
 					return;
 				}
 
@@ -845,7 +845,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 		}
 		#endregion
 
-		ZFSingletonMonoBehaviour<SlotSpinSystemController>.instance.StartSpinProcess(slotSpinEntity);
+		SlotSpinSystemController.instance.StartSpinProcess(slotSpinEntity);
 		// Incremented after the spin starts, so the first spin of a stage sees a count of 0 and
 		// always checks the device token.
 		currentSpinCount++;
@@ -929,7 +929,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 			if (LogManager.EnableDebugLog)
 				LogManager.D(this, "Show All Match Symbol.");
 
-			yield return StartCoroutine(ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.ShowAllMatchSymbolEffect(slotSpinResult.AllNormalMatchSymbolList, dictActiveSymbols));
+			yield return StartCoroutine(SymbolsEffectController.instance.ShowAllMatchSymbolEffect(slotSpinResult.AllNormalMatchSymbolList, dictActiveSymbols));
 
 			// A bonus match hands control to the bonus game. Its finish event calls
 			// CheckPopupOnSpinEnded, so this method must not call it as well.
@@ -946,7 +946,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 				if (LogManager.EnableDebugLog)
 					LogManager.D(this, "Show Each Line Match");
 
-				currentSlotEffectCoroutine = StartCoroutine(ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.ShowMatchLineSymbolEffect(slotSpinResult.NormalMatchList, dictActiveSymbols));
+				currentSlotEffectCoroutine = StartCoroutine(SymbolsEffectController.instance.ShowMatchLineSymbolEffect(slotSpinResult.NormalMatchList, dictActiveSymbols));
 			}
 
 			StartCoroutine(CheckPopupOnSpinEnded());
@@ -1020,7 +1020,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 			// cannot skip it.
 			StartCoroutine(WaitForAction(1.0f, () =>
 			{
-				ZFSingletonMonoBehaviour<StageButtonView>.instance.ShowStopButton();
+				StageButtonView.instance.ShowStopButton();
 			}));
 		}
 
@@ -1088,8 +1088,8 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 
 		if (commonConfiguration.bonusGameType == EnumBonusGameType.FREE_SPIN)
 		{
-			if (AbstractSpinSystemController<FreeSpinSystemController>.instance != null &&
-				AbstractSpinSystemController<FreeSpinSystemController>.instance.CheckLastFreeSpinAndShowResult())
+			if (FreeSpinSystemController.instance != null &&
+				FreeSpinSystemController.instance.CheckLastFreeSpinAndShowResult())
 			{
 				TotalWinView.instance.Hide();
 				if (ReelBGView.instance != null)
@@ -1183,10 +1183,10 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 
 			if (CheckRandomBox(forceRun))
 			{
-				ZFSingletonMonoBehaviour<StageButtonView>.instance.DisableStopButton();
+				StageButtonView.instance.DisableStopButton();
 				EffectOffActiveSymbols();
 
-				yield return StartCoroutine(ZFSingletonMonoBehaviour<SymbolsEffectController>.instance.ShowRandomBoxEffect(currentDictAllActiveSymbols));
+				yield return StartCoroutine(SymbolsEffectController.instance.ShowRandomBoxEffect(currentDictAllActiveSymbols));
 
 				randomGameView.Show();
 
@@ -1197,9 +1197,9 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 
 				if (randomGameView.SelectedRandomGameType != EnumRandomGameType.NONE)
 				{
-					yield return StartCoroutine(ZFSingletonMonoBehaviour<RandomGameController>.instance.StartRandomGame(ZFSingletonMonoBehaviour<RandomGameView>.instance.SelectedRandomGameType));
+					yield return StartCoroutine(RandomGameController.instance.StartRandomGame(RandomGameView.instance.SelectedRandomGameType));
 
-					generateConfiguration = ZFSingletonMonoBehaviour<RandomGameController>.instance.GenerateConfiguration;
+					generateConfiguration = RandomGameController.instance.GenerateConfiguration;
 
 					randomGameView.Reset();
 				}
@@ -1209,14 +1209,14 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 				EnumRandomGameType randomGameType = AbstractSlotDataController<LevelUpBonusGameDataController, EnumRandomGameType, LevelUpBonusGameModel>.instance.LaunchBonusRandomGame(UserController.instance.CurrentLevelEntity.ID);
 				if (randomGameType != EnumRandomGameType.NONE)
 				{
-					yield return StartCoroutine(ZFSingletonMonoBehaviour<RandomGameController>.instance.StartRandomGame(randomGameType));
+					yield return StartCoroutine(RandomGameController.instance.StartRandomGame(randomGameType));
 
-					generateConfiguration = ZFSingletonMonoBehaviour<RandomGameController>.instance.GenerateConfiguration;
+					generateConfiguration = RandomGameController.instance.GenerateConfiguration;
 				}
 			}
 		}
 
-		ZFSingletonMonoBehaviour<StageButtonView>.instance.InitializeButtons(slotSpinEntity.ReelStripRateModel.StripType);
+		StageButtonView.instance.InitializeButtons(slotSpinEntity.ReelStripRateModel.StripType);
 
 		// A configuration returned by a random game makes SetSlotState start the next spin on its
 		// own.
@@ -1357,7 +1357,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 		{
 			string userID = UserController.instance.UserModel.UserID;
 			string nickName = UserController.instance.UserModel.nickName;
-			int stageNumber = ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.stageNumber;
+			int stageNumber = SlotController.instance.commonConfiguration.stageNumber;
 			string winCoins = (slotSpinResult.TotalWinCoins).ToString();
 			string betCoins = (slotSpinResult.BetCoins).ToString();
 			string betTotalCoins = (slotSpinResult.BetCoins * slotSpinResult.BetLines).ToString();

@@ -71,7 +71,7 @@ public class StageSoundController : BaseSoundController
 		// The idle fade applies only to LOOP spin music. The timer counts up only while no pause
 		// or resume is in progress, and once it reaches LoopSoundDelayTime the volume is lowered
 		// on every frame.
-		if (ZFSingletonMonoBehaviour<SlotController>.instance.CurrentSlotState == SlotState.IDLE && stageSoundEntity.spinSoundType == StageSoundEntity.SPIN_SOUND_TYPE.LOOP)
+		if (SlotController.instance.CurrentSlotState == SlotState.IDLE && stageSoundEntity.spinSoundType == StageSoundEntity.SPIN_SOUND_TYPE.LOOP)
 		{
 			// Volume Down
 			if (stageSoundEntity.LoopSoundDelayTime <= nothingHappeningTime)
@@ -236,7 +236,7 @@ public class StageSoundController : BaseSoundController
 		// Reel numbers run from 1 to numberOfReels. For each reel, one source is made per clip
 		// while the entity's index advances, so each reel gets every variant it can rotate through
 		// at play time.
-		for (int i = 1; i <= ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.numberOfReels; i++)
+		for (int i = 1; i <= SlotController.instance.commonConfiguration.numberOfReels; i++)
 		{
 			if (reelEffectSoundEntity.reelStartAudioClip != null && reelEffectSoundEntity.reelStartAudioClip.Length > 0)
 			{
@@ -248,7 +248,7 @@ public class StageSoundController : BaseSoundController
 			}
 		}
 
-		for (int i = 1; i <= ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.numberOfReels; i++)
+		for (int i = 1; i <= SlotController.instance.commonConfiguration.numberOfReels; i++)
 		{
 			if (reelEffectSoundEntity.reelEffectAudioClip != null && reelEffectSoundEntity.reelEffectAudioClip.Length > 0)
 			{
@@ -260,7 +260,7 @@ public class StageSoundController : BaseSoundController
 			}
 		}
 
-		for (int i = 1; i <= ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.numberOfReels; i++)
+		for (int i = 1; i <= SlotController.instance.commonConfiguration.numberOfReels; i++)
 		{
 			if (reelEffectSoundEntity.reelEffectStopAudioClip != null && reelEffectSoundEntity.reelEffectStopAudioClip.Length > 0)
 			{
@@ -276,14 +276,14 @@ public class StageSoundController : BaseSoundController
         {
             // The fail-stop sources advance the effect-stop index, not an index of their own, so
             // the effect-stop rotation has moved on by numberOfReels by the end of this loop.
-            for (int i = 1; i <= ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.numberOfReels; i++)
+            for (int i = 1; i <= SlotController.instance.commonConfiguration.numberOfReels; i++)
             {
                 _InitializeAudioSource (reelEffectSoundEntity.GetReelEffectFailStopAudioSourceName (i), reelEffectSoundEntity.GetReelEffectFailStopAudioClip (), reelEffectSoundEntity.reelEffectFailStopAudioVolume);
                 reelEffectSoundEntity.IncrementReeEffectStopAudioSourceIndex ();
             }
         }
 		
-		for (int i = 1; i <= ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.numberOfReels; i++)
+		for (int i = 1; i <= SlotController.instance.commonConfiguration.numberOfReels; i++)
 		{
 			if (reelEffectSoundEntity.reelStopAudioClip != null && reelEffectSoundEntity.reelStopAudioClip.Length > 0)
 			{
@@ -371,7 +371,7 @@ public class StageSoundController : BaseSoundController
 
 		// Spin music and the per-spin bonus tracking are reset only when the slot is actually in
 		// SPINNING.
-		if(ZFSingletonMonoBehaviour<SlotController>.instance.CurrentSlotState == SlotState.SPINNING)
+		if(SlotController.instance.CurrentSlotState == SlotState.SPINNING)
 		{
 			if (stageSoundEntity.spinSoundType == StageSoundEntity.SPIN_SOUND_TYPE.LOOP)
 			{
@@ -383,7 +383,7 @@ public class StageSoundController : BaseSoundController
 			}
 			else
 			{
-				ReelStripRateModel tempReelStripRateModel = ZFSingletonMonoBehaviour<SlotController>.instance.SlotSpinEntity.ReelStripRateModel;
+				ReelStripRateModel tempReelStripRateModel = SlotController.instance.SlotSpinEntity.ReelStripRateModel;
 
 				if (StripTypeHelper.IsBossStrip (tempReelStripRateModel.StripType))
 				{
@@ -442,7 +442,7 @@ public class StageSoundController : BaseSoundController
 
 		// On a chance strip with SpinAgain set, every reel is checked for a bonus symbol, whether
 		// or not a run is going.
-		if (StripTypeHelper.IsChanceStrip (ZFSingletonMonoBehaviour<SlotController>.instance.SlotSpinEntity.ReelStripRateModel.StripType) && AbstractSpinSystemController<ChanceSpinSystemController>.instance.SpinAgain == true)
+		if (StripTypeHelper.IsChanceStrip (SlotController.instance.SlotSpinEntity.ReelStripRateModel.StripType) && ChanceSpinSystemController.instance.SpinAgain == true)
 		{
 			for (int i = 0; i < activeSymbols.Count; i++)
 			{
@@ -457,12 +457,12 @@ public class StageSoundController : BaseSoundController
 		// Priority runs bonus-symbol stop, then the fail stop for the reel that played the
 		// bonusable effect, then the plain stop. The first two need the spin not to be
 		// interrupted.
-		if (ZFSingletonMonoBehaviour<SlotController>.instance.Interrupted == false && hasBonusSymbol == true)
+		if (SlotController.instance.Interrupted == false && hasBonusSymbol == true)
 		{
 			PlaySound (reelEffectSoundEntity.GetReelEffectStopAudioSourceName (reelIndex), reelEffectSoundEntity.reelEffectStopAudioVolume, false);
 			reelEffectSoundEntity.IncrementReeEffectStopAudioSourceIndex ();
 		}
-		else if (bonusableReelIndex != -1 && bonusableReelIndex == reelIndex && ZFSingletonMonoBehaviour<SlotController>.instance.Interrupted == false)
+		else if (bonusableReelIndex != -1 && bonusableReelIndex == reelIndex && SlotController.instance.Interrupted == false)
 		{
 			// The fail-stop sound does not advance a round-robin index here, unlike the other stop
 			// sounds.
@@ -484,7 +484,7 @@ public class StageSoundController : BaseSoundController
 
 	private void BonusableReelEffect (int reelIndex)
 	{
-		if (ZFSingletonMonoBehaviour<SlotController>.instance.Interrupted == false)
+		if (SlotController.instance.Interrupted == false)
 		{
 			// The name is kept so an interrupted spin can stop this sound.
 			currentBonusableAudioSourceName = reelEffectSoundEntity.GetReelEffectAudioSourceName (reelIndex);

@@ -55,7 +55,7 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
 
             // Fired after every boom animation has been started, so listeners react while the
             // explosions play rather than after them.
-            ZFSingletonMonoBehaviour<SlotController>.instance.CallOnStartBonusMatchEffect(bonusMatchResult);
+            SlotController.instance.CallOnStartBonusMatchEffect(bonusMatchResult);
 
             // Views are awaited one after another; since all started together, the total wait is
             // roughly the longest animation, not the sum.
@@ -80,7 +80,7 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
     public IEnumerator StartBonusGameSymbolEffect(int selectedCount, BonusGameScoreModel bonusGameScoreModel, ReelController reelController, bool needReelSpinInterrupt)
     {
 
-        int numberOfActiveSymbols = ZFSingletonMonoBehaviour<SlotController>.instance.commonConfiguration.numberOfActiveSymbolsPerReel;
+        int numberOfActiveSymbols = SlotController.instance.commonConfiguration.numberOfActiveSymbolsPerReel;
         bool[] bonusGameSymbolMatchResult = new bool[numberOfActiveSymbols];
         // Row indices are stored as floats because the shuffle bag is built from a float array;
         // they are cast back to int when drawn.
@@ -105,10 +105,10 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
 
         // The character attack runs as its own coroutine; results are revealed only after
         // CharacterAttacking drops to false.
-        StartCoroutine(ZFSingletonMonoBehaviour<OwnCharacterView>.instance.ShowCharacterAttack(EnumStripType.BONUS_GAME));
+        StartCoroutine(OwnCharacterView.instance.ShowCharacterAttack(EnumStripType.BONUS_GAME));
 
         //wait until OnCharacterAttacking is false
-        while (ZFSingletonMonoBehaviour<OwnCharacterView>.instance.CharacterAttacking)
+        while (OwnCharacterView.instance.CharacterAttacking)
         {
             yield return null;
         }
@@ -194,7 +194,7 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
                 }
             }
 
-            ZFSingletonMonoBehaviour<SlotController>.instance.CallOnStartBonusMatchEffect(bonusMatchResult);
+            SlotController.instance.CallOnStartBonusMatchEffect(bonusMatchResult);
 
             // Only the first view's click is awaited; the break leaves the loop after it, and one
             // click ends the wait for every symbol. With no views the loop is skipped and effects
@@ -331,7 +331,7 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
                         }
                     }
                 }
-                ZFSingletonMonoBehaviour<SlotController>.instance.CallOnStartMatchLineEffect(normalMatchLine);
+                SlotController.instance.CallOnStartMatchLineEffect(normalMatchLine);
 
                 foreach (SymbolEffectView view in symbolEffectList)
                 {
@@ -382,7 +382,7 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
             {
                 // The reel controller is looked up by list position i while the symbols are keyed
                 // by ReelIndex; both have to refer to the same reel.
-                var reelController = ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities[i];
+                var reelController = SlotController.instance.ReelEntities[i];
                 var activeSymbols = dictActiveSymbols[reelSpinEntity.ReelIndex];
 
                 if (reelController != null)
@@ -442,7 +442,7 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
             LogManager.D(this, "Start Show Multiply Wild Effect");
         }
         var symbolEffectViewList = new List<BossSymbolEffectView>();
-        var reelController = ZFSingletonMonoBehaviour<SlotController>.instance.ReelEntities[reelIndex - 1];
+        var reelController = SlotController.instance.ReelEntities[reelIndex - 1];
         if (reelController != null)
         {
             for (var j = 0; j < activeSymbolList.Count; j++)
@@ -565,14 +565,14 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
     /// </summary>
     public IEnumerator ShowRandomBoxEffect(Dictionary<int, List<GameObject>> dictActiveSymbols)
     {
-        ZFSingletonMonoBehaviour<OwnCharacterView>.instance.ShowCharacterReady(EnumStripType.BONUS_GAME);
+        OwnCharacterView.instance.ShowCharacterReady(EnumStripType.BONUS_GAME);
         yield return new WaitForSeconds(1f);
 
 
-        StartCoroutine(ZFSingletonMonoBehaviour<OwnCharacterView>.instance.ShowCharacterAttack(EnumStripType.BONUS_GAME));
+        StartCoroutine(OwnCharacterView.instance.ShowCharacterAttack(EnumStripType.BONUS_GAME));
 
         //wait until OnCharacterAttacking is false
-        while (ZFSingletonMonoBehaviour<OwnCharacterView>.instance.CharacterAttacking)
+        while (OwnCharacterView.instance.CharacterAttacking)
         {
             yield return null;
         }
@@ -586,7 +586,7 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
 
                 var symbolIndex = obj.GetComponent<SymbolEntity>().symbolIndex;
 
-                if (symbolIndex == ZFSingletonMonoBehaviour<SlotController>.instance.symbolConfiguration.randomBoxSymbolsID)
+                if (symbolIndex == SlotController.instance.symbolConfiguration.randomBoxSymbolsID)
                 {
                     randomBoxGameObject = obj;
                     break;
@@ -635,6 +635,6 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
         }
 
         // The character is reset whether or not a random box was found.
-        ZFSingletonMonoBehaviour<OwnCharacterView>.instance.Reset();
+        OwnCharacterView.instance.Reset();
     }
 }
