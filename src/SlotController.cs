@@ -1112,7 +1112,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 
 				// Clears the cached strip-rate data once the round is over, so the next spin does
 				// not reuse bonus strips.
-				AbstractSlotDataController<ReelStripRateController, EnumStripType, List<ReelStripRateModel>>.instance.Clear();
+				ReelStripRateController.instance.Clear();
 
 				yield return StartCoroutine(CheckOnceAgain(EnumStripType.FREE_SPIN, FreeSpinSystemController.instance.TotalWinCoins));
 			}
@@ -1137,7 +1137,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 					yield return null;
 				}
 
-				AbstractSlotDataController<ReelStripRateController, EnumStripType, List<ReelStripRateModel>>.instance.Clear();
+				ReelStripRateController.instance.Clear();
 
 				yield return StartCoroutine(CheckOnceAgain(EnumStripType.MULTIPLY_WILD, bonusGameResult.TotalCoins));
 			}
@@ -1154,7 +1154,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 				yield return null;
 			}
 
-			AbstractSlotDataController<ReelStripRateController, EnumStripType, List<ReelStripRateModel>>.instance.Clear();
+			ReelStripRateController.instance.Clear();
 
 			yield return StartCoroutine(CheckOnceAgain(EnumStripType.BONUS_GAME, bonusGameResult.TotalCoins));
 		}
@@ -1206,7 +1206,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 			}
 			else if (currentLevelUp)
 			{
-				EnumRandomGameType randomGameType = AbstractSlotDataController<LevelUpBonusGameDataController, EnumRandomGameType, LevelUpBonusGameModel>.instance.LaunchBonusRandomGame(UserController.instance.CurrentLevelEntity.ID);
+				EnumRandomGameType randomGameType = LevelUpBonusGameDataController.instance.LaunchBonusRandomGame(UserController.instance.CurrentLevelEntity.ID);
 				if (randomGameType != EnumRandomGameType.NONE)
 				{
 					yield return StartCoroutine(RandomGameController.instance.StartRandomGame(randomGameType));
