@@ -82,7 +82,7 @@ public class BalanceController : MonoBehaviour
 		SlotCountingCountroller.OnIngTextCounting -= OnIngTextCounting;
 		_removeAddListener();
 		// Removes the same handler that OnEnable added, so a re-enable never subscribes twice.
-		UserController.onChangeDay -= new Action(onChangeDay);
+		UserController.onChangeDay -= onChangeDay;
 	}
 
 	private void FixedUpdate()
@@ -93,7 +93,7 @@ public class BalanceController : MonoBehaviour
 			return;
 		}
 		isCheckByFixedUpdate = true;
-		base.StartCoroutine(CheckAvaibleAds());
+		StartCoroutine(CheckAvaibleAds());
 	}
 
 	public void CheckAvaibleAdsReady()
@@ -260,29 +260,21 @@ public class BalanceController : MonoBehaviour
 		// Counting only runs for a gain from a positive starting balance; a loss, or a start of
 		// zero, just sets the text.
 		if (beforeApplyUserCoins > 0L && beforeApplyUserCoins < coins) {
-			LogManager.I(string.Format("BalanceController, [+], beforeCoins : {0}, coins : {1}, ingAnimator : {2}", new object[] {
-				beforeApplyUserCoins,
-				coins,
-				effactBalance.enabled
-			}));
-			if (!(effactBalance != null)) {
+			LogManager.I(string.Format("BalanceController, [+], beforeCoins : {0}, coins : {1}, ingAnimator : {2}", beforeApplyUserCoins, coins, effactBalance.enabled));
+			if (effactBalance == null) {
 				return;
 			}
 			AnimatorBalanceOn();
 			// The before-apply value is moved up to the new total so a repeated call does not
 			// count the same gain twice.
 			UserController.instance.UserModel.BeforeApplyUserCoins = coins;
-			base.StartCoroutine(StartCountingCoins(beforeApplyUserCoins, coins));
+			StartCoroutine(StartCountingCoins(beforeApplyUserCoins, coins));
 		}
 		else {
 			if (beforeCoins == coins) {
 				return;
 			}
-			LogManager.I(string.Format("BalanceController, [-], beforeCoins : {0}, coins : {1}, ingAnimator : {2}", new object[] {
-				beforeApplyUserCoins,
-				coins,
-				effactBalance.enabled
-			}));
+			LogManager.I(string.Format("BalanceController, [-], beforeCoins : {0}, coins : {1}, ingAnimator : {2}", beforeApplyUserCoins, coins, effactBalance.enabled));
 			// While the animator runs, AnimatorBalanceOff writes the final text when it ends.
 			if (!effactBalance.enabled) {
 				SetBalanceText(UserController.instance.GetCoins());
@@ -296,7 +288,7 @@ public class BalanceController : MonoBehaviour
 		// A new gain restarts the off timer, so the effect stays on for timeAnimatorBalance after
 		// the latest gain.
 		if (coroutineAnimatorBalanceOff != null) {
-			base.StopCoroutine(coroutineAnimatorBalanceOff);
+			StopCoroutine(coroutineAnimatorBalanceOff);
 			coroutineAnimatorBalanceOff = null;
 		}
 		effactBalance.enabled = false;
@@ -307,7 +299,7 @@ public class BalanceController : MonoBehaviour
 		effactBalance.applyRootMotion = !effactBalance.applyRootMotion;
 		effactBalance.applyRootMotion = !effactBalance.applyRootMotion;
 		effactBalance.enabled = true;
-		coroutineAnimatorBalanceOff = base.StartCoroutine(AnimatorBalanceOff());
+		coroutineAnimatorBalanceOff = StartCoroutine(AnimatorBalanceOff());
 	}
 
 	public void AnimatorBetOn()
@@ -393,7 +385,7 @@ public class BalanceController : MonoBehaviour
 	{
 		if (imgWatchingVideoGaugeBar != null) {
 			// Each count fills a tenth of the bar: 3 gives 0.3, and 10 or more gives a full bar.
-			imgWatchingVideoGaugeBar.fillAmount = (float)count * 10f / 100f;
+			imgWatchingVideoGaugeBar.fillAmount = count * 10f / 100f;
 		}
 	}
 
@@ -437,7 +429,7 @@ public class BalanceController : MonoBehaviour
 	{
 		LogManager.D("ShowEffactLevelUp");
 		if (effactLevelUpBet != null) {
-			(effactLevelUpBet.GetComponent<Animator>()).enabled = true;
+			effactLevelUpBet.GetComponent<Animator>().enabled = true;
 			effactLevelUpBet.SetActive(false);
 			effactLevelUpBet.SetActive(true);
 		}

@@ -975,8 +975,8 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 		// The thresholds are bet lines × bet coins × the configured multiplier. A win at or above
 		// the ultra threshold takes precedence over big win, and anything below the big threshold
 		// is a normal win.
-		int compareBigWinEffectMultifly = (int)(slotSpinEntity.BetLines * slotSpinEntity.BetCoins * commonConfiguration.multipleBigWinEffect);
-		int compareUltraWinEffectMultifly = (int)(slotSpinEntity.BetLines * slotSpinEntity.BetCoins * commonConfiguration.multipleUltraWinEffect);
+		int compareBigWinEffectMultifly = slotSpinEntity.BetLines * slotSpinEntity.BetCoins * commonConfiguration.multipleBigWinEffect;
+		int compareUltraWinEffectMultifly = slotSpinEntity.BetLines * slotSpinEntity.BetCoins * commonConfiguration.multipleUltraWinEffect;
 
 		bool showingWinEffect = false;
 
@@ -1278,7 +1278,7 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 			// Same big-win threshold as in ShowWinEffect: bet lines × bet coins ×
 			// multipleBigWinEffect. For example, 20 lines × 50 coins × 10 gives 10,000, so a 3,000
 			// win counts as UNDER_BIG_WIN.
-			int compareBigWinEffectMultifly = (int)(slotSpinEntity.BetLines * slotSpinEntity.BetCoins * commonConfiguration.multipleBigWinEffect);
+			int compareBigWinEffectMultifly = slotSpinEntity.BetLines * slotSpinEntity.BetCoins * commonConfiguration.multipleBigWinEffect;
 
 			OnceAgainPopupView.POPUP_TYPE popupType = OnceAgainPopupView.POPUP_TYPE.NOTHING;
 			// A win at or above the big-win threshold leaves popupType as NOTHING for the price
