@@ -415,8 +415,8 @@ public class BalanceController : MonoBehaviour
 		if (newMarkShop != null && UserController.instance != null && UserController.instance.UserModel != null) {
 			// The mark shows while free bonuses remain: a max of 5 with 2 used leaves 3, so it is
 			// shown.
-			int num = BuildSettings.instance.MaxCountOfFreeBonus - UserController.instance.UserModel.countOfFreeBonus;
-			newMarkShop.SetActive(num > 0);
+			int remainingFreeBonusCount = BuildSettings.instance.MaxCountOfFreeBonus - UserController.instance.UserModel.countOfFreeBonus;
+			newMarkShop.SetActive(remainingFreeBonusCount > 0);
 		}
 	}
 

@@ -105,15 +105,15 @@ public class CharacterTakeController : MonoBehaviour
 	{
 		// Waits one frame before calling the service, so the ad result callback returns first.
 		yield return null;
-		var callback1 = new CompleteCallback();
+		var callback = new CompleteCallback();
 		// The change popup replaces the video popup only when the take request calls back.
-		callback1.SetParseCallback ((returnCode, obj) => {
+		callback.SetParseCallback ((returnCode, obj) => {
 			UserController.instance.InitCharacterList();
 			this.objPopupWatchingVideo.SetActive(false);
 			objPopupChange.SetActive(true);
 		});
 
-		yield return StartCoroutine(UserService.instance.TakeNewCharacter(characterType, callback1));
+		yield return StartCoroutine(UserService.instance.TakeNewCharacter(characterType, callback));
 
 		// The bonus record is skipped when no TimeBonusService exists in the scene.
 		if(TimeBonusService.instance != null)

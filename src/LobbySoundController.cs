@@ -77,16 +77,16 @@ public class LobbySoundController : MonoBehaviour
 		}
 	}
 	
-	private void play(int currentPlayIndex)
+	private void play(int playIndex)
 	{
-		if (backgroundAudioClipList.Length > 0 && currentPlayIndex >= backgroundAudioClipList.Length)
+		if (backgroundAudioClipList.Length > 0 && playIndex >= backgroundAudioClipList.Length)
 		{
-			currentPlayIndex %= backgroundAudioClipList.Length;
+			playIndex %= backgroundAudioClipList.Length;
 		}
 
 		if (audioSource != null && backgroundAudioClipList != null && backgroundAudioClipList.Length > 0)
 		{
-			audioSource.clip = backgroundAudioClipList[currentPlayIndex];
+			audioSource.clip = backgroundAudioClipList[playIndex];
 			
 			Set2DSound ();
 			

@@ -483,9 +483,9 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 									  // values, so they are parsed to int before comparing.
 									  List<object> objects = UserController.instance.UserModel.stagePaymentList;
 									  List<int> stageList = new List<int>();
-									  foreach (object obj2 in objects)
+									  foreach (object stage in objects)
 									  {
-										  stageList.Add(int.Parse(obj2.ToString()));
+										  stageList.Add(int.Parse(stage.ToString()));
 									  }
 									  int stageNumber = commonConfiguration.stageNumber;
 
@@ -1487,13 +1487,13 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 			int symbolNumber = symbolConfiguration.normalSymbolsID[j];
 			for (int i = 0; i < symbolPoolSize; i++)
 			{
-				GameObject gameObject = (GameObject)Instantiate(normalSymbolPrefab);
-				gameObject.transform.SetParent(poolContainer.transform);
+				GameObject symbolObject = (GameObject)Instantiate(normalSymbolPrefab);
+				symbolObject.transform.SetParent(poolContainer.transform);
 				// Each object is active while its controller and effect view initialise, then
 				// deactivated before it enters the pool.
-				gameObject.SetActive(true);
+				symbolObject.SetActive(true);
 
-				SymbolEntity symbolEntity = InitializeSymbolEntity(gameObject, symbolConfiguration.normalSymbolsID[j]);
+				SymbolEntity symbolEntity = InitializeSymbolEntity(symbolObject, symbolConfiguration.normalSymbolsID[j]);
 				// symbolsTextureName is indexed in parallel with normalSymbolsID, so both arrays
 				// need the same length.
 				symbolEntity.StrTextureName = symbolConfiguration.symbolsTextureName[j];
@@ -1501,11 +1501,11 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 				{
 					symbolEntity.isQuestionBox = true;
 				}
-				InitializeSymbolController(gameObject, symbolEntity);
-				InitializeSymbolEfffectView(gameObject, symbolEntity);
-				gameObject.SetActive(false);
+				InitializeSymbolController(symbolObject, symbolEntity);
+				InitializeSymbolEfffectView(symbolObject, symbolEntity);
+				symbolObject.SetActive(false);
 
-				queue.Enqueue(gameObject);
+				queue.Enqueue(symbolObject);
 			}
 
 			// Symbol ids must be unique across all the create methods, because Dictionary.Add
@@ -1524,17 +1524,17 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 		int symbolNumber = symbolConfiguration.wildSymbolID;
 		for (int i = 0; i < symbolPoolSize; i++)
 		{
-			GameObject gameObject = (GameObject)Instantiate(wildSymbolPrefab);
-			gameObject.transform.SetParent(poolContainer.transform);
-			gameObject.SetActive(true);
+			GameObject symbolObject = (GameObject)Instantiate(wildSymbolPrefab);
+			symbolObject.transform.SetParent(poolContainer.transform);
+			symbolObject.SetActive(true);
 
-			SymbolEntity symbolEntity = InitializeSymbolEntity(gameObject, symbolConfiguration.wildSymbolID);
+			SymbolEntity symbolEntity = InitializeSymbolEntity(symbolObject, symbolConfiguration.wildSymbolID);
 			SymbolInformation.instance.WildSymbolID = symbolConfiguration.wildSymbolID;
-			InitializeSymbolController(gameObject, symbolEntity);
-			InitializeSymbolEfffectView(gameObject, symbolEntity);
-			gameObject.SetActive(false);
+			InitializeSymbolController(symbolObject, symbolEntity);
+			InitializeSymbolEfffectView(symbolObject, symbolEntity);
+			symbolObject.SetActive(false);
 
-			queue.Enqueue(gameObject);
+			queue.Enqueue(symbolObject);
 		}
 
 		symbolObjectsPool.Add(symbolNumber, queue);
@@ -1550,17 +1550,17 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 		int symbolNumber = symbolConfiguration.bonusSymbolID;
 		for (int i = 0; i < symbolPoolSize; i++)
 		{
-			GameObject gameObject = (GameObject)Instantiate(bonusSymbolPrefab);
-			gameObject.transform.SetParent(poolContainer.transform);
-			gameObject.SetActive(true);
+			GameObject symbolObject = (GameObject)Instantiate(bonusSymbolPrefab);
+			symbolObject.transform.SetParent(poolContainer.transform);
+			symbolObject.SetActive(true);
 
-			SymbolEntity symbolEntity = InitializeSymbolEntity(gameObject, symbolConfiguration.bonusSymbolID);
+			SymbolEntity symbolEntity = InitializeSymbolEntity(symbolObject, symbolConfiguration.bonusSymbolID);
 			SymbolInformation.instance.BonusSymbolID = symbolConfiguration.bonusSymbolID;
-			InitializeSymbolController(gameObject, symbolEntity);
-			InitializeSymbolEfffectView(gameObject, symbolEntity);
-			gameObject.SetActive(false);
+			InitializeSymbolController(symbolObject, symbolEntity);
+			InitializeSymbolEfffectView(symbolObject, symbolEntity);
+			symbolObject.SetActive(false);
 
-			queue.Enqueue(gameObject);
+			queue.Enqueue(symbolObject);
 		}
 
 		symbolObjectsPool.Add(symbolNumber, queue);
@@ -1582,18 +1582,18 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 
 			for (int i = 0; i < 5; i++)
 			{
-				GameObject gameObject = (GameObject)Instantiate(bossSymbolPrefab);
-				gameObject.transform.SetParent(poolContainer.transform);
-				gameObject.SetActive(true);
+				GameObject symbolObject = (GameObject)Instantiate(bossSymbolPrefab);
+				symbolObject.transform.SetParent(poolContainer.transform);
+				symbolObject.SetActive(true);
 
-				SymbolEntity symbolEntity = InitializeSymbolEntity(gameObject, symbolNumber);
+				SymbolEntity symbolEntity = InitializeSymbolEntity(symbolObject, symbolNumber);
 				symbolEntity.StrTextureName = textureName;
 				symbolEntity.isBossSymbols = true;
-				InitializeSymbolController(gameObject, symbolEntity);
-				InitializeSymbolEfffectView(gameObject, symbolEntity);
-				gameObject.SetActive(false);
+				InitializeSymbolController(symbolObject, symbolEntity);
+				InitializeSymbolEfffectView(symbolObject, symbolEntity);
+				symbolObject.SetActive(false);
 
-				queue.Enqueue(gameObject);
+				queue.Enqueue(symbolObject);
 			}
 
 			symbolObjectsPool.Add(symbolNumber, queue);
@@ -1612,16 +1612,16 @@ public class SlotController : ZFSingletonMonoBehaviour<SlotController>
 
 		for (int i = 0; i < 5; i++)
 		{
-			GameObject gameObject = (GameObject)Instantiate(randomBoxSymbolPrefab);
-			gameObject.transform.SetParent(poolContainer.transform);
-			gameObject.SetActive(true);
+			GameObject symbolObject = (GameObject)Instantiate(randomBoxSymbolPrefab);
+			symbolObject.transform.SetParent(poolContainer.transform);
+			symbolObject.SetActive(true);
 
-			SymbolEntity symbolEntity = InitializeSymbolEntity(gameObject, symbolNumber);
-			InitializeSymbolController(gameObject, symbolEntity);
-			InitializeSymbolEfffectView(gameObject, symbolEntity);
-			gameObject.SetActive(false);
+			SymbolEntity symbolEntity = InitializeSymbolEntity(symbolObject, symbolNumber);
+			InitializeSymbolController(symbolObject, symbolEntity);
+			InitializeSymbolEfffectView(symbolObject, symbolEntity);
+			symbolObject.SetActive(false);
 
-			queue.Enqueue(gameObject);
+			queue.Enqueue(symbolObject);
 		}
 
 		symbolObjectsPool.Add(symbolNumber, queue);

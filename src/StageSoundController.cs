@@ -348,11 +348,11 @@ public class StageSoundController : BaseSoundController
 		{
 			for (int i = 0; i < matchLineEffectSoundEntity.NormalMatchLineSoundList.Count; i++)
 			{
-				NormalLineEffectSoundEntity tempNormalLineEffectSoundEntity = matchLineEffectSoundEntity.NormalMatchLineSoundList [i];
+				NormalLineEffectSoundEntity normalLineEffectSoundEntity = matchLineEffectSoundEntity.NormalMatchLineSoundList [i];
 
-				if (tempNormalLineEffectSoundEntity.audioClip != null)
+				if (normalLineEffectSoundEntity.audioClip != null)
 				{
-					_InitializeAudioSource (tempNormalLineEffectSoundEntity.GetAudioSourceName (), tempNormalLineEffectSoundEntity.audioClip, tempNormalLineEffectSoundEntity.volume);
+					_InitializeAudioSource (normalLineEffectSoundEntity.GetAudioSourceName (), normalLineEffectSoundEntity.audioClip, normalLineEffectSoundEntity.volume);
 				}
 			}
 		}
@@ -383,13 +383,13 @@ public class StageSoundController : BaseSoundController
 			}
 			else
 			{
-				ReelStripRateModel tempReelStripRateModel = SlotController.instance.SlotSpinEntity.ReelStripRateModel;
+				ReelStripRateModel reelStripRateModel = SlotController.instance.SlotSpinEntity.ReelStripRateModel;
 
-				if (StripTypeHelper.IsBossStrip (tempReelStripRateModel.StripType))
+				if (StripTypeHelper.IsBossStrip (reelStripRateModel.StripType))
 				{
 					// On a boss strip the music starts only on the first kept spin, so later spins
 					// of the same boss run do not restart it.
-					if (tempReelStripRateModel.CurrentKeepCount == 1)
+					if (reelStripRateModel.CurrentKeepCount == 1)
 					{
 						PlaySound (stageSoundEntity.GetAudioSourceName (), stageSoundEntity.audioVolume, true);
 					}
@@ -638,11 +638,11 @@ public class StageSoundController : BaseSoundController
 		}
 		else
 		{
-			NormalLineEffectSoundEntity tempNormalLineEffectSoundEntity = matchLineEffectSoundEntity.GetNormalLineMatchEffectSoundEntity (result.MatchSymbol);
+			NormalLineEffectSoundEntity normalLineEffectSoundEntity = matchLineEffectSoundEntity.GetNormalLineMatchEffectSoundEntity (result.MatchSymbol);
 
-			if (tempNormalLineEffectSoundEntity != null)
+			if (normalLineEffectSoundEntity != null)
 			{
-				PlaySound (tempNormalLineEffectSoundEntity.GetAudioSourceName (), tempNormalLineEffectSoundEntity.volume, false);
+				PlaySound (normalLineEffectSoundEntity.GetAudioSourceName (), normalLineEffectSoundEntity.volume, false);
 			}
 		}
 	}

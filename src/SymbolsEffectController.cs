@@ -232,11 +232,11 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
                 // Dictionary keys are one-based reel numbers and match positions are zero-based,
                 // so one is subtracted before comparing X.
                 var key = pair.Key - 1;
-                List<GameObject> valList = pair.Value;
+                List<GameObject> activeSymbols = pair.Value;
 
-                for (int i = 0; i < valList.Count; i++)
+                for (int i = 0; i < activeSymbols.Count; i++)
                 {
-                    var symbolObj = valList[i];
+                    var symbolObj = activeSymbols[i];
                     var symbolEffectView = symbolObj.GetComponent<SymbolEffectView>();
 
                     //find match symbols
@@ -300,11 +300,11 @@ public class SymbolsEffectController : ZFSingletonMonoBehaviour<SymbolsEffectCon
                 foreach (KeyValuePair<int, List<GameObject>> pair in dictActiveSymbols)
                 {
                     var key = pair.Key - 1;
-                    List<GameObject> valList = pair.Value;
+                    List<GameObject> activeSymbols = pair.Value;
 
-                    for (int j = 0; j < valList.Count; j++)
+                    for (int j = 0; j < activeSymbols.Count; j++)
                     {
-                        var symbolObj = valList[j];
+                        var symbolObj = activeSymbols[j];
                         var symbolEffectView = symbolObj.GetComponent<SymbolEffectView>();
 
                         // Only the first MatchCount reels count toward a line; a line matching 3
