@@ -57,8 +57,7 @@ public class StageSoundEntity
 			case StageSoundEntity.SPIN_SOUND_TYPE.PATTERN:
                 // Pattern mode indexes the array with the current index, so an empty array or an
                 // index set past its end throws here.
-                AudioClip returnVal = patternSoundAudioClip[currentPatternSoundIndex];
-                return returnVal;
+                return patternSoundAudioClip[currentPatternSoundIndex];
 
             default:
                 return null;
