@@ -157,7 +157,7 @@ public class PopupLobbyShopController : ZFSingletonMonoBehaviour<PopupLobbyShopC
     }
 
     /// <summary>
-    /// Builds the price from digit sprites, one cloned image per character of USD.ToString().
+    /// Builds the price from digit sprites, one cloned image per character of USD in its invariant form.
     /// </summary>
     private void ShowPrice()
     {
