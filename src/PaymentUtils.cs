@@ -126,7 +126,7 @@ public class PaymentUtils : MonoBehaviour {
 		}
 		else if ( BuildSettings.platformTypeID == EnumPlatformType.Amazon )
 		{
-			StartCoroutine ( ZFSingletonMonoBehaviour<AmazonIAPController>.instance.AmazonPayment ( p, c ) );
+			StartCoroutine ( AmazonIAPController.instance.AmazonPayment ( p, c ) );
 		}
 	}
 
