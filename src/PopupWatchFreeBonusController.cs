@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,13 +31,11 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 	public void SetBlackBase(GameObject blackBase)
 	{
 		this.blackBase = blackBase;
-		return;
 	}
 
 	public void SetAutoWatchVideo(bool isAutoWatchVideo)
 	{
 		this.isAutoWatchVideo = isAutoWatchVideo;
-		return;
 	}
 
 	private void Awake()
@@ -57,7 +54,6 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 		{
 			timeBonusService = gameObject.AddComponent<TimeBonusService>();
 		}
-		return;
 	}
 
 	public void OnEnable()
@@ -126,15 +122,11 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 		{
 			BalanceController.instance.CheckAvaibleAdsReady();
 		}
-		return;
 	}
 
 	private void WatchVideo()
 	{
-		AdsManager.instance.PlayAdvertise(fBWatchingVideoView, new Button[1]
-		{
-			btnWatchingVideo
-		}, BonusType.WatchFreeBonus);
+		AdsManager.instance.PlayAdvertise(fBWatchingVideoView, new Button[] { btnWatchingVideo }, BonusType.WatchFreeBonus);
 	}
 
 	private void InitBonusBar()
@@ -144,19 +136,18 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 			// The animator object is toggled off and on so the bar animation restarts from the new
 			// fill value.
 			animatorBonusBar.gameObject.SetActive(false);
-			long num = UserController.instance.UserModel.watchFreeBonusCount;
-			LogManager.D(new StringBuilder("watchFreeBonusCount : ").Append(num).ToString());
-			var array = imgBonusBar;
-			foreach (var image in array)
+			long watchFreeBonusCount = UserController.instance.UserModel.watchFreeBonusCount;
+			LogManager.D("watchFreeBonusCount : " + watchFreeBonusCount);
+			foreach (var image in imgBonusBar)
 			{
 				// Each view fills a tenth of the bar, e.g. count 4 gives 0.4 and count 10 gives a
 				// full bar.
-				image.fillAmount = ((float)num * 10f) / 100f;
+				image.fillAmount = watchFreeBonusCount * 10f / 100f;
 			}
-			BalanceController.instance.SetWatchFreeBonusCount(num);
+			BalanceController.instance.SetWatchFreeBonusCount(watchFreeBonusCount);
 			animatorBonusBar.gameObject.SetActive(true);
 		}
-		if (imgMegaBonusMulti != null && 0 < imgMegaBonusMulti.Length && imgMulti != null && 0 < imgMulti.Length)
+		if (imgMegaBonusMulti != null && imgMegaBonusMulti.Length > 0 && imgMulti != null && imgMulti.Length > 0)
 		{
 			int watchFreeBonusMegaX = BuildSettings.instance.WatchFreeBonusMegaX;
 			// Sprites are indexed from a multiplier of 2, so WatchFreeBonusMegaX 3 uses
@@ -164,14 +155,12 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 			// sprites unchanged.
 			if (watchFreeBonusMegaX >= 2 && imgMulti.Length > watchFreeBonusMegaX - 2)
 			{
-				var array2 = imgMegaBonusMulti;
-				foreach (var image2 in array2)
+				foreach (var image in imgMegaBonusMulti)
 				{
-					image2.sprite = imgMulti[watchFreeBonusMegaX - 2];
+					image.sprite = imgMulti[watchFreeBonusMegaX - 2];
 				}
 			}
 		}
-		return;
 	}
 
 	private void onStartAdViewResult()
@@ -180,7 +169,6 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 		{
 			LobbySoundController.instance.Pause();
 		}
-		return;
 	}
 
 	public void onFinishAdViewResult()
@@ -190,19 +178,18 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 			LobbySoundController.instance.ReStart();
 		}
 		FinishPopupWatchFreeBonus();
-		return;
 	}
 
 	private void OnFinishedAdvertiseViewResult(string adViewType)
 	{
-		LogManager.D(new StringBuilder("OnFinishedAdvertiseViewResult, adViewType : ").Append(adViewType).ToString());
+		LogManager.D("OnFinishedAdvertiseViewResult, adViewType : " + adViewType);
 		CompleteCallback completeCallback = new CompleteCallback();
 		completeCallback.SetParseCallback(delegate(int returnCode, object obj)
 		{
 			if (returnCode == CompleteCallback.OK)
 			{
 				CodeVideoFreeBonusModel codeVideoFreeBonusModel = (CodeVideoFreeBonusModel)obj;
-				LogManager.D(new StringBuilder("model : ").Append(codeVideoFreeBonusModel.ToString()).ToString());
+				LogManager.D("model : " + codeVideoFreeBonusModel.ToString());
 				long bonusCoins = codeVideoFreeBonusModel.bonusCoins;
 				StartCoroutine(Collect(true, adViewType, bonusCoins));
 			}
@@ -214,11 +201,11 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 	{
 		// Waits one frame so the collect starts outside the server callback that launched it.
 		yield return null;
-		LogManager.D(new StringBuilder("Collect, isViewAd : ").Append(isViewAd).ToString());
-		LogManager.D(new StringBuilder("Collect, adViewType : ").Append(adViewType).ToString());
+		LogManager.D("Collect, isViewAd : " + isViewAd);
+		LogManager.D("Collect, adViewType : " + adViewType);
 		try
 		{
-			LogManager.D(new StringBuilder("bonusCoins : ").Append(bonusCoins).ToString());
+			LogManager.D("bonusCoins : " + bonusCoins);
 			long basicBonusCoins = bonusCoins;
 			// Mega multiplier applies only when the stored count is a positive multiple of 10,
 			// e.g. 10 gives WatchFreeBonusMegaX; 0 or 7 gives 1. The count is read before the
@@ -231,7 +218,7 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 			CompleteCallback callback = new CompleteCallback();
 			callback.SetParseCallback(delegate(int returnCode, object obj)
 			{
-				LogManager.D(new StringBuilder("TimeBonusService.CollectBonus, returnCode : ").Append(returnCode).ToString());
+				LogManager.D("TimeBonusService.CollectBonus, returnCode : " + returnCode);
 				if (returnCode == CompleteCallback.OK)
 				{
 					// The count only advances after the server accepts the collect, so a failed
@@ -268,7 +255,7 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 		}
 		catch (System.Exception e)
 		{
-			LogManager.D(new StringBuilder("Collect, e : ").Append(e.ToString()).ToString());
+			LogManager.D("Collect, e : " + e.ToString());
 		}
 		yield break;
 	}
@@ -279,6 +266,5 @@ public class PopupWatchFreeBonusController : MonoBehaviour, CompleteAdViewResult
 		btnClose.interactable = true;
 		btnWatchingVideo.interactable = true;
 		InitBonusBar();
-		return;
 	}
 }
