@@ -331,9 +331,9 @@ public class FriendController : MonoBehaviour, LoadingInitializer
 	{
         try
         {
-            CompleteCallback _callback = new CompleteCallback();
+            CompleteCallback callback = new CompleteCallback();
             // The list and slots change only on OK; on any other code the previous list stays.
-            _callback.SetParseCallback((int returnCode, object obj) => {
+            callback.SetParseCallback((int returnCode, object obj) => {
                 LogManager.D("GetFriendUserList_Chance , returnCode : " + returnCode);
                 if (returnCode == CompleteCallback.OK)
                 {
@@ -343,7 +343,7 @@ public class FriendController : MonoBehaviour, LoadingInitializer
                 }
             });
 
-            StartCoroutine(friendService.GetFriendUserList_Chance(false, _callback));
+            StartCoroutine(friendService.GetFriendUserList_Chance(false, callback));
         }
         catch (System.Exception e)
         {

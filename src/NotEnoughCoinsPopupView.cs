@@ -228,7 +228,7 @@ public class NotEnoughCoinsPopupView : ZFSingletonMonoBehaviour<NotEnoughCoinsPo
         int width = 22;
         int height = 35;
 
-        GameObject tempGo = null;
+        GameObject priceNumberGo = null;
 
         foreach(char ch in chArr)
         {
@@ -243,25 +243,25 @@ public class NotEnoughCoinsPopupView : ZFSingletonMonoBehaviour<NotEnoughCoinsPo
                 spriteIndex = int.Parse(ch.ToString());
             }
 
-            tempGo = GameObject.Instantiate(this.buyPriceNumberImage.gameObject) as GameObject;
-            tempGo.GetComponent<Image>().sprite = this.priceSpriteArr[spriteIndex];
-            tempGo.transform.SetParent(buyPriceImage.transform) ;
-            tempGo.transform.localScale = new Vector3 (1,1,1);
-            tempGo.transform.localPosition = new Vector3(0f, 1f, 0f);
-            tempGo.SetActive(true);
+            priceNumberGo = GameObject.Instantiate(this.buyPriceNumberImage.gameObject) as GameObject;
+            priceNumberGo.GetComponent<Image>().sprite = this.priceSpriteArr[spriteIndex];
+            priceNumberGo.transform.SetParent(buyPriceImage.transform) ;
+            priceNumberGo.transform.localScale = new Vector3 (1,1,1);
+            priceNumberGo.transform.localPosition = new Vector3(0f, 1f, 0f);
+            priceNumberGo.SetActive(true);
 
             if(!ch.Equals('.'))
             {
                 totalWidth += width;
-                tempGo.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+                priceNumberGo.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
             }
             else
             {
                 totalWidth += width / 2;
-                tempGo.GetComponent<RectTransform>().sizeDelta = new Vector2(width / 2, height);
+                priceNumberGo.GetComponent<RectTransform>().sizeDelta = new Vector2(width / 2, height);
             }
 
-            numberGoList.Add(tempGo);
+            numberGoList.Add(priceNumberGo);
         }
 
         // Digits are laid left to right from x = 70; totalWidth is summed but not used for the
@@ -269,18 +269,18 @@ public class NotEnoughCoinsPopupView : ZFSingletonMonoBehaviour<NotEnoughCoinsPo
         float startX = 70;
         LogManager.D("startX : " + startX);
 
-        int tempIndex = 0;
+        int prevWidth = 0;
         foreach(GameObject numberGo in numberGoList)
         {
-            if(tempIndex > 0)
+            if(prevWidth > 0)
             {
                 // Each step is half the current width plus half the previous one. For "1.99": 1 at
                 // 70, dot at 70+5+11 = 86, 9 at 86+11+5 = 102, 9 at 102+11+11 = 124.
-                startX += (int)(numberGo.GetComponent<RectTransform>().sizeDelta.x / 2) + (tempIndex/2);
+                startX += (int)(numberGo.GetComponent<RectTransform>().sizeDelta.x / 2) + (prevWidth/2);
             }
 
             numberGo.transform.localPosition = new Vector3(startX, 1f, 0f);
-            tempIndex = (int)numberGo.GetComponent<RectTransform>().sizeDelta.x;
+            prevWidth = (int)numberGo.GetComponent<RectTransform>().sizeDelta.x;
         }
     }
 

@@ -201,7 +201,7 @@ public class OnceAgainPopupView : ZFSingletonMonoBehaviour<OnceAgainPopupView> {
         int width = 22;
         int height = 35;
 
-        GameObject tempGo = null;
+        GameObject priceNumberGo = null;
 
         foreach(char ch in chArr)
         {
@@ -216,42 +216,42 @@ public class OnceAgainPopupView : ZFSingletonMonoBehaviour<OnceAgainPopupView> {
                 spriteIndex = int.Parse(ch.ToString());
             }
 
-            tempGo = GameObject.Instantiate(this.buyPriceNumberImage.gameObject) as GameObject;
-            tempGo.GetComponent<Image>().sprite = this.priceSpriteArr[spriteIndex];
-            tempGo.transform.SetParent(buyPriceImage.transform) ;
-            tempGo.transform.localScale = new Vector3 (1,1,1);
-            tempGo.transform.localPosition = new Vector3(0f, 1f, 0f);
-            tempGo.SetActive(true);
+            priceNumberGo = GameObject.Instantiate(this.buyPriceNumberImage.gameObject) as GameObject;
+            priceNumberGo.GetComponent<Image>().sprite = this.priceSpriteArr[spriteIndex];
+            priceNumberGo.transform.SetParent(buyPriceImage.transform) ;
+            priceNumberGo.transform.localScale = new Vector3 (1,1,1);
+            priceNumberGo.transform.localPosition = new Vector3(0f, 1f, 0f);
+            priceNumberGo.SetActive(true);
 
             if(!ch.Equals('.'))
             {
                 totalWidth += width;
-                tempGo.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+                priceNumberGo.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
             }
             else
             {
                 totalWidth += width / 2;
-                tempGo.GetComponent<RectTransform>().sizeDelta = new Vector2(width / 2, height);
+                priceNumberGo.GetComponent<RectTransform>().sizeDelta = new Vector2(width / 2, height);
             }
 
-            numberGoList.Add(tempGo);
+            numberGoList.Add(priceNumberGo);
         }
 
         float startX = 70;
         LogManager.D("startX : " + startX);
 
-        int tempIndex = 0;
+        int prevWidth = 0;
         foreach(GameObject numberGo in numberGoList)
         {
-            if(tempIndex > 0)
+            if(prevWidth > 0)
             {
                 // For "0.99": 0 at 70, dot at 86, 9 at 102, 9 at 124, with a digit 22 wide and a
                 // dot 11.
-                startX += (int)(numberGo.GetComponent<RectTransform>().sizeDelta.x / 2) + (tempIndex/2);
+                startX += (int)(numberGo.GetComponent<RectTransform>().sizeDelta.x / 2) + (prevWidth/2);
             }
 
             numberGo.transform.localPosition = new Vector3(startX, 1f, 0f);
-            tempIndex = (int)numberGo.GetComponent<RectTransform>().sizeDelta.x;
+            prevWidth = (int)numberGo.GetComponent<RectTransform>().sizeDelta.x;
         }
     }
 

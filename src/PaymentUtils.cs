@@ -239,11 +239,11 @@ public class PaymentUtils : MonoBehaviour {
 		{
 			LogManager.D ( "StoreKit Init Failed, Error code: " + result.Error.Code + "\nError description:" + result.Error.Description );
 
-			AlertUtils.onClickCallback callback2 = delegate(int index, object obj2){
+			AlertUtils.onClickCallback alertCallback = delegate(int index, object obj2){
 				LogManager.D ( "AlertUtils callback index : " + index );
 			};
 
-			AlertUtils.instance.SetOnClickCallback ( AlertType.Exit, Messages.MSG_PAYMENT_RETRY, callback2 );
+			AlertUtils.instance.SetOnClickCallback ( AlertType.Exit, Messages.MSG_PAYMENT_RETRY, alertCallback );
 			AlertUtils.instance.SetButtonOnlyOne ();
 			AlertUtils.instance.Show ();
 		}

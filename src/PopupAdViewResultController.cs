@@ -227,22 +227,22 @@ public class PopupAdViewResultController : MonoBehaviour
 
             foreach (char c in charArr)
             {
-                int num = 0;
+                int spriteIndex = 0;
 
                 if (!c.Equals(','))
                 {
-                    num = int.Parse(c.ToString());
+                    spriteIndex = int.Parse(c.ToString());
                 }
                 else
                 {
                     // Digits index their own sprite and the separator uses the last one, so the
                     // sprite array must hold digits 0-9 at indices 0-9 with the separator at the
                     // end.
-                    num = imgWinNumberArr.Length - 1;
+                    spriteIndex = imgWinNumberArr.Length - 1;
                 }
 
                 objLayerPointNumber = (GameObject)Instantiate(objLayerPoint.transform.GetChild(0).gameObject);
-                objLayerPointNumber.GetComponent<Image>().sprite = imgWinNumberArr[num];
+                objLayerPointNumber.GetComponent<Image>().sprite = imgWinNumberArr[spriteIndex];
                 objLayerPointNumber.transform.SetParent(objLayerPoint.transform);
                 objLayerPointNumber.transform.localScale = new Vector3(1, 1, 1);
                 objLayerPointNumber.transform.localPosition = new Vector3(0, imgPositionY, 0);

@@ -124,7 +124,7 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
 
     private void _initAddListener()
     {
-        Text txtSearch00 = txtSearch.gameObject.GetComponent<Text>();
+        Text searchText = txtSearch.gameObject.GetComponent<Text>();
 
 
         selectedTabIndex = 0;
@@ -192,7 +192,7 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
                EventSoundController.instance.Play(EventSoundController.AUDIO_TYPE.CLICK);
            }
            // The text is read when the button is pressed, not when the listener is added.
-           string txt = txtSearch00.text;
+           string txt = searchText.text;
 
            LogManager.D("txt : " + txt);
 
@@ -327,8 +327,8 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
 
                 LogManager.D("PopupFriendController, returnCode : " + returnCode);
 
-                IEnumerable<ParseUser> ienumerable = (IEnumerable<ParseUser>)obj;
-                userFindList = ParseHelper.ConvertIEnumerableToList(ienumerable);
+                IEnumerable<ParseUser> foundUsers = (IEnumerable<ParseUser>)obj;
+                userFindList = ParseHelper.ConvertIEnumerableToList(foundUsers);
 
                 SetDataBind(viewFindList, userFindList);
             });
@@ -570,8 +570,8 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
                         // 거절
                         case "02":
 
-                            CompleteCallback completeCallback_r = new CompleteCallback();
-                            completeCallback_r.SetParseCallback(delegate(int returnCode, object obj)
+                            CompleteCallback rejectCallback = new CompleteCallback();
+                            rejectCallback.SetParseCallback(delegate(int returnCode, object obj)
                             {
 
                                 LogManager.D("RejectFriend, returnCode : " + returnCode);
@@ -583,7 +583,7 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
                                 SetDataBind(viewList, userRequestToMeList);
                             });
 
-                            StartCoroutine(friendService.RejectFriend(selectedUser, completeCallback_r));
+                            StartCoroutine(friendService.RejectFriend(selectedUser, rejectCallback));
 
                             break;
                         // 수락
@@ -611,8 +611,8 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
                                     deleteParseList(userRequestToMeList, selectedUser);
 
                                     SetDataBind(viewList, userRequestToMeList);
-                                    CompleteCallback completeCallback2 = new CompleteCallback();
-                                    completeCallback2.SetParseCallback(delegate(int returnCode3, object obj3)
+                                    CompleteCallback clearRequestCallback = new CompleteCallback();
+                                    clearRequestCallback.SetParseCallback(delegate(int returnCode3, object obj3)
                                     {
                                         LogManager.D("OnChangeUserFriendList : " + (actionOnChangeUserFriendList == null ? "null" : "ok"));
                                         if (actionOnChangeUserFriendList != null)
@@ -626,7 +626,7 @@ public class PopupFriendController : MonoBehaviour, PopupOnOff
                                     // user to clear the pending request. Friend-list listeners
                                     // fire only when this second call returns, whatever its return
                                     // code.
-                                    StartCoroutine(friendService.RejectFriend(selectedUser, completeCallback2));
+                                    StartCoroutine(friendService.RejectFriend(selectedUser, clearRequestCallback));
 
                                 }
                                 else if (returnCode == CompleteCallback.ExceedFriend)

@@ -161,7 +161,7 @@ public class PopupLobbyShopController : ZFSingletonMonoBehaviour<PopupLobbyShopC
     /// </summary>
     private void ShowPrice()
     {
-        char[] str = paymentTypeEntity.USD.ToString(System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
+        char[] priceCharArr = paymentTypeEntity.USD.ToString(System.Globalization.CultureInfo.InvariantCulture).ToCharArray();
         List<GameObject> priceObjList = new List<GameObject>();
 
         // The first child and the template are hidden so only the clones appear; clones from
@@ -184,26 +184,26 @@ public class PopupLobbyShopController : ZFSingletonMonoBehaviour<PopupLobbyShopC
 
         GameObject priceNumberObj = null;
 
-        foreach (char c in str)
+        foreach (char c in priceCharArr)
         {
-            int setNum = 0;
+            int spriteIndex = 0;
 
             //가격 숫자/점 찍힌 이미지 불러오기
             if (!c.Equals('.'))
             {
                 // Each non-dot character must be a digit, or int.Parse throws and the catch in
                 // SetDataBinding stops the binding.
-                setNum = int.Parse(c.ToString());
+                spriteIndex = int.Parse(c.ToString());
             }
             else
             {
                 // The dot uses the last sprite in priceSpriteArr, so digits 0-9 must come before
                 // it.
-                setNum = CharacterView.instance.priceSpriteArr.Length - 1;
+                spriteIndex = CharacterView.instance.priceSpriteArr.Length - 1;
             }
 
             priceNumberObj = Instantiate(buyPriceNumberImage.gameObject);
-            priceNumberObj.GetComponent<Image>().sprite = CharacterView.instance.priceSpriteArr[setNum];
+            priceNumberObj.GetComponent<Image>().sprite = CharacterView.instance.priceSpriteArr[spriteIndex];
 
             //부모 설정
             priceNumberObj.transform.SetParent(buyPriceImage.transform);

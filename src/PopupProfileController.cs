@@ -104,10 +104,10 @@ public class PopupProfileController : MonoBehaviour, PopupOnOff
       {
         // Copied into a local per iteration so each closure keeps its own ID; the first toggle
         // gets ID 1, the third gets ID 3.
-        int myCharacterID = count;
+        int characterID = count;
 
-        int index = myCharacterID - 1;
-        LogManager.D("myCharacterID : " + myCharacterID);
+        int index = characterID - 1;
+        LogManager.D("myCharacterID : " + characterID);
         LogManager.D("index : " + index);
 
         tg.onValueChanged.AddListener(delegate (bool isOn)
@@ -116,7 +116,7 @@ public class PopupProfileController : MonoBehaviour, PopupOnOff
           if (!isOn)
             return;
 
-          LogManager.D("myCharacterID : " + myCharacterID);
+          LogManager.D("myCharacterID : " + characterID);
           BalanceController.instance.ClearNonActionCount();
           foreach (GameObject go in itemList)
           {
@@ -127,7 +127,7 @@ public class PopupProfileController : MonoBehaviour, PopupOnOff
           // tgCharacters.
           itemList[index].SetActive(true);
    
-          UserController.instance.UserModel.characterID = myCharacterID;
+          UserController.instance.UserModel.characterID = characterID;
           UserController.instance.SaveUserInfo();
           
           if (onChangeCharacter != null)
@@ -200,7 +200,7 @@ public class PopupProfileController : MonoBehaviour, PopupOnOff
 
   void SetDataBind_Character()
   {
-    int myCharacterID = 1;
+    int characterID = 1;
 
     if (tgCharacters != null && tgCharacters.Length > 0)
     {
@@ -211,10 +211,10 @@ public class PopupProfileController : MonoBehaviour, PopupOnOff
         tg.isOn = false;
       }
 
-      myCharacterID = UserController.instance.UserModel.characterID;
-      LogManager.D("characterID : " + myCharacterID);
+      characterID = UserController.instance.UserModel.characterID;
+      LogManager.D("characterID : " + characterID);
       // The saved characterID must be between 1 and the toggle count, or this index throws.
-      tgCharacters[myCharacterID - 1].isOn = true;
+      tgCharacters[characterID - 1].isOn = true;
     }
 
     foreach (GameObject go in itemList)
@@ -222,7 +222,7 @@ public class PopupProfileController : MonoBehaviour, PopupOnOff
       go.SetActive(false);
     }
 
-    itemList[myCharacterID - 1].SetActive(true);
+    itemList[characterID - 1].SetActive(true);
 
   }
 

@@ -22,7 +22,7 @@ public class PopupShopBonusController : MonoBehaviour, CompleteAdViewResult
     private PaymentTypeEntity paymentTypeEntity;
     private TimeBonusService timeBonusService;
 
-    private long tempBeforeBalance;
+    private long beforeBalance;
     
     private Action onEndPopupShopBonus;
 
@@ -84,7 +84,7 @@ public class PopupShopBonusController : MonoBehaviour, CompleteAdViewResult
             btnWatchVideo.onClick.AddListener(() => {
                 // The balance before the ad is kept so the counting display can start from it
                 // after the bonus.
-                tempBeforeBalance = UserController.instance.GetBeforeApplyUserCoins();
+                beforeBalance = UserController.instance.GetBeforeApplyUserCoins();
 
                 AdsManager.instance.PlayAdvertise(fBWatchingVideoView, new Button[] { btnWatchVideo, btnCancel }, true, BonusType.PaymentBonus);
             });
@@ -176,8 +176,8 @@ public class PopupShopBonusController : MonoBehaviour, CompleteAdViewResult
         if (BalanceController.instance != null) {
             // Only a positive saved balance is restored; with no ad watched it stays 0 and the
             // model is left unchanged.
-            if (tempBeforeBalance > 0) {
-                UserController.instance.UserModel.BeforeApplyUserCoins = tempBeforeBalance;
+            if (beforeBalance > 0) {
+                UserController.instance.UserModel.BeforeApplyUserCoins = beforeBalance;
             }
             BalanceController.instance.SetBindingPointBalance();
         }

@@ -294,15 +294,15 @@ public class PopupSystemController : MonoBehaviour
         // ID 4 is requested.
         int maxOpenDailyID = localTimeBonusList.Count;
 
-        CompleteCallback parseCallback02 = new CompleteCallback();
-        parseCallback02.SetParseCallback(delegate (int returnCode02, object obj02)
+        CompleteCallback dailyBonusCallback = new CompleteCallback();
+        dailyBonusCallback.SetParseCallback(delegate (int returnCode02, object obj02)
         {
           LogManager.D("timeBonusService.GetDailyBonus, returnCode02 : " + returnCode02);
           if (returnCode02 == CompleteCallback.OK)
           {
-            List<CodeDailyBonusModel> timeBonusList = (List<CodeDailyBonusModel>)obj02;
+            List<CodeDailyBonusModel> dailyBonusList = (List<CodeDailyBonusModel>)obj02;
 
-            popupRouletteController.ShowDataBinding(localTimeBonusList, timeBonusList, delegate ()
+            popupRouletteController.ShowDataBinding(localTimeBonusList, dailyBonusList, delegate ()
             {
               StartCoroutine(ReadyNext(nextWaitTime));
             });
@@ -314,7 +314,7 @@ public class PopupSystemController : MonoBehaviour
             StartCoroutine(ReadyNext(nextNonWaitTime));
           }
         });
-        StartCoroutine(timeBonusService.GetDailyBonus(maxOpenDailyID + 1, parseCallback02));
+        StartCoroutine(timeBonusService.GetDailyBonus(maxOpenDailyID + 1, dailyBonusCallback));
       }
       else
       {

@@ -121,7 +121,7 @@ public class PopupTimeBonusController : MonoBehaviour, CompleteAdViewResult, Pop
 
     GameObject layer = null;
     Text cash = null;
-    Image num = null;
+    Image multiNum = null;
 
     // entityList must have at least as many entries as there are layers; each VideoBonus must be a
     // valid index into imgNumberArr.
@@ -129,10 +129,10 @@ public class PopupTimeBonusController : MonoBehaviour, CompleteAdViewResult, Pop
     {
       layer = objTimeBonusLayerArr[i];
       cash = layer.transform.FindChild("BonusCash").GetComponent<Text>();
-      num = layer.transform.FindChild("MultiNum").FindChild("MNum").gameObject.GetComponent<Image>();
+      multiNum = layer.transform.FindChild("MultiNum").FindChild("MNum").gameObject.GetComponent<Image>();
 
       cash.text = "$" + entityList[i].BonusCoins.ToString("N0");
-      num.sprite = imgNumberArr[entityList[i].VideoBonus];
+      multiNum.sprite = imgNumberArr[entityList[i].VideoBonus];
     }
   }
 
@@ -402,10 +402,10 @@ public class PopupTimeBonusController : MonoBehaviour, CompleteAdViewResult, Pop
 
     // A fresh bean marked not ready with the current time, so the button locks and the timer shows
     // the full wait.
-    TimeBonusCanBean bean = new TimeBonusCanBean();
-    bean.isCanBonus = false;
-    bean.lastDateTime = System.DateTime.Now;
-    SetActiveBtnTimeBonus(bean);
+    TimeBonusCanBean waitingBean = new TimeBonusCanBean();
+    waitingBean.isCanBonus = false;
+    waitingBean.lastDateTime = System.DateTime.Now;
+    SetActiveBtnTimeBonus(waitingBean);
 
     SetActiveLayer(index, false);
     StartCoroutine(CheckTimeBonus(0.5f));

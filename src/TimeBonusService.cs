@@ -376,16 +376,16 @@ public class TimeBonusService : MonoBehaviour {
 			yield break;
 		}
 
-		List<CodeDailyMultiModel> TempList = new List<CodeDailyMultiModel> ();
+		List<CodeDailyMultiModel> multiList = new List<CodeDailyMultiModel> ();
 
 		IEnumerable<CodeDailyMultiModel> models = t.Result;
 		foreach(CodeDailyMultiModel m in models) {
-			TempList.Add(m);
+			multiList.Add(m);
 		}
 
 		List<CodeDailyMultiModel> list = new List<CodeDailyMultiModel> ();
 		
-		foreach(CodeDailyMultiModel m in TempList) {
+		foreach(CodeDailyMultiModel m in multiList) {
 			for(int i = 0; i < m.rate; i ++) {
 				list.Add(m);
 			}
@@ -438,10 +438,10 @@ public class TimeBonusService : MonoBehaviour {
 			UserController.instance.UserModel.countOfFreeBonus++;
 		}
 		
-		Task t01 = UserController.instance.UserModel.ParseUser.SaveAsync();
-		Task t02 = model.SaveAsync();
+		Task userSave = UserController.instance.UserModel.ParseUser.SaveAsync();
+		Task modelSave = model.SaveAsync();
 		
-		while (!t01.IsCompleted || !t02.IsCompleted) {
+		while (!userSave.IsCompleted || !modelSave.IsCompleted) {
 			yield return null;
 		}
 		
@@ -481,14 +481,14 @@ public class TimeBonusService : MonoBehaviour {
 			model.multiple = entity.VideoBonus;
 		}
 		
-		Task t01 = model.SaveAsync();
+		Task modelSave = model.SaveAsync();
 		
 		// 사용자 Score 증가
 		UserController.instance.IncrementCoins(model.point);
 		UserController.instance.UserModel.lastTimeBonusDT = System.DateTime.UtcNow;
-        Task t02 = UserController.instance.UserModel.ParseUser.SaveAsync();
+        Task userSave = UserController.instance.UserModel.ParseUser.SaveAsync();
 		
-		while (!t01.IsCompleted || !t02.IsCompleted) {
+		while (!modelSave.IsCompleted || !userSave.IsCompleted) {
 			yield return null;	
 		}
 		
@@ -538,12 +538,12 @@ public class TimeBonusService : MonoBehaviour {
 		ProgressUtils.instance.Show ("GET_VIDEO_FREE_BONUS");
 
 		if(videoFreeBonusList == null || videoFreeBonusList.Count < 1) {
-			CompleteCallback bta = new CompleteCallback ();
-			bta.SetParseCallback (delegate (int returnCode, object obj){
+			CompleteCallback listCallback = new CompleteCallback ();
+			listCallback.SetParseCallback (delegate (int returnCode, object obj){
 				videoFreeBonusList = (List<CodeVideoFreeBonusModel>) obj;
 			});
 		
-			yield return StartCoroutine (GetCodeVideoFreeBonusList (bta));
+			yield return StartCoroutine (GetCodeVideoFreeBonusList (listCallback));
 			if (videoFreeBonusList == null || videoFreeBonusList.Count < 1) {
 				if(callback != null) {
 					callback.Complete(CompleteCallback.FAILED, null);
