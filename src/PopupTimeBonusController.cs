@@ -331,7 +331,7 @@ public class PopupTimeBonusController : MonoBehaviour, CompleteAdViewResult, Pop
       
         EventSoundController.instance.Play(EventSoundController.AUDIO_TYPE.CLICK);
 
-        AdsManager.instance.PlayAdvertise(fBWatchingVideoView, (new List<Button> { btnVideo }).ToArray(), BonusType.TimeBonus);
+        AdsManager.instance.PlayAdvertise(fBWatchingVideoView, new Button[] { btnVideo }, BonusType.TimeBonus);
       }
     );
 
