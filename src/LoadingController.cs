@@ -107,7 +107,7 @@ public class LoadingController : MonoBehaviour {
 
 			// Tearing down a stage mid-spin would destroy the SlotController while it still has
 			// work; wait until it is idle.
-			while( ZFSingletonMonoBehaviour<SlotController>.instance.CurrentSlotState != SlotState.NONE ) {
+			while( SlotController.instance.CurrentSlotState != SlotState.NONE ) {
 				yield return null;
 			}
 		}
