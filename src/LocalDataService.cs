@@ -585,7 +585,7 @@ public class LocalDataService
     /// <returns></returns>
     public List<BetCoinsEntity> GetBetCoinsEntityList()
     {
-        List<BetCoinsEntity> saleEntityList = new List<BetCoinsEntity>();
+        List<BetCoinsEntity> entityList = new List<BetCoinsEntity>();
         try
         {
             GetConnection();
@@ -594,7 +594,7 @@ public class LocalDataService
 
             SQLiteCommand command = this._connection.CreateCommand(query, new object[] { string.Empty });
 
-            saleEntityList = command.ExecuteQuery<BetCoinsEntity>();
+            entityList = command.ExecuteQuery<BetCoinsEntity>();
         }
 
         catch (System.Exception ex)
@@ -610,7 +610,7 @@ public class LocalDataService
                 this._connection = null;
             }
         }
-        return saleEntityList;
+        return entityList;
     }
 
 
@@ -656,7 +656,7 @@ public class LocalDataService
 
     public List<BonusEntity> GetBonusEntityList(string bonusType)
     {
-        List<BonusEntity> saleEntityList = new List<BonusEntity>();
+        List<BonusEntity> entityList = new List<BonusEntity>();
         try
         {
             GetConnection();
@@ -665,7 +665,7 @@ public class LocalDataService
 
             SQLiteCommand command = this._connection.CreateCommand(query, new object[] { bonusType });
 
-            saleEntityList = command.ExecuteQuery<BonusEntity>();
+            entityList = command.ExecuteQuery<BonusEntity>();
         }
 
         catch (System.Exception ex)
@@ -681,12 +681,12 @@ public class LocalDataService
                 this._connection = null;
             }
         }
-        return saleEntityList;
+        return entityList;
     }
 
     public List<PaymentTypeEntity> GetPaymentTypeEntityList(EnumPlatformType platformType, EnumPaymentType paymentType, int packageTypeID)
     {
-        List<PaymentTypeEntity> saleEntityList = new List<PaymentTypeEntity>();
+        List<PaymentTypeEntity> entityList = new List<PaymentTypeEntity>();
         LogManager.D("GetPaymentTypeEntityList, platformType : " + platformType);
         LogManager.D("GetPaymentTypeEntityList, paymentType : " + paymentType);
         LogManager.D("GetPaymentTypeEntityList, packageTypeID : " + packageTypeID);
@@ -701,7 +701,7 @@ public class LocalDataService
 
             SQLiteCommand command = this._connection.CreateCommand(query, new object[] { (int)platformType, (int)paymentType, packageTypeID });
 
-            saleEntityList = command.ExecuteQuery<PaymentTypeEntity>();
+            entityList = command.ExecuteQuery<PaymentTypeEntity>();
         }
 
         catch (System.Exception ex)
@@ -717,7 +717,7 @@ public class LocalDataService
                 this._connection = null;
             }
         }
-        return saleEntityList;
+        return entityList;
     }
 
     /// <summary>

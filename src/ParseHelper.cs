@@ -137,33 +137,33 @@ public static class ParseHelper
 		/// <summary>
 		/// Copies into a new list, enumerating the source once.
 		/// </summary>
-		public static List<ParseObject> ConvertIEnumerableToList (IEnumerable<ParseObject> rable)
+		public static List<ParseObject> ConvertIEnumerableToList (IEnumerable<ParseObject> enumerable)
 		{
 				List<ParseObject> list = new List<ParseObject> ();
 
-				foreach (ParseObject obj in rable) {		
+				foreach (ParseObject obj in enumerable) {		
 						list.Add (obj);
 				}
 
 				return list;
 		}
 
-		public static List<ParseUser> ConvertIEnumerableToList (IEnumerable<ParseUser> rable)
+		public static List<ParseUser> ConvertIEnumerableToList (IEnumerable<ParseUser> enumerable)
 		{
 				List<ParseUser> list = new List<ParseUser> ();
 
-				foreach (ParseUser obj in rable) {		
+				foreach (ParseUser obj in enumerable) {		
 						list.Add (obj);
 				}
 
 				return list;
 		}
 
-		public static List<GiftModel> ConvertIEnumerableToList (IEnumerable<GiftModel> rable)
+		public static List<GiftModel> ConvertIEnumerableToList (IEnumerable<GiftModel> enumerable)
 		{
 				List<GiftModel> list = new List<GiftModel> ();
 		
-				foreach (GiftModel obj in rable) {		
+				foreach (GiftModel obj in enumerable) {		
 						list.Add (obj);
 				}
 		

@@ -753,8 +753,8 @@ public class UserController : MonoBehaviour
 		
 		CompleteCallback callback = new CompleteCallback();
 		callback.SetParseCallback((int returnCode, object obj) => {
-			List<PaymentTypeEntity> paymentTypeType = (List<PaymentTypeEntity>)obj;
-			LocalDataService.GetInstance().SetPaymentTypeList(paymentTypeType);
+			List<PaymentTypeEntity> paymentTypeList = (List<PaymentTypeEntity>)obj;
+			LocalDataService.GetInstance().SetPaymentTypeList(paymentTypeList);
 
 			receiveCallBack = true;
 		});
