@@ -43,7 +43,6 @@ public class BonusGameResultView : MonoBehaviour, CompleteAdViewResult {
 
         // Every handler added here is removed in OnDisable, so each show subscribes exactly once
         // as long as enable and disable alternate.
-        SlotCountingCountroller.OnEndCounting += OnEndCounting;
         PopupAdViewResultController.OnStartAdViewResult += onStartAdViewResult;
         PopupAdViewResultController.OnFinishAdViewResult += onFinishAdViewResult;
 
@@ -256,6 +255,11 @@ public class BonusGameResultView : MonoBehaviour, CompleteAdViewResult {
                 LogManager.D("TimeBonusService.CollectBonus, returnCode : " + returnCode);
 
                 if(returnCode == CompleteCallback.OK) {
+
+                    // Only a paid popup closes at the end of a count: its own count after okButton,
+                    // or, after the ad, a later one in case another video took over the ad result
+                    // popup. Before then, the end of another bonus's count leaves it open.
+                    SlotCountingCountroller.OnEndCounting += OnEndCounting;
 
                     // Watching the ad doubles the total, for example 5,000 becomes 10,000, and the
                     // ad result popup takes over closing this one through onFinishAdViewResult.

@@ -85,6 +85,26 @@ public class BonusGameTests
 		Assert.True(row.Get<bool>("isViewAd"));
 	}
 
+	/// <summary>The free bonus's count into the balance ends while the result popup is open; the popup stays open
+	/// and its own collect still pays its total.</summary>
+	[Fact]
+	public void TheResultPopupStaysOpenThroughTheFreeBonusVideoAndStillPaysItsTotal()
+	{
+		Play play = PickBonusGame();
+		long total = Result().TotalCoins;
+
+		play.Do("click WatchFreeBonusButton", "click btnWatchingVideo");
+		RandomGameTests.Until(play, "[shown] PopupAdViewResult");
+		play.Do("click btnGetCoins", "wait 3");
+		long balance = UserController.instance.GetCoins();
+		Assert.True(BonusGameView.instance.bonusGameResultView.gameObject.activeSelf);
+
+		play.Do("click okButton");
+		UntilReady(play);
+		Assert.Equal(balance + total, UserController.instance.GetCoins());
+		Assert.Equal(total, BonusRow().Get<long>("point"));
+	}
+
 	/// <summary>Stage 2 after a first spin (seed 66) with three bonus symbols: the bomb is tapped and the free spins
 	/// run to their result popup. Returns the calculated free spins.</summary>
 	static List<SlotSpinResultEntity> FreeSpins(Play play, List<int> bombedReels = null)
